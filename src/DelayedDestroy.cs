@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DelayedDestroy : MonoBehaviour {
+
+	public float delay;
+	// Use this for initialization
+	void Start () 
+	{
+		Destroy(gameObject, delay);
+	}
+}

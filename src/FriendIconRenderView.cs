@@ -1,0 +1,11 @@
+using utils;
+
+using ISocialManager = Social.ISocialManager;
+
+public class FriendIconRenderView : NestedPrefab
+{
+    protected override void instanceUpdated()
+    {
+
+    }
+}

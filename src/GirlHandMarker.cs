@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GirlHandMarker : MonoBehaviour
+{
+    public bool IsLeft = false;
+}

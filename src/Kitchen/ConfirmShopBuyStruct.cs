@@ -1,0 +1,8 @@
+namespace Kitchen
+{
+    public struct ConfirmShopBuyStruct
+    {
+        public int SoftPriceValue;
+        public int HardPriceValue;
+    }
+}

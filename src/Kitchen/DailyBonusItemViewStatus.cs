@@ -1,0 +1,13 @@
+namespace Kitchen
+{
+    public enum DailyBonusItemViewStatus
+    {
+        AvailableCasual,
+        AvailablePrem,
+        UsedPrem,
+        UsedCasual,
+
+        currentCasual,
+        currentPrem,
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+namespace Kitchen
+{
+    [Serializable]
+    public struct FinishWindowData
+    {
+        public GameObject WindowDataHolder;
+        public Sprite WindowBgSprite;
+    }
+}

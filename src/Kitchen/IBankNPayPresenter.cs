@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IBankNPayPresenter : IWindowPresenter
+    {
+        void closePressed();
+
+        IBankNPayModel model { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+	public interface IBeatFriendPresenter : IWindowPresenter
+	{
+		void closePressed();
+
+		void sharePressed();
+	}
+}

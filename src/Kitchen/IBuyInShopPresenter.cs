@@ -1,0 +1,10 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IBuyInShopPresenter : IWindowPresenter
+    {
+        void closePressed();
+        void BuyItem();
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+
+
+namespace Kitchen
+{
+    public interface IChestOpenPresenter : IWindowPresenter
+    {
+        void closePressed();
+    }
+}

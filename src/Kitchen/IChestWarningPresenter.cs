@@ -1,0 +1,10 @@
+using Engine;
+
+
+namespace Kitchen
+{
+    public interface IChestWarningPresenter : IWindowPresenter
+    {
+        void closePressed(); 
+    }
+}

@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IConfirmShopBuyPresenter : IWindowPresenter
+    {
+        void closePressed(bool buyConfirmed);
+    }
+}

@@ -1,0 +1,15 @@
+using Engine;
+using System;
+using System.Xml;
+using UnityEngine.Assertions;
+
+namespace Kitchen
+{
+    public interface ICookiesShapeModel : IWindowModel, IObservable
+    {
+        void close();
+        void shapeSelected(int prodId);
+        void setData(XmlNode recipiesXml);
+        XmlNode recipiesXml { get; }
+    }
+}

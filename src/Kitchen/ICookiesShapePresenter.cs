@@ -1,0 +1,10 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface ICookiesShapePresenter : IWindowPresenter
+    {
+        void shapePressed(int prodId);
+        void closePressed();
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+
+namespace Kitchen
+{
+	public interface IDailyBonusPresenter : IWindowPresenter
+	{
+		void closePressed();
+		void receivePressed(bool isShare);
+	}
+}

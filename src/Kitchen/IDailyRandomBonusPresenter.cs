@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IDailyRandomBonusPresenter : IWindowPresenter
+    {
+        void closePressed(bool isShare);
+    }
+}

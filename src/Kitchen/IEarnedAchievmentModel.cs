@@ -1,0 +1,11 @@
+using Engine;
+
+
+namespace Kitchen
+{
+    public interface IEarnedAchievmentModel : IWindowModel, IObservable
+    {
+        void close();
+        void setData(string message);
+    }
+}

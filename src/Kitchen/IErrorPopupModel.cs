@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IErrorPopupModel : IWindowModel, IObservable
+    {
+        void close();
+    }
+}

@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IErrorPopupPresenter : IWindowPresenter
+    {
+        void closePressed();
+    }
+}

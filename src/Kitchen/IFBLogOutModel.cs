@@ -1,0 +1,10 @@
+using Engine;
+using System;
+
+namespace Kitchen
+{
+    public interface IFBLogOutModel : IWindowModel, IObservable
+    {
+        void close();
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+
+namespace Kitchen
+{
+    public interface IFbInviteFriendsWindowModel : IWindowModel, IObservable
+    {
+        void close();
+        void inviteFriends();
+    }
+}

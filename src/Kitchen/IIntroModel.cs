@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IIntroModel : IWindowModel, IObservable
+    {
+        void setProgressSource(AsyncProcess progressSource, float from, float to);
+    }
+}

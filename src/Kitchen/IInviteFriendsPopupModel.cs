@@ -1,0 +1,10 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IInviteFriendsPopupModel : IWindowModel, IObservable
+    {
+        void receive();
+        void close();
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IInviteFriendsPopupPresenter : IWindowPresenter
+    {
+        void receivePressed();
+        void closePressed();
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+using System;
+
+namespace Kitchen
+{
+    public interface IKeyInfoPopupModel : IWindowModel, IObservable
+    {
+        void close();
+    }
+}

@@ -1,0 +1,16 @@
+using Engine;
+using Models;
+using System.Collections.Generic;
+using System.Xml;
+using utils.Localization;
+
+namespace Kitchen
+{
+    public interface ILangsWindowModel : IWindowModel, IObservable
+    {
+        void close();
+        List<XmlNode> langs();
+        string getTitle(string id);
+        void changeLang(string langId);
+    }
+}

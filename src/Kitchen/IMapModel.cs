@@ -1,0 +1,10 @@
+using Engine;
+using Models;
+
+namespace Kitchen
+{
+    public interface IMapModel : IWindowModel, IObservable
+    {
+        void backToMenu();
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+
+
+namespace Kitchen
+{
+    public interface IMaxItemModel : IWindowModel, IObservable
+    {
+        void close();
+    }
+}

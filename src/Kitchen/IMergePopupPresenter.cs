@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IMergePopupPresenter : IWindowPresenter
+    {
+        void close(string type);
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IMessageBoxPresenter : IWindowPresenter
+    {
+        void closePressed();
+
+        void nextPressed();
+    }
+}

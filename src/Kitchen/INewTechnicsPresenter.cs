@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface INewTechnicsPresenter : IWindowPresenter
+    {
+        void closePressed();
+
+        void toShopPressed();
+    }
+}

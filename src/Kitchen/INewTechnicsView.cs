@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface INewTechnicsView : IWindowView
+    {
+        void closePressed();
+
+        void toShopPressed();
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+
+namespace Kitchen
+{
+    public interface INoConnectionModel : IWindowModel, IObservable
+    {
+        void close();
+       
+    }
+}

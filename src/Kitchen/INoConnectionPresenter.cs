@@ -1,0 +1,12 @@
+using Engine;
+using UnityEngine;
+
+namespace Kitchen
+{
+    public interface INoConnectionPresenter : IWindowPresenter
+    {
+        void closePressed();
+
+       
+    }
+}

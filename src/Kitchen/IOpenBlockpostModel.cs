@@ -1,0 +1,10 @@
+using Engine;
+using Models;
+
+namespace Kitchen
+{
+    public interface IOpenBlockpostModel : IWindowModel, IObservable
+    {
+        void close(bool isCanceled);
+    }
+}

@@ -1,0 +1,15 @@
+using Engine;
+using UnityEngine;
+using Models;
+
+namespace Kitchen
+{
+    public interface IOpenBlockpostPresenter : IWindowPresenter
+    {
+        void closePressed();
+
+        void nextPressed();
+
+        void Share();
+    }
+}

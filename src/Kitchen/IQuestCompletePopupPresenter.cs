@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IQuestCompletePopupPresenter : IWindowPresenter
+    {
+        void close();
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+using System;
+
+namespace Kitchen
+{
+    public interface IRateUSModel : IWindowModel, IObservable
+    {
+        void close();
+        void SetPlayerRateUS();
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IRateUSPresenter : IWindowPresenter
+    {
+        void closePressed();
+        void SetPlayerRateUS();
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+
+namespace Kitchen
+{
+    public interface IRecipeInfoPopupModel : IWindowModel, IObservable
+    {
+        void close();
+        void setData(DishXmlData dishData);
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+using UnityEngine;
+
+namespace Kitchen
+{
+    public interface IRecipeInfoPopupPresenter : IWindowPresenter
+    {
+        void closePressed();
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IResultTourneyPresenter : IWindowPresenter
+    {
+        void openInfoWin();
+
+        void closePressed();
+    }
+}

@@ -1,0 +1,11 @@
+using kitchenLib;
+using Engine;
+
+namespace Kitchen
+{
+    public interface ISaveProgressPresenter : IWindowPresenter
+    {
+        void closePressed();
+        void connectPressed();
+    }
+}

@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IShopLevelRestrictionModel : IWindowModel, IObservable
+    {
+        void Close();
+    }
+}

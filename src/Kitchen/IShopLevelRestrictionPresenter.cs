@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IShopLevelRestrictionPresenter : IWindowPresenter
+    {
+        void ClosePressed();
+    }
+}

@@ -1,0 +1,12 @@
+using Models;
+using Engine;
+
+namespace Kitchen
+{
+    public interface IShopPresenter: IWindowPresenter
+    {
+        void BackPressed();
+        void UpdateItem(int itemId);
+        void InitializedSuccessfully();
+    }
+}

@@ -1,0 +1,13 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IStartScreenModel : IWindowModel, IObservable
+    {
+        void close();
+        void startGame();
+        bool IsLoggedIn();
+        void LogIn();
+        void LogOut();
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface ITContinuationPresenter : IWindowPresenter
+    {
+        void OkPressed();
+
+        void closePressed();
+    }
+}

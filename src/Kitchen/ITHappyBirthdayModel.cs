@@ -1,0 +1,13 @@
+using Background.Gift;
+using Engine;
+using Models;
+using System;
+using UnityEngine;
+
+namespace Kitchen
+{
+    public interface ITHappyBirthdayModel : IWindowModel, IObservable
+    {
+        void close(bool isCanceled);
+    }
+}

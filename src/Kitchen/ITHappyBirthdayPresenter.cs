@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface ITHappyBirthdayPresenter : ITourneyGiftGeneralPresenter
+    {
+        void closePressed();
+
+        void getPressed();
+    }
+}

@@ -1,0 +1,20 @@
+using Background;
+using Engine;
+using Models;
+using System;
+using utils;
+using utils.OfferLoader;
+
+namespace Kitchen
+{
+    public interface ITOfferWinModel : IWindowModel, IObservable
+    {
+        void buy(string purchseId);
+
+        void close();
+
+        LitJson.JsonData userAction { get; }
+
+        OfferAssets offerAssets { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface ITOfferWinPresenter : IWindowPresenter
+    {
+        void buyPressed(string purchseId);
+
+        void closePressed();
+    }
+}

@@ -1,0 +1,10 @@
+using Engine;
+using Models;
+
+namespace Kitchen
+{
+    public interface ITournamentInfoModel : IWindowModel, IObservable
+    {
+        void close();
+    }
+}

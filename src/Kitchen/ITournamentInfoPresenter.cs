@@ -1,0 +1,11 @@
+using Engine;
+using Models;
+using UnityEngine;
+
+namespace Kitchen
+{
+    public interface ITournamentInfoPresenter : IWindowPresenter
+    {
+        void closePressed();
+    }
+}

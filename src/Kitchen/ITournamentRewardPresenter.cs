@@ -1,0 +1,11 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface ITournamentRewardPresenter : ITourneyGiftGeneralPresenter
+    {
+        void closePressed();
+
+        void getPressed();
+    }
+}

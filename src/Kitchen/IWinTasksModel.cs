@@ -1,0 +1,11 @@
+using Engine;
+using LitJson;
+using System;
+
+namespace Kitchen
+{
+    public interface IWinTasksModel : IWindowModel, IObservable
+    {
+        void close();
+    }
+}

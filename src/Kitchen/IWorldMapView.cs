@@ -1,0 +1,13 @@
+using Engine;
+using MusicUtils.pakage;
+
+namespace Kitchen
+{
+    public interface IWorldMapView : IWindowView
+    {
+        void InitModule();
+
+        void RefreshModule();
+        void FocusOnBuild(int buildingId);
+    }
+}

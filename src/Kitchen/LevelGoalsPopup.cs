@@ -1,0 +1,11 @@
+namespace Kitchen
+{
+    using Engine;
+
+    public class LevelGoalsPopup : Window
+    {
+        public LevelGoalsPopup(IWindowModel model, IWindowView view, IWindowPresenter presenter) : base(model, view, presenter)
+        {
+        }
+    }
+}

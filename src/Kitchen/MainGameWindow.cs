@@ -1,0 +1,12 @@
+namespace Kitchen
+{
+    using Engine;
+
+    public class MainGameWindow : Window
+    {
+        public MainGameWindow(IWindowModel model, IWindowView view, IWindowPresenter presenter) : base(model, view,
+            presenter)
+        {
+        }
+    }
+}

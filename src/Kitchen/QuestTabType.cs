@@ -1,0 +1,9 @@
+namespace Kitchen
+{
+    public enum QuestTabType
+    {
+		Main,
+		Daily,
+		Weekly,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Kitchen
+{
+	public enum RandomBonusItemType
+    {
+		None,
+		Money,
+		UnlimEnergy
+	}
+}

@@ -1,0 +1,9 @@
+namespace Kitchen {
+    public enum RewardImageType {
+		Energy,
+		Gold,
+		Money,
+		Item,
+		Unlim
+	}
+}

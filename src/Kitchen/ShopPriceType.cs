@@ -1,0 +1,8 @@
+namespace Kitchen
+{
+    public enum ShopPriceType
+    {
+		Crystal,
+		Money
+	}
+}

@@ -1,0 +1,12 @@
+using Engine;
+
+namespace Kitchen
+{
+    public class TStartScreenWindow : Window
+    {
+        public TStartScreenWindow(IWindowModel model, IWindowView view, IWindowPresenter presenter)
+            : base(model, view, presenter)
+        {
+        }
+    }
+}

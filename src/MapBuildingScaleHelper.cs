@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MapBuildingScaleHelper : MonoBehaviour
+{
+	public Vector3 BuildingScale;
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using Zenject;
+
+[ExecuteInEditMode]
+public class NestedPrefab : MonoBehaviour
+{
+	public GameObject prefab;
+
+	public GameObject instance {
+		get;
+		private set;
+	}
+
+	private void Awake()
+	{
+		create();
+	}
+
+	void create()
+	{
+		if(prefab == null) {
+			return;
+		}
+		instance = Instantiate(prefab, transform);
+		instance.transform.localPosition = Vector3.zero;
+
+		instanceUpdated();
+	}
+
+	protected virtual void instanceUpdated() {
+	}
+}

@@ -1,0 +1,4 @@
+namespace Purchases
+{
+    public delegate void PurchasesManagerEventHandler(object data);
+}

@@ -1,0 +1,4 @@
+namespace Server
+{
+	public delegate void ConnectionHelperEvent ( bool hasConnection);
+}

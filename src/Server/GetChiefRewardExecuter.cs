@@ -1,0 +1,15 @@
+using Engine.Net;
+using System;
+
+namespace Server
+{
+    public static class GetChiefRewardExecuter
+    {
+        public static void execute(URLRequest request, Action<object, URLRequest> onComplete)
+        {
+            int stars = int.Parse(request.data["i"].ToString());
+            SRewardController rewardController = new SRewardController(request, onComplete);
+            rewardController.giveChiefHelpAction(stars);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Server
+{
+    public interface ICheckConnectionHelper
+    {
+        void init();
+
+        Action<string, object, object> OnChanged { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Server
+{
+    public interface ISItem
+    {
+        void useItems(string idsList);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Server
+{
+    public interface ISyncProgressManager
+    {
+        void init();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Server
+{
+    public enum ProgressUpdateType
+    {
+        WithoutUi,
+        TopPanel,
+        DownPanel,
+        Chests,
+        MainMenu,
+        WorldMap
+    }    
+}

@@ -1,0 +1,8 @@
+using LitJson;
+
+namespace Server
+{
+    public class SBaseTypes
+    {
+    }
+}

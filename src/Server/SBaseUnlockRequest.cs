@@ -1,0 +1,9 @@
+using LitJson;
+
+namespace Server
+{
+    public class SBaseUnlockRequest : ISUnlockRequest
+    {
+        
+    }
+}

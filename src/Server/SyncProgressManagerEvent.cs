@@ -1,0 +1,4 @@
+namespace Server
+{
+    public delegate void SyncProgressManagerEvent(bool needViewUpdate);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ShopItemButton : MonoBehaviour
+{
+    public GameObject new_item;
+}

@@ -1,0 +1,11 @@
+namespace Social
+{
+	public delegate void SocialManagerEventHandler();
+
+	public enum SocialNetworkType
+	{
+		EDITOR,
+		OK,
+		FB,
+	}
+}

@@ -1,0 +1,7 @@
+namespace Tayx.Graphy.UI
+{
+    public interface IModifiableState
+    {          
+        void SetState(GraphyManager.ModuleState newState, bool silentUpdate);
+    }
+}

@@ -1,0 +1,7 @@
+namespace app
+{
+	public interface IDynamicLanguage
+	{
+		void changeLanguage();
+	}
+}

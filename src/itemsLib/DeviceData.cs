@@ -1,0 +1,17 @@
+using Assets.Scripts.user_version_2.halloween.togglelib;
+using UnityEngine;
+using UnityEngine.UI;
+namespace itemsLib
+{
+	public class DeviceData : MonoBehaviour
+	{
+		
+		public ClickReciever 	clickReciever;
+		
+		public int		animationCount;
+		public AnimConfig[]	animConfig;
+		
+		public GameObject[]	cups;
+		public bool anchorItemToBottom;
+	}
+}

@@ -1,0 +1,13 @@
+using Models;
+using Engine.Localization;
+using utils;
+using itemsLib;
+using UnityEngine;
+
+namespace kitchenLib.uiLib {
+	public static class ItemIcon{
+		public static Sprite getIcon(Object obj) {
+			return obj as Sprite;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace mapLib
+{
+    public enum DoorType
+    {
+        conventional,
+        bonus
+    }
+}

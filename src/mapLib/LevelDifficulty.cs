@@ -1,0 +1,9 @@
+namespace mapLib
+{
+    public enum LevelDifficulty
+    {
+        Easy, 
+        Normal,
+        Hard
+    }
+}

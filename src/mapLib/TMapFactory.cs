@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace mapLib
+{
+    public class TMapFactory : Factory<int, TMap>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace sound
+{
+    public class SoundVO
+    {
+        public bool shop;
+        public bool ingame;
+        public bool training;
+        public bool lose;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace tutorialLib
+{
+    public enum TutorialClickTypes
+    {
+        NoneClick,
+        OnPointerClick,
+        OnPointerUp,
+        OnPointerDown
+    }
+}

@@ -1,0 +1,9 @@
+namespace utils
+{
+    public enum TimeHelperType
+    {
+        BankViewHelper,
+        LotteryExchangeHelper,
+        LotteryIconHelper
+    }
+}
