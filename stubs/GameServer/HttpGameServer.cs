@@ -1,0 +1,145 @@
+// Stand-in for the game's HTTP server: answers, on 127.0.0.1, the WHITE_LIST routes (Net/RequestPrefix.cs) that a job
+// calls, in the {"response": {...}} envelope the game parses, from its own small state kept in the data folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public class HttpGameServer
+	{
+		public const int PORT = 8765;
+		private readonly HttpListener _listener = new HttpListener();
+		private readonly string _resources;
+		private readonly string _stateFile;
+		private readonly JObject _state;
+		private readonly string _base;
+
+		public HttpGameServer(string resourcesDir, string dataDir, int port = PORT)
+		{
+			_resources = resourcesDir;
+			_base = "http://127.0.0.1:" + port;
+			Directory.CreateDirectory(dataDir);
+			_stateFile = Path.Combine(dataDir, "server.json");
+			_state = File.Exists(_stateFile) ? JObject.Parse(File.ReadAllText(_stateFile)) : new JObject();
+			_listener.Prefixes.Add(_base + "/");
+		}
+
+		public void start()
+		{
+			_listener.Start();
+			new Thread(() =>
+			{
+				while (_listener.IsListening)
+				{
+					HttpListenerContext context;
+					try { context = _listener.GetContext(); } catch (Exception) { return; }
+					try { answer(context); } catch (Exception e) { Console.WriteLine("[GameServer] " + e.Message); context.Response.StatusCode = 500; context.Response.Close(); }
+				}
+			}) { IsBackground = true }.Start();
+		}
+
+		public void stop()
+		{
+			_listener.Stop();
+		}
+
+		private void answer(HttpListenerContext context)
+		{
+			var path = context.Request.Url.AbsolutePath;
+			var form = readForm(context.Request);
+			if (path.StartsWith("/static/"))
+			{
+				var file = Path.Combine(_resources, "defaultConfig", path.Substring("/static/xml/".Length));
+				if (File.Exists(file)) { send(context, File.ReadAllText(file)); return; }
+				context.Response.StatusCode = 404; context.Response.Close(); return;
+			}
+			JToken response;
+			lock (_state)
+			{
+				response = route(path, form);
+				File.WriteAllText(_stateFile, _state.ToString());
+			}
+			send(context, response == null ? "{\"response\":{\"errorCode\":404}}" : new JObject { ["response"] = response }.ToString(Newtonsoft.Json.Formatting.None));
+		}
+
+		private JToken route(string path, Dictionary<string, string> form)
+		{
+			switch (path)
+			{
+				case "/mo/v":
+					var dir = Path.Combine(_resources, "defaultConfig");
+					var files = Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories) : new string[0];
+					return new JObject
+					{
+						["w"] = new JArray(files.OrderBy(f => f).Select(f => new JObject { ["p"] = "xml/" + Path.GetRelativePath(dir, f).Replace('\\', '/'), ["e"] = 1 })),
+						["u"] = _base + "/static/",
+						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = "0.0.0", ["URL_FOR_LOGGING"] = _base + "/mo/lo" }
+					};
+				case "/mo/p":
+					var flashvars = JObject.Parse(File.ReadAllText(Path.Combine(_resources, "Config", "flashvars", "flashvars.json")));
+					return new JObject { ["init"] = flashvars["init"], ["auth"] = flashvars["auth"] ?? new JObject() };
+				case "/mo/lo":
+				case "/mo/l":
+					Console.WriteLine("[GameServer] logs received: " + form.Sum(kv => kv.Value.Length) + " chars");
+					return new JObject();
+				case "/d/gd":
+					return new JObject { ["da"] = daily(form) };
+				case "/d/r":
+					var da = daily(form);
+					if (!dayOver((long)da["drt"]))
+						return new JObject { ["errorCode"] = 1 };
+					da["d"] = (int)da["d"] % 7 + 1;
+					da["drt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					return new JObject { ["da"] = da };
+			}
+			return null;
+		}
+
+		// The daily bonus of a player: "d" the day (1..7) to take next, "drt" when the last one was taken (unix seconds).
+		private JObject daily(Dictionary<string, string> form)
+		{
+			form.TryGetValue("sid", out var sid);
+			var key = "daily_" + (sid ?? "");
+			if (_state[key] == null)
+				_state[key] = new JObject { ["d"] = 1, ["drt"] = 0L };
+			return (JObject)_state[key];
+		}
+
+		private static bool dayOver(long unixTime)
+		{
+			var taken = DateTimeOffset.FromUnixTimeSeconds(unixTime).UtcDateTime.Date;
+			return DateTime.UtcNow.Date > taken;
+		}
+
+		private static Dictionary<string, string> readForm(HttpListenerRequest request)
+		{
+			var res = new Dictionary<string, string>();
+			var query = request.Url.Query.TrimStart('?');
+			string body = "";
+			if (request.HasEntityBody)
+				using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+					body = reader.ReadToEnd();
+			foreach (var pair in (query + "&" + body).Split('&', StringSplitOptions.RemoveEmptyEntries))
+			{
+				var kv = pair.Split('=', 2);
+				res[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "";
+			}
+			return res;
+		}
+
+		private static void send(HttpListenerContext context, string text)
+		{
+			var bytes = Encoding.UTF8.GetBytes(text);
+			context.Response.ContentType = "application/json";
+			context.Response.ContentLength64 = bytes.Length;
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+	}
+}
