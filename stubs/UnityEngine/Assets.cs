@@ -1,0 +1,222 @@
+// Stand-in for Unity's assets and UnityEngine.Resources: text files and prefab recipes read from a folder, blank placeholder art.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public TextAsset() { }
+		public TextAsset(string text) { bytes = System.Text.Encoding.UTF8.GetBytes(text); }
+		public byte[] bytes { get; internal set; } = new byte[0];
+		public string text => System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
+		public override string ToString() => text;
+	}
+
+	public class Texture : Object
+	{
+		public int width { get; protected set; } = 1;
+		public int height { get; protected set; } = 1;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+		internal Texture2D() { }
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; } = new Texture2D(1, 1);
+		public Rect rect { get; private set; } = new Rect(0, 0, 1, 1);
+		public Vector2 pivot { get; private set; }
+		public float pixelsPerUnit { get; private set; } = 100;
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
+			new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name };
+	}
+
+	public class Material : Object
+	{
+		public Shader shader { get; set; }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source?.shader; }
+		internal Material() { }
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) => new Shader { name = name };
+	}
+
+	public class AudioClip : Object
+	{
+		public float length => 0;
+	}
+
+	public class Font : Object { }
+
+	public class AnimationClip : Object
+	{
+		public float length { get; set; }
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	public static class Resources
+	{
+		internal static string _folder = "Resources";
+		private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
+		private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+		private static readonly Type[] _art = { typeof(Sprite), typeof(Texture2D), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Font), typeof(AnimationClip) };
+
+		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+		public static Object Load(string path) => Load(path, typeof(Object));
+
+		public static Object Load(string path, Type type)
+		{
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = loadPrefab(path);
+				if (prefab != null) return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
+				if (type != typeof(Object)) return null;
+			}
+			if (type == typeof(Object) || type == typeof(TextAsset))
+			{
+				string file = findFile(path);
+				if (file != null) return new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
+				return null;
+			}
+			return placeholder(type, Path.GetFileName(path));
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+
+		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type), _done = true };
+
+		public static void UnloadAsset(Object asset) { }
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { _done = true };
+
+		private static string findFile(string path)
+		{
+			string dir = Path.Combine(_folder, Path.GetDirectoryName(path) ?? "");
+			if (!Directory.Exists(dir)) return null;
+			string name = Path.GetFileName(path);
+			return Directory.GetFiles(dir, name + ".*").Where(f => !f.EndsWith(".prefab.json") && !f.EndsWith(".meta"))
+				.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+		}
+
+		// A blank stand-in for missing art (sprites, textures, sounds, materials, fonts).
+		internal static Object placeholder(Type type, string name)
+		{
+			if (type.IsAbstract || !_art.Any(a => a.IsAssignableFrom(type))) return null;
+			var o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+
+		internal static Type findType(string name)
+		{
+			if (!_types.TryGetValue(name, out Type t))
+				_types[name] = t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
+			return t;
+		}
+
+		// Builds (once) the inactive template object of the recipe <folder>/<path>.prefab.json.
+		private static GameObject loadPrefab(string path)
+		{
+			if (_prefabs.TryGetValue(path, out GameObject cached) && cached != null) return cached;
+			string file = Path.Combine(_folder, path + ".prefab.json");
+			if (!File.Exists(file)) return null;
+			JObject recipe = JObject.Parse(File.ReadAllText(file));
+			GameObject go = newObject(Path.GetFileName(path), null);
+			go._isAsset = true;
+			var path2 = new HashSet<Type>();
+			var added = new List<Component>();
+			foreach (string typeName in recipe["components"]?.Values<string>() ?? new string[0])
+			{
+				Type t = findType(typeName);
+				if (t == null) Debug.LogError("Prefab " + path + ": no type " + typeName);
+				else
+				{
+					added.Add(go.AddComponent(t));
+					path2.Add(t);
+				}
+			}
+			foreach (Component c in added) fill(c, path2);
+			if (recipe["onClick"] is JObject clicks && added.Count > 0)
+			{
+				foreach (var pair in clicks)
+				{
+					GameObject target = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? go;
+					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
+					button.onClick.addPersistent(added[0], (string)pair.Value);
+				}
+			}
+			return _prefabs[path] = go;
+		}
+
+		private static GameObject newObject(string name, Transform parent)
+		{
+			Headless._building = true;
+			var go = new GameObject(name);
+			Headless._building = false;
+			go.transform.SetParent(parent, false);
+			return go;
+		}
+
+		// Fills each empty serialized field of an engine-object type with a blank placeholder, without looping.
+		private static void fill(Component c, HashSet<Type> path)
+		{
+			foreach (var f in Headless.serializedFields(c.GetType(), false))
+			{
+				Type ft = f.FieldType;
+				if (!typeof(Object).IsAssignableFrom(ft) || f.GetValue(c) as Object != null) continue;
+				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, c.transform));
+				else if (typeof(Component).IsAssignableFrom(ft))
+				{
+					if (ft.IsAbstract || path.Contains(ft)) continue;
+					Component child = newObject(f.Name, c.transform).AddComponent(ft);
+					f.SetValue(c, child);
+					path.Add(ft);
+					fill(child, path);
+					path.Remove(ft);
+				}
+				else f.SetValue(c, placeholder(ft, f.Name));
+			}
+		}
+	}
+
+	public class AssetBundle : Object
+	{
+		public static AssetBundleCreateRequest LoadFromFileAsync(string path) =>
+			new AssetBundleCreateRequest { assetBundle = File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null, _done = true };
+
+		// Bundles carry no content here: an asset asked of one is missing.
+		public Object LoadAsset(string name) => null;
+		public T LoadAsset<T>(string name) where T : Object => null;
+		public AssetBundleRequest LoadAssetAsync(string name) => new AssetBundleRequest { _done = true };
+	}
+
+	public class AssetBundleCreateRequest : AsyncOperation
+	{
+		public AssetBundle assetBundle { get; internal set; }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+}
