@@ -38,6 +38,7 @@ namespace UnityEngine
 		public Rect rect { get; private set; } = new Rect(0, 0, 1, 1);
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100;
+		public Bounds bounds => new Bounds(Vector3.zero, rect.size / pixelsPerUnit);
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
 			new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name };

@@ -48,6 +48,7 @@ namespace UnityEngine
 		internal string _name;
 		internal float _time;
 		public bool IsName(string name) => _name == name;
+		public bool IsTag(string tag) => false;
 		public float normalizedTime => _time;
 		public float length => 0f;
 	}

@@ -281,6 +281,15 @@ namespace UnityEngine
 		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
+	public struct Bounds
+	{
+		public Vector3 center, size;
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		public Vector3 extents => size * 0.5f;
+		public Vector3 min => center - extents;
+		public Vector3 max => center + extents;
+	}
+
 	public struct LayerMask
 	{
 		public int value;

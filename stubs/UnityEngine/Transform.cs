@@ -119,6 +119,8 @@ namespace UnityEngine
 			return new Vector3(div(v.x, localScale.x), div(v.y, localScale.y), div(v.z, localScale.z));
 		}
 
+		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+
 		private static float div(float a, float b) => b == 0 ? 0 : a / b;
 
 		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
