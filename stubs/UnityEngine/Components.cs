@@ -176,3 +176,21 @@ namespace UnityEngine.Rendering
 		public string sortingLayerName { get; set; } = "Default";
 	}
 }
+
+namespace UnityEngine
+{
+	// Java exists only on Android: creating a Java object fails here, as it does off-device.
+	public class AndroidJavaObject
+	{
+		public AndroidJavaObject(string className, params object[] args) => throw new PlatformNotSupportedException("AndroidJavaObject " + className + ": Java is only available on Android");
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) => default;
+		public T GetStatic<T>(string fieldName) => default;
+		public T CallStatic<T>(string methodName, params object[] args) => default;
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}
