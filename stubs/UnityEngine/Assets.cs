@@ -184,7 +184,14 @@ namespace UnityEngine
 			foreach (var f in Headless.serializedFields(c.GetType(), false))
 			{
 				Type ft = f.FieldType;
-				if (!typeof(Object).IsAssignableFrom(ft) || f.GetValue(c) as Object != null) continue;
+				object value = f.GetValue(c);
+				if (value == null && !typeof(Object).IsAssignableFrom(ft))
+				{
+					// Unity's deserialization never leaves a serialized string, array, list or class null.
+					f.SetValue(c, ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true));
+					continue;
+				}
+				if (!typeof(Object).IsAssignableFrom(ft) || value as Object != null) continue;
 				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, c.transform));
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{

@@ -95,9 +95,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1280;
-		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 160;
+		public static int width => 1280;
+		public static int height => 720;
+		public static float dpi => 160;
 		public static int sleepTimeout { get; set; }
 	}
 
@@ -109,7 +109,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static Vector3 mousePosition { get; set; }
+		public static Vector3 mousePosition { get; internal set; }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool GetMouseButtonDown(int button) => false;
 		public static bool GetMouseButtonUp(int button) => false;

@@ -116,6 +116,7 @@ namespace UnityEngine
 			if (!go.activeInHierarchy) return;
 			foreach (Component c in go._components.ToArray())
 			{
+				if (!go.activeInHierarchy) return;
 				if (!(c is MonoBehaviour mb) || mb._destroyed) continue;
 				if (!mb._awoken) awaken(mb);
 				else if (mb.enabled) mb.callMessage("OnEnable");
@@ -147,6 +148,7 @@ namespace UnityEngine
 			if (obj is GameObject go)
 			{
 				deactivating(go);
+				go._activeSelf = false;
 				foreach (Transform child in go.transform._children.ToArray()) destroyNow(child.gameObject);
 				foreach (Component c in go._components.ToArray()) destroyComponent(c);
 				go.transform._destroyed = true;
@@ -306,10 +308,24 @@ namespace UnityEngine
 			var data = new PointerEventData(EventSystem.current) { pointerPress = go, position = go.transform.position };
 			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
 			bool handled = false;
-			foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) { h.OnPointerDown(data); handled = true; }
-			foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) { h.OnPointerUp(data); handled = true; }
-			foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) { h.OnPointerClick(data); handled = true; }
+			foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) handled |= send(() => h.OnPointerDown(data));
+			foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) handled |= send(() => h.OnPointerUp(data));
+			foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) handled |= send(() => h.OnPointerClick(data));
 			return handled;
+		}
+
+		// Runs one event handler; an exception is logged, as the event system does.
+		private static bool send(Action handler)
+		{
+			try
+			{
+				handler();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+			return true;
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !(o is null) && !o._destroyed;
-		public override bool Equals(object o) => o is Object u ? this == u : o == null && _destroyed;
+		public override bool Equals(object o) => ReferenceEquals(this, o) || o == null && _destroyed;
 		public override int GetHashCode() => _id;
 		public override string ToString() => _name + " (" + GetType().FullName + ")";
 
