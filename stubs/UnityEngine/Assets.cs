@@ -46,9 +46,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader { get; set; }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source?.shader; }
+		public Material(Shader shader) { name = shader?.name; }
 		internal Material() { }
 	}
 
@@ -196,7 +194,10 @@ namespace UnityEngine
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
 					if (ft.IsAbstract || path.Contains(ft)) continue;
-					Component child = newObject(f.Name, c.transform).AddComponent(ft);
+					GameObject holder = newObject(f.Name, c.transform);
+					// A placeholder button or toggle gets the Image that Unity's UI menu gives one.
+					if (typeof(UI.Selectable).IsAssignableFrom(ft)) holder.AddComponent<UI.Image>();
+					Component child = holder.AddComponent(ft);
 					f.SetValue(c, child);
 					path.Add(ft);
 					fill(child, path);

@@ -11,7 +11,6 @@ namespace UnityEngine
 			Headless.sceneObjects().Where(g => g.activeInHierarchy && g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
 		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; } = true;
 
 		private float unitsPerPixel => 2f * orthographicSize / Screen.height;
 
@@ -39,8 +38,6 @@ namespace UnityEngine
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha { get; set; } = 1f;
-		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 
 	public struct AnimatorStateInfo
@@ -58,7 +55,6 @@ namespace UnityEngine
 		private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 		private string _state = "";
 		private float _stateStart;
-		public float speed { get; set; } = 1f;
 
 		public void Play(string stateName)
 		{
@@ -68,13 +64,9 @@ namespace UnityEngine
 
 		public void StopPlayback() { }
 		public void SetTrigger(string name) => _parameters[name] = true;
-		public void ResetTrigger(string name) => _parameters.Remove(name);
 		public void SetBool(string name, bool value) => _parameters[name] = value;
 		public bool GetBool(string name) => _parameters.TryGetValue(name, out object v) && v is bool b && b;
 		public void SetFloat(string name, float value) => _parameters[name] = value;
-		public float GetFloat(string name) => _parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-		public void SetInteger(string name, int value) => _parameters[name] = value;
-		public int GetInteger(string name) => _parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
 
 		// No clips are played here: the current state counts as finished.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { _name = _state, _time = 1f };
@@ -90,7 +82,6 @@ namespace UnityEngine
 		public bool isPlaying => _playing && loop && clip != null;
 		public void Play() => _playing = true;
 		public void Stop() => _playing = false;
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class Renderer : Component
@@ -139,24 +130,20 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider2D : Behaviour
-	{
-		public float radius { get; set; }
-	}
+	public class Collider2D : Behaviour { }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity { get; set; }
-		public float mass { get; set; } = 1f;
-		public void AddForce(Vector2 force) => velocity += force / mass;
+		public void AddForce(Vector2 force) => velocity += force;
 	}
 
 	public static class Physics2D
 	{
-		// Colliders whose object lies within the circle (layer masks are not modelled).
+		// Colliders whose object's position lies within the circle (shapes and layer masks are not modelled).
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
 			Headless.sceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>())
-				.Where(c => c.enabled && Vector2.Distance(c.transform.position, point) <= radius + c.radius).ToArray();
+				.Where(c => c.enabled && Vector2.Distance(c.transform.position, point) <= radius).ToArray();
 	}
 
 	public static class Gizmos

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
@@ -22,7 +21,6 @@ namespace UnityEngine
 			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 		}
 	}
@@ -33,7 +31,7 @@ namespace UnityEngine
 	{
 		private static void write(LogType type, string message, string stack = "")
 		{
-			Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
+			Console.WriteLine((type == LogType.Log ? message : type + ": " + message) + (stack == "" ? "" : "\n" + stack));
 			Application.raiseLog(message, stack, type);
 		}
 
@@ -76,7 +74,6 @@ namespace UnityEngine
 		public static string dataPath => folder("data");
 
 		public static RuntimePlatform platform => RuntimePlatform.LinuxEditor;
-		public static bool isEditor => true;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static ApplicationSandboxType sandboxType => ApplicationSandboxType.NotSandboxed;
@@ -99,12 +96,6 @@ namespace UnityEngine
 		public static int height => 720;
 		public static float dpi => 160;
 		public static int sleepTimeout { get; set; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Input

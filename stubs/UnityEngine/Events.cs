@@ -29,7 +29,6 @@ namespace UnityEngine.Events
 		protected void add(Delegate d) => _listeners.Add(d);
 		protected void remove(Delegate d) => _listeners.Remove(d);
 		public void RemoveAllListeners() => _listeners.Clear();
-		public int GetPersistentEventCount() => _persistent.Count;
 
 		protected void invoke(params object[] args)
 		{

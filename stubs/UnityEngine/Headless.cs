@@ -37,7 +37,7 @@ namespace UnityEngine
 		/// <summary>Runs frames of 1/30 s for the given simulated seconds.</summary>
 		public static void run(float seconds)
 		{
-			for (float t = 0; t < seconds; t += 1f / 30) step(1f / 30);
+			for (int i = (int)Math.Round(seconds * 30); i > 0; i--) step(1f / 30);
 		}
 
 		/// <summary>Runs one frame: Start, Update, invokes, coroutines, LateUpdate, end of frame, destruction.</summary>
@@ -208,7 +208,7 @@ namespace UnityEngine
 		private static GameObject cloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			_building = true;
-			var go = new GameObject(src.name) { _isAsset = true, _activeSelf = src._activeSelf, tag = src.tag, layer = src.layer };
+			var go = new GameObject(src.name) { _isAsset = true, _activeSelf = src._activeSelf, tag = src.tag };
 			_building = false;
 			map[src] = go;
 			map[src.transform] = go.transform;

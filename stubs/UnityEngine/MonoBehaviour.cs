@@ -107,7 +107,6 @@ namespace UnityEngine
 		public bool isDone => _done;
 		public float progress => _done ? 1f : 0.9f;
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 
 		public event Action<AsyncOperation> completed
 		{

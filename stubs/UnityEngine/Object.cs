@@ -13,7 +13,6 @@ namespace UnityEngine
 		private string _name = "";
 
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => _id;
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -127,7 +126,6 @@ namespace UnityEngine
 		public Transform transform => _transform;
 		public GameObject gameObject => this;
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public bool CompareTag(string t) => tag == t;
 		public bool activeSelf => _activeSelf;
 		public bool activeInHierarchy => _activeSelf && !_destroyed && (_transform.parent == null ? !_isAsset : _transform.parent.gameObject.activeInHierarchy);

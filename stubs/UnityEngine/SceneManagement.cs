@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool isLoaded => name != null;
 	}
 
 	public static class SceneManager

@@ -60,7 +60,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent == null) return;
@@ -69,12 +68,6 @@ namespace UnityEngine
 		}
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (t == p) return true;
-			return false;
-		}
 
 		public Quaternion rotation
 		{
@@ -88,14 +81,6 @@ namespace UnityEngine
 			set => rotation = Quaternion.Euler(value);
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get => localRotation.eulerAngles;
-			set => localRotation = Quaternion.Euler(value);
-		}
-
-		public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
-
 		public Vector3 position
 		{
 			get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
@@ -104,7 +89,6 @@ namespace UnityEngine
 
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -125,13 +109,10 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Translate(Vector3 v) => localPosition += v;
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 
@@ -146,11 +127,6 @@ namespace UnityEngine
 			get
 			{
 				Vector2 size = sizeDelta;
-				if (parent is RectTransform p)
-				{
-					Vector2 ps = p.rect.size;
-					size += new Vector2(ps.x * (anchorMax.x - anchorMin.x), ps.y * (anchorMax.y - anchorMin.y));
-				}
 				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
 		}

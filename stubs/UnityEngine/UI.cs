@@ -45,23 +45,18 @@ namespace UnityEngine.UI
 
 		public Rect GetPixelAdjustedRect() => rectTransform.rect;
 		public virtual void SetNativeSize() { }
-		public virtual void SetAllDirty() { }
 		protected virtual void OnPopulateMesh(VertexHelper vh) { }
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-		public bool maskable { get; set; } = true;
-	}
+
+
+	public class MaskableGraphic : Graphic { }
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-
 		public Sprite sprite { get; set; }
 		public Sprite overrideSprite { get => _override ?? sprite; set => _override = value; }
 		private Sprite _override;
-		public Type type { get; set; }
 		public float fillAmount { get; set; } = 1f;
 		public bool preserveAspect { get; set; }
 		public float alphaHitTestMinimumThreshold { get; set; }
@@ -76,7 +71,6 @@ namespace UnityEngine.UI
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture { get; set; }
-		public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
 		public override Texture mainTexture => texture;
 
 		public override void SetNativeSize()
@@ -88,21 +82,14 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text { get; set; } = "";
-		public Font font { get; set; }
-		public int fontSize { get; set; } = 14;
-		public TextAnchor alignment { get; set; }
-		public bool resizeTextForBestFit { get; set; }
 		public int resizeTextMaxSize { get; set; } = 40;
-		public int resizeTextMinSize { get; set; } = 10;
-		public bool supportRichText { get; set; } = true;
 	}
 
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
-		public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
-		public virtual bool IsInteractable() => interactable;
+		private Image _image;
+		public Image image { get => _image ?? GetComponent<Image>(); set => _image = value; }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -116,7 +103,7 @@ namespace UnityEngine.UI
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+			if (IsActive() && interactable) m_OnClick.Invoke();
 		}
 	}
 
@@ -127,7 +114,6 @@ namespace UnityEngine.UI
 
 		[SerializeField] private bool m_IsOn;
 		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		public ToggleGroup group { get; set; }
 
 		public bool isOn
 		{
@@ -136,20 +122,15 @@ namespace UnityEngine.UI
 			{
 				if (m_IsOn == value) return;
 				m_IsOn = value;
-				if (value && group != null)
-					foreach (Toggle t in group.GetComponentsInChildren<Toggle>(true))
-						if (t != this && t.group == group) t.isOn = false;
 				onValueChanged.Invoke(value);
 			}
 		}
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (IsActive() && IsInteractable()) isOn = !isOn;
+			if (IsActive() && interactable) isOn = !isOn;
 		}
 	}
-
-	public class ToggleGroup : UIBehaviour { }
 
 	public class Slider : Selectable
 	{
@@ -158,15 +139,13 @@ namespace UnityEngine.UI
 
 		[SerializeField] private float m_Value;
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public float minValue { get; set; }
-		public float maxValue { get; set; } = 1f;
 
 		public float value
 		{
 			get => m_Value;
 			set
 			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
+				float v = Mathf.Clamp01(value);
 				if (v == m_Value) return;
 				m_Value = v;
 				onValueChanged.Invoke(v);
@@ -180,11 +159,6 @@ namespace UnityEngine.UI
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
 		private Vector2 _normalized;
-		public RectTransform content { get; set; }
-		public RectTransform viewport { get; set; }
-		public bool horizontal { get; set; } = true;
-		public bool vertical { get; set; } = true;
-		public Vector2 velocity { get; set; }
 		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
 		public Vector2 normalizedPosition
@@ -197,9 +171,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public float horizontalNormalizedPosition { get => _normalized.x; set => normalizedPosition = new Vector2(value, _normalized.y); }
-		public float verticalNormalizedPosition { get => _normalized.y; set => normalizedPosition = new Vector2(_normalized.x, value); }
-		public void StopMovement() => velocity = Vector2.zero;
 	}
 
 	public class InputField : Selectable
@@ -213,8 +184,6 @@ namespace UnityEngine.UI
 		[SerializeField] private string m_Text = "";
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-		public int characterLimit { get; set; }
-		public bool isFocused { get; private set; }
 
 		public string text
 		{
@@ -222,20 +191,15 @@ namespace UnityEngine.UI
 			set
 			{
 				string v = value ?? "";
-				if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
 				if (v == m_Text) return;
 				m_Text = v;
 				onValueChanged.Invoke(v);
 			}
 		}
 
-		public void ActivateInputField() => isFocused = true;
+		public void ActivateInputField() { }
 
-		public void DeactivateInputField()
-		{
-			isFocused = false;
-			onEndEdit.Invoke(m_Text);
-		}
+		public void DeactivateInputField() => onEndEdit.Invoke(m_Text);
 	}
 
 	public class Mask : UIBehaviour
@@ -246,12 +210,10 @@ namespace UnityEngine.UI
 	public class LayoutGroup : UIBehaviour
 	{
 		public TextAnchor childAlignment { get; set; }
-		public RectOffset padding { get; set; } = new RectOffset();
 	}
 
 	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
-		public float spacing { get; set; }
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -259,8 +221,6 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-		public Vector2 spacing { get; set; }
 	}
 
 	public class BaseMeshEffect : UIBehaviour
@@ -274,12 +234,4 @@ namespace UnityEngine.UI
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	public class RectOffset
-	{
-		public int left { get; set; }
-		public int right { get; set; }
-		public int top { get; set; }
-		public int bottom { get; set; }
-	}
 }

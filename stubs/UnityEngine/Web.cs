@@ -18,7 +18,6 @@ namespace UnityEngine
 			public byte[] bytes = new byte[0];
 			public long code;
 			public string error;
-			public Dictionary<string, string> headers = new Dictionary<string, string>();
 		}
 
 		private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -69,7 +68,6 @@ namespace UnityEngine
 				{
 					res.code = (long)resp.StatusCode;
 					res.bytes = await resp.Content.ReadAsByteArrayAsync();
-					foreach (var h in resp.Headers.Concat(resp.Content.Headers)) res.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
 					if (!resp.IsSuccessStatusCode) res.error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 				}
 			}
@@ -90,21 +88,20 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
+			_url = url;
 			_task = Web.send(url, postData == null ? "GET" : "POST", postData, headers);
 		}
 
-		public string url { get; }
+		private readonly string _url;
 		public bool isDone => _task.IsCompleted;
 		public float progress => isDone ? 1f : 0f;
 		public override bool keepWaiting => !isDone;
 		public string error => isDone ? _task.Result.error : null;
 		public byte[] bytes => isDone ? _task.Result.bytes : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
-		public Dictionary<string, string> responseHeaders => isDone ? _task.Result.headers : new Dictionary<string, string>();
 
 		// Images are not decoded here: a blank texture stands in for a downloaded picture.
-		public Texture2D texture => _texture ?? (_texture = new Texture2D(1, 1) { name = url });
+		public Texture2D texture => _texture ?? (_texture = new Texture2D(1, 1) { name = _url });
 
 		// Asset bundles carry no content here.
 		public AssetBundle assetBundle => null;
