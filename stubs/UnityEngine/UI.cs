@@ -160,6 +160,7 @@ namespace UnityEngine.UI
 
 		private Vector2 _normalized;
 		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+		public float verticalNormalizedPosition { get => _normalized.y; set => normalizedPosition = new Vector2(_normalized.x, value); }
 
 		public Vector2 normalizedPosition
 		{
@@ -214,14 +215,13 @@ namespace UnityEngine.UI
 
 	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
+		public float spacing { get; set; }
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
-	public class GridLayoutGroup : LayoutGroup
-	{
-	}
+	public class GridLayoutGroup : LayoutGroup { }
 
 	public class BaseMeshEffect : UIBehaviour
 	{
