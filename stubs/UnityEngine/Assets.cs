@@ -159,7 +159,8 @@ namespace UnityEngine
 			{
 				foreach (var pair in clicks)
 				{
-					GameObject target = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? go;
+					GameObject target = pair.Key == "" || pair.Key == go.name ? go
+						: go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? placeholder(go, pair.Key, typeof(UI.Button));
 					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
 					button.onClick.addPersistent(added[0], (string)pair.Value);
 				}
@@ -174,6 +175,15 @@ namespace UnityEngine
 			Headless._building = false;
 			go.transform.SetParent(parent, false);
 			return go;
+		}
+
+		// A child object carrying a component of the type; a button or toggle gets the Image that Unity's UI menu gives one.
+		private static GameObject placeholder(GameObject parent, string name, Type component)
+		{
+			GameObject holder = newObject(name, parent.transform);
+			if (typeof(UI.Selectable).IsAssignableFrom(component)) holder.AddComponent<UI.Image>();
+			holder.AddComponent(component);
+			return holder;
 		}
 
 		// Fills each empty serialized field of an engine-object type with a blank placeholder, without looping.
@@ -194,10 +204,7 @@ namespace UnityEngine
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
 					if (ft.IsAbstract || path.Contains(ft)) continue;
-					GameObject holder = newObject(f.Name, c.transform);
-					// A placeholder button or toggle gets the Image that Unity's UI menu gives one.
-					if (typeof(UI.Selectable).IsAssignableFrom(ft)) holder.AddComponent<UI.Image>();
-					Component child = holder.AddComponent(ft);
+					Component child = placeholder(c.gameObject, f.Name, ft).GetComponent(ft);
 					f.SetValue(c, child);
 					path.Add(ft);
 					fill(child, path);
