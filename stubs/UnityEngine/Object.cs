@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !(o is null) && !o._destroyed;
 		public override bool Equals(object o) => ReferenceEquals(this, o) || o == null && _destroyed;
 		public override int GetHashCode() => _id;
-		public override string ToString() => _name + " (" + GetType().FullName + ")";
+		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) => Headless.destroyLater(obj, t);
@@ -37,13 +37,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)Headless.instantiate(original, null, true);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Headless.instantiate(original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Headless.instantiate(original, parent, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T res = (T)Headless.instantiate(original, null, true);
-			Transform t = res is GameObject g ? g.transform : (res as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return res;
-		}
 		public static Object Instantiate(Object original) => Headless.instantiate(original, null, true);
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -57,7 +50,7 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) res.Add(go);
 				foreach (Component c in go._components)
-					if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) res.Add(c);
+					if (type.IsInstanceOfType(c)) res.Add(c);
 			}
 			return res.ToArray();
 		}
