@@ -111,7 +111,7 @@ namespace Zenject
 			GameObject source = prefab as GameObject ?? ((Component)prefab).gameObject;
 			bool active = source.activeSelf;
 			source.SetActive(false);
-			GameObject gameObject = Object.Instantiate(source);
+			GameObject gameObject = Object.Instantiate(source, context());
 			source.SetActive(active);
 			InjectGameObject(gameObject);
 			gameObject.SetActive(active);
@@ -169,6 +169,7 @@ namespace Zenject
 			{
 				var gameObject = new GameObject(concrete.Name);
 				gameObject.SetActive(false);
+				gameObject.transform.SetParent(context(), false);
 				instance = gameObject.AddComponent(concrete);
 				onBuilt?.Invoke(instance);
 				injectMembers(instance, args);
@@ -255,19 +256,25 @@ namespace Zenject
 			return resolve(type, id, false);
 		}
 
-		internal void track(object instance)
+		// As under a ProjectContext, what the container creates lives under one DontDestroyOnLoad object, which also ticks.
+		private Transform context()
 		{
-			if (!(instance is ITickable tickable))
-			{
-				return;
-			}
 			if (_kernel == null)
 			{
-				var gameObject = new GameObject("ZenjectKernel");
+				var gameObject = new GameObject("ProjectContextObjects");
 				Object.DontDestroyOnLoad(gameObject);
 				_kernel = gameObject.AddComponent<TickableKernel>();
 			}
-			_kernel.tickables.Add(tickable);
+			return _kernel.transform;
+		}
+
+		internal void track(object instance)
+		{
+			if (instance is ITickable tickable)
+			{
+				context();
+				_kernel.tickables.Add(tickable);
+			}
 		}
 	}
 
