@@ -23,7 +23,7 @@ namespace Engine
 
         private IEnumerator loadSceneImp(string name, LoadSceneMode mode, AsyncProcess res)
         {
-            var ao = SceneManager.LoadSceneAsync(name, mode);
+            var ao = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(name, mode);
             
             while (!ao.isDone) {
                 res.progress = ao.progress;

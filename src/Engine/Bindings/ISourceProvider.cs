@@ -1,0 +1,7 @@
+namespace Engine.Bindings
+{
+    public interface ISourceProvider
+    {
+        object getSource(string name);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Engine.Bindings
+{
+    public enum SaveValueType
+    {
+        asInt,
+        asString
+    }
+}

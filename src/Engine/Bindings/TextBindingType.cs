@@ -1,0 +1,12 @@
+namespace Engine.Bindings
+{
+    public enum TextBindingType
+    {
+        simpleText,
+        formattedText,
+        formattedKey,
+        valueAsString,
+        localeTextPlusValue,
+        localeTextReplaceValue
+    }
+}

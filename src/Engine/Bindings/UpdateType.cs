@@ -1,0 +1,7 @@
+namespace Engine.Bindings
+{
+    public enum UpdateType
+    {
+        listenField
+    }
+}

@@ -1,0 +1,11 @@
+namespace Engine.Bindings
+{
+    public enum ValueSourceType
+    {
+        model,
+        view,
+        presenter,
+        sourceProvider,
+        none
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Engine.Guid {
+
+    public interface IAdvertisingIdentifierProvider {
+        bool getGuidAsync(Action<string, bool, string> callback);
+    }
+}

@@ -1,0 +1,6 @@
+namespace Engine.Guid {
+
+    public interface IUserGuidProvider {
+        string getGuid();
+    }
+}

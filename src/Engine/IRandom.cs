@@ -1,0 +1,7 @@
+namespace Engine
+{
+    public interface IRandom
+    {
+        int Range(int from, int to);
+    }
+}

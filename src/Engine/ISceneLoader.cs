@@ -1,0 +1,9 @@
+using UnityEngine.SceneManagement;
+
+namespace Engine
+{
+    public interface ISceneLoader
+    {
+        AsyncProcess loadScene(string name, LoadSceneMode mode);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Engine.Net {
+
+    public interface IReachability {
+        bool isOnline();
+        bool isCellular();
+    }
+}

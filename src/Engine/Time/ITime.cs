@@ -1,0 +1,8 @@
+namespace Engine.Time
+{
+    public interface ITime
+    {
+        int getTimer();
+        int unixTimeStamp();
+    }
+}

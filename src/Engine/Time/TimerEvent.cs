@@ -1,0 +1,8 @@
+namespace Engine.Time
+{
+    public enum TimerEvent
+    {
+        TIMER,
+        TIMER_COMPLETE
+    }
+}
