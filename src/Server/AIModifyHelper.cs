@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using externalLib;
 using UnityEngine;
 using LitJson;
-using Server.utils;
+using utils;
 
 namespace Server
 {

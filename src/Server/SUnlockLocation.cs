@@ -24,7 +24,7 @@ namespace Server
 
 			JsonData mainRewardJson = new JsonData ();
 			mainRewardJson.SetJsonType (JsonType.Array);
-			JsonData serUnlockLevels = LocalServer.instance.user.getUnlockLevels ();
+			JsonData serUnlockLevels = (JsonData)LocalServer.instance.user.getUnlockLevels ();
 			if (serUnlockLevels != null) {
 				foreach(JsonData item in Json.ToObject(Json.ToJson(serUnlockLevels, false, false))){
 					mainRewardJson.Add (item);

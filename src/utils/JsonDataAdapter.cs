@@ -27,7 +27,7 @@ namespace utils
 		/// <summary>
 		/// The items of an array or the values of an object; nothing for any other value.
 		/// </summary>
-		public static JsonData[] toArray(JsonData data)
+		public static JsonData[] toArray(this JsonData data)
 		{
 			if (data == null || !(data.IsArray || data.IsObject))
 			{
