@@ -57,13 +57,14 @@ namespace LitJson
 			}
 		}
 
-		// As LitJson: a property with a setter of any visibility is filled.
+		// As LitJson: a property with a setter of any visibility is filled. Delegates are not data and are left out.
 		private class MemberResolver : DefaultContractResolver
 		{
 			protected override JsonProperty CreateProperty(MemberInfo member, NJ.MemberSerialization memberSerialization)
 			{
 				JsonProperty property = base.CreateProperty(member, memberSerialization);
 				if (member is PropertyInfo info && info.SetMethod != null) property.Writable = true;
+				if (typeof(Delegate).IsAssignableFrom(property.PropertyType)) property.Ignored = true;
 				return property;
 			}
 		}
