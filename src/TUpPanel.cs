@@ -9,7 +9,6 @@ using Net;
 using UnityEngine;
 using UnityEngine.UI;
 using app;
-using DevToDev.Analytics;
 using Server;
 using Services;
 using ui;
