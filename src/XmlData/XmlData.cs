@@ -1,0 +1,4 @@
+// The namespace IngameBoosterPanel.cs imports (using XmlData;); no type of it is used.
+namespace XmlData
+{
+}

@@ -1,0 +1,18 @@
+using Engine;
+using Engine.Cache;
+using Engine.FileSystem;
+
+namespace Xmls
+{
+	public class BannersXmlWrapper : XmlWrapper
+	{
+		public BannersXmlWrapper(IFileCache fileCache) : base(fileCache, "banners.xml")
+		{
+		}
+
+		public void load()
+		{
+			read();
+		}
+	}
+}

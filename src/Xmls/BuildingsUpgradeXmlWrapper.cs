@@ -1,0 +1,18 @@
+using Engine;
+using Engine.Cache;
+using Engine.FileSystem;
+
+namespace Xmls
+{
+	public class BuildingsUpgradeXmlWrapper : XmlWrapper
+	{
+		public BuildingsUpgradeXmlWrapper(IFileCache fileCache) : base(fileCache, "buildings_upgrade.xml")
+		{
+		}
+
+		public void Load()
+		{
+			read();
+		}
+	}
+}

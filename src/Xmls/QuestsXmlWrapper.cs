@@ -1,0 +1,18 @@
+using Engine;
+using Engine.Cache;
+using Engine.FileSystem;
+
+namespace Xmls
+{
+	public class QuestsXmlWrapper : XmlWrapper
+	{
+		public QuestsXmlWrapper(IFileCache fileCache) : base(fileCache, "quests.xml")
+		{
+		}
+
+		public void Load()
+		{
+			read();
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System.Xml;
+using Engine;
+using Engine.Cache;
+using Engine.FileSystem;
+
+namespace Xmls
+{
+	public class TasksXmlWrapper : XmlWrapper
+	{
+		public TasksXmlWrapper(IFileCache fileCache) : base(fileCache, "tasks.xml")
+		{
+		}
+
+		public void Load()
+		{
+			read();
+		}
+
+		public XmlNode TasksNode => root;
+	}
+}

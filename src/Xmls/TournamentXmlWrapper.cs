@@ -1,0 +1,24 @@
+using Engine;
+using Engine.Cache;
+using Engine.FileSystem;
+using utils;
+
+namespace Xmls
+{
+	public class TournamentXmlWrapper : XmlWrapper
+	{
+		public TournamentXmlWrapper(IFileCache fileCache) : base(fileCache, "tournament.xml")
+		{
+		}
+
+		public void load()
+		{
+			read();
+		}
+
+		public double getTourAttribute(string name)
+		{
+			return root.attrAsDouble(name);
+		}
+	}
+}
