@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Engine
+{
+    public interface IUIView
+    {
+        Transform transform { get; }
+    }
+}

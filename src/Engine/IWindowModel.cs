@@ -1,0 +1,9 @@
+namespace Engine
+{
+    public interface IWindowModel
+    {
+        void init();
+        void destroy();
+        void closeByTap();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Engine
+{
+    public interface IWindowPresenter
+    {
+        void init(IWindowModel model, IWindowView view);
+        void destroy();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Engine
+{
+    public interface IWindowView
+    {
+        GameObject getGameObject();
+        void init(IWindowPresenter presenter);
+    }
+}

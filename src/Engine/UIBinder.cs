@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+namespace Engine
+{
+    public class UIBinder
+    {
+        public class WindowBinding
+        {
+            public string window;
+            public string model;
+            public string presenter;
+            public string view;
+        }
+
+        private readonly Dictionary<Type, WindowBinding> _bindings = new Dictionary<Type, WindowBinding>();
+
+        public UIBinder(string configName, IResourceManager resourceManager)
+        {
+            foreach (var binding in Utils.loadObjectFromJson<List<WindowBinding>>(configName, resourceManager))
+            {
+                _bindings[Type.GetType(binding.window, true)] = binding;
+            }
+        }
+
+        public WindowBinding getBinding(Type windowType)
+        {
+            return _bindings[windowType];
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IIntroView : IWindowView
+    {
+    }
+}
