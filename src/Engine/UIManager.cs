@@ -36,7 +36,8 @@ namespace Engine
             var binding = _binder.getBinding(windowType);
             var model = (IWindowModel) _container.Instantiate(Type.GetType(binding.model, true));
             var presenter = (IWindowPresenter) _container.Instantiate(Type.GetType(binding.presenter, true));
-            var viewObject = _container.InstantiatePrefab(Resources.Load<GameObject>(binding.view), _uiView.transform);
+            var viewObject = _container.InstantiatePrefab(Resources.Load<GameObject>(binding.view));
+            viewObject.transform.SetParent(_uiView.transform, false);
             var view = viewObject.GetComponent<IWindowView>();
             var window = (Window) Activator.CreateInstance(windowType, model, view, presenter);
             window.depth = depth < 0 ? WINDOW_DEPTH.DEFAULT : depth;

@@ -4,9 +4,5 @@ namespace Engine
 {
     public class UIView : MonoBehaviour, IUIView
     {
-        private void Awake()
-        {
-            DontDestroyOnLoad(gameObject);
-        }
     }
 }
