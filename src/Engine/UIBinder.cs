@@ -17,7 +17,7 @@ namespace Engine
 
         public UIBinder(string configName, IResourceManager resourceManager)
         {
-            foreach (var binding in Utils.loadObjectFromJson<List<WindowBinding>>(configName, resourceManager))
+            foreach (var binding in Utils.loadObjectFromJson<WindowBinding[]>(configName, resourceManager))
             {
                 _bindings[Type.GetType(binding.window, true)] = binding;
             }
