@@ -7,8 +7,6 @@ using Engine.Net;
 using Engine.Guid;
 using Models;
 using UnityEngine;
-using HaremCommon;
-using Game.Model;
 
 namespace Net {
 	public class ServerFacade  : IServerFacade

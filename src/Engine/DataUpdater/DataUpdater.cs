@@ -2,20 +2,12 @@ using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using Core;
-using Core.Managers;
 using Engine.Cache;
 using Engine.Guid;
 using Engine.Net;
-using Engine.Services;
-using Engine.Services.Metrica;
 using externalLib;
-using gloabal;
 using LitJson;
 using Net;
-using OfflineMode;
-using Tools;
-using Engine.Net.Client;
 using utils;
 
 namespace Engine.DataUpdater {
@@ -112,7 +104,7 @@ namespace Engine.DataUpdater {
             succeeded = false;
             bool isOnline = false;
 
-            OnlineChecker.checkOnline(() => isOnline = true, verifyLocationShortCut: true);
+            OnlineChecker.checkOnline(() => isOnline = true, true);
 
             Debug.LogFormat("[ DATA UPDATER ] Start update configs, connection is online = {0}", isOnline);
 

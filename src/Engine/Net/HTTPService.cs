@@ -1,6 +1,4 @@
 using LitJson;
-using Engine.Dialogs;
-using Core.State;
 using System;
 using System.Collections;
 using System.Collections.Generic;
