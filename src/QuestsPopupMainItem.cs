@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Models;
-using Engine.Utils;
 using MyExceptions;
 using Engine;
 using app;

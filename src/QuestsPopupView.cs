@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Engine.Time;
-using Engine.Utils;
 using Models;
 using utils;
 using Zenject;

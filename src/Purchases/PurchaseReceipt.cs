@@ -7,7 +7,6 @@ using Engine;
 using Engine.Net;
 using Engine.Net.ServerMessage;
 using Engine.Net.ServerRequest;
-using Engine.Utils;
 using LitJson;
 using Models;
 using Payments;
