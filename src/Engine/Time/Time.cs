@@ -1,13 +1,13 @@
 namespace Engine.Time
 {
     /// <summary>
-    /// getTimer: milliseconds of game time since the start, unixTimeStamp: seconds since 1970 (UTC)
+    /// getTimer: milliseconds since the start, unixTimeStamp: seconds since 1970 (UTC)
     /// </summary>
     public class Time : ITime
     {
         public int getTimer()
         {
-            return (int)(UnityEngine.Time.time * 1000);
+            return (int)(UnityEngine.Time.realtimeSinceStartup * 1000);
         }
 
         public int unixTimeStamp()
