@@ -1,6 +1,4 @@
 using LitJson;
-using Engine.Dialogs;
-using Core.State;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +10,7 @@ namespace Engine.Net {
     /// очередь запросов и возможность запуска запроса сразу.
     /// </summary>
     public class HTTPService : IHTTPService {
+        public const int HTTPS = 3;
 
         [Inject]
         Server.ILocalServer _localServer;
