@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Engine;
 using Engine.Cache;
-using Engine.FileSystem;
 using utils;
 using Xmls;
 

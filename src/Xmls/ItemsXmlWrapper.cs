@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Engine;
 using Engine.Cache;
-using Engine.FileSystem;
 
 namespace Xmls
 {

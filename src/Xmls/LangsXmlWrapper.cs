@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
-using Engine;
 using Engine.Cache;
-using Engine.FileSystem;
 using utils;
 
 namespace Xmls

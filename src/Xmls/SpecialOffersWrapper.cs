@@ -1,7 +1,5 @@
 using System.Xml;
-using Engine;
 using Engine.Cache;
-using Engine.FileSystem;
 using LitJson;
 
 namespace Xmls

@@ -1,6 +1,4 @@
-using Engine;
 using Engine.Cache;
-using Engine.FileSystem;
 using utils;
 
 namespace Xmls
