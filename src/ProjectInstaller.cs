@@ -161,13 +161,13 @@ public class ProjectInstaller : MonoInstaller
 		#if UNITY_ANDROID
 		Container.Bind<IPurchaseValidator>().To<AndroidPurchaseValidator>().AsSingle();
 		#elif UNITY_IPHONE
-		Container.Bind<IPurchaseValidator>().To<IosPurchaseValidator>().AsSingle();
+		Container.Bind<IPurchaseValidator>().To<IOSPurchaseValidator>().AsSingle();
 		#else
-		Container.Bind<IPurchaseValidator>().To<TTestPurchaseValidator>().AsSingle();
+		Container.Bind<IPurchaseValidator>().To<StubPurchaseValidator>().AsSingle();
 		#endif
 
 		#if UNITY_ANDROID && !APPLE && !APPLE_STORE
-		Container.Bind<SandboxDetector>().To<SandboxDetectorGoogleBased>().AsSingle();
+		Container.Bind<SandboxDetector>().To<SandboxDetectorAndroid>().AsSingle();
 		#else
 		Container.Bind<SandboxDetector>().To<SandboxDetectorIDFABased>().AsSingle();
 		#endif

@@ -1,0 +1,8 @@
+namespace Models
+{
+	public class QuestRewardData
+	{
+		public QuestRewardType QuestRewardType { get; set; }
+		public int QuestRewardCount { get; set; }
+	}
+}
