@@ -1,0 +1,6 @@
+namespace Server
+{
+    public interface ISUnlockRequest
+    {
+    }
+}
