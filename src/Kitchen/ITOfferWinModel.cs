@@ -3,7 +3,6 @@ using Engine;
 using Models;
 using System;
 using utils;
-using utils.OfferLoader;
 
 namespace Kitchen
 {

@@ -1,0 +1,7 @@
+public enum IngridientState
+{
+	Cooking,
+	Finished,
+	Burn,
+	Burned
+}

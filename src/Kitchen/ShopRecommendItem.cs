@@ -1,0 +1,6 @@
+namespace Kitchen
+{
+	public class ShopRecommendItem
+	{
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using app;
+using Engine;
+using Models;
+using Net;
+using utils;
+
+namespace Kitchen
+{
+	/// <summary>
+	/// The "buy again" offer: while its coefficient is above 1 a bank purchase gives that many times the currency.
+	/// </summary>
+	public class TOfferBuyAgain
+	{
+		public static TOfferBuyAgain instance { get; private set; }
+
+		private readonly IUIManager _uiManager;
+		private readonly IServerFacade _serverFacade;
+		private readonly IMUser _user;
+
+		public TOfferBuyAgain(IUIManager uiManager, IServerFacade serverFacade, IMUser user)
+		{
+			_uiManager = uiManager;
+			_serverFacade = serverFacade;
+			_user = user;
+			instance = this;
+		}
+
+		public static implicit operator bool(TOfferBuyAgain offer)
+		{
+			return offer != null;
+		}
+
+		public bool active
+		{
+			get
+			{
+				return _user.offerBuyAgain != null && _user.offerBuyAgain.hasOwnProperty("c")
+					&& Convert.ToInt32(_user.offerBuyAgain["c"].ToString()) > 1;
+			}
+		}
+
+		public void show()
+		{
+			BankModel.show(1, _uiManager, -1, _serverFacade);
+		}
+	}
+}

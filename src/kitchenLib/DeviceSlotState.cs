@@ -1,0 +1,11 @@
+namespace kitchenLib
+{
+	public enum DeviceSlotState
+	{
+		Free,
+		Cooking,
+		Finished,
+		Burn,
+		Burned
+	}
+}
