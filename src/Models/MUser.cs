@@ -5,7 +5,7 @@ using externalLib;
 using System.Collections.Generic;
 using System.Collections;
 using kitchenLib.anywhereBooster;
-using kitchenLib.TKitchen;
+using static kitchenLib.TKitchen;
 using Zenject;
 using Animations;
 using app;
