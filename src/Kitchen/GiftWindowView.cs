@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Models;
 using ui;
-using UI.Windows;
 using Engine;
 using Zenject;
-using platform.localizationManager;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using Engine;
 using Models;
 using System.Collections.Generic;
 using System.Xml;
-using utils.Localization;
 
 namespace Kitchen
 {

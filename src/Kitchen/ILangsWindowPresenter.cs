@@ -1,5 +1,4 @@
 using Engine;
-using utils.Localization;
 
 namespace Kitchen
 {

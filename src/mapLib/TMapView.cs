@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using app;
 using audioTools;
 using Engine;
-using Engine.TWindows;
 using kitchenLib;
 using Models;
 using UnityEngine;
