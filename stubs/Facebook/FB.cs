@@ -101,7 +101,7 @@ namespace Facebook.Unity
 			AccessToken.CurrentAccessToken = new AccessToken(userId);
 			PlayerPrefs.SetString(SAVED_USER_KEY, userId);
 			var raw = new JObject { ["user_id"] = userId, ["granted_permissions"] = new JArray(permissions) };
-			callback(new Result { RawResult = raw.ToString() });
+			callback(new Result { RawResult = raw.ToString(Newtonsoft.Json.Formatting.None) });
 		}
 
 		public static void LogOut()
