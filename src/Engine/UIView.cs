@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Engine
+{
+    public class UIView : MonoBehaviour, IUIView
+    {
+    }
+}
