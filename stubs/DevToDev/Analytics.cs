@@ -58,6 +58,12 @@ namespace DevToDev
 			log("event " + eventName + " " + eventParams);
 		}
 
+		public static void InAppPurchase(string purchaseId, string purchaseType, int purchaseAmount, Dictionary<string, int> resources)
+		{
+			log("in-app purchase " + purchaseId + " " + purchaseType + " x" + purchaseAmount + " for {"
+				+ string.Join(", ", resources.Select(p => p.Key + "=" + p.Value)) + "}");
+		}
+
 		public static void LevelUp(int level)
 		{
 			log("level up " + level);
