@@ -150,7 +150,7 @@ namespace Models
     ///   Gets the level of the score.
     /// </summary>
     /// <param name="locIdTxt">Loc identifier text.</param>
-    public int getLocationScore(string locIdTxt, bool isBonus)
+    public int getLocationScore(string locIdTxt, bool isBonus = false)
     {
       int locId = int.Parse(locIdTxt);
       if (isBonus)

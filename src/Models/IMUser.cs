@@ -135,7 +135,7 @@ namespace Models
         Dictionary<Type, object> checkCurrentFBOffer();
         void initialization(JsonData friendData, JsonData mapProgres=null);
 
-        int getLocationScore(string locId, bool isBonus);
+        int getLocationScore(string locId, bool isBonus = false);
 
         BaseUser.MapProgressData getBonusLevelData(int id);
         void update(JsonData serverObj);

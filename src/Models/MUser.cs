@@ -1073,7 +1073,7 @@ namespace Models
 
         public void updateViralQuestProgress()
         {
-            JsonData value = (JsonData)kitchenLib.TKitchen.LocalDataManager.getDataByKey("", "vq");
+            JsonData value = (JsonData)LocalDataManager.getDataByKey("", "vq");
             if (value != null)
             {
                 viralQuestInfo = value;
@@ -1081,19 +1081,19 @@ namespace Models
         }
         public void updateChestProgress()
         {
-            JsonData value = Json.ToObject(kitchenLib.TKitchen.LocalDataManager.getPrefsData("AI_KEY"));
+            JsonData value = Json.ToObject(LocalDataManager.getPrefsData("AI_KEY"));
             if (JsonDataAdapter.hasOwnProperty(value["response"]["p"], "ce"))
                 _progressChest = new List<JsonData>(JsonDataAdapter.toArray(value["response"]["p"]["ce"]));
         }
         public void updateTasksProgress()
         {
-            JsonData result = Json.ToObject(kitchenLib.TKitchen.LocalDataManager.getPrefsData("AI_KEY"));
+            JsonData result = Json.ToObject(LocalDataManager.getPrefsData("AI_KEY"));
             if (JsonDataAdapter.hasOwnProperty(result["response"], "t"))
                 initializationTask(result["response"]["t"]);
         }
         public void updateItemsProgress()
         {
-            JsonData result = Json.ToObject(kitchenLib.TKitchen.LocalDataManager.getPrefsData("AI_KEY"));
+            JsonData result = Json.ToObject(LocalDataManager.getPrefsData("AI_KEY"));
             if (JsonDataAdapter.hasOwnProperty(result["response"], "i"))
                 items = new MItems(result["response"]["i"], _itemsXml, _gameXML);
         }
@@ -1653,7 +1653,7 @@ namespace Models
         public void updateServerTaskData()
         {
             JsonData serverObj = Json.ToObject(updateTasksJson());
-            kitchenLib.TKitchen.LocalDataManager.updateTaskData(serverObj);
+            LocalDataManager.updateTaskData(serverObj);
         }
 
         public string updateTask(Progress progress = null)

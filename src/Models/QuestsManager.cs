@@ -190,9 +190,15 @@ namespace Models
                 QuestId = quest.Id,
                 QuestStatus = (int)quest.Status,
                 QuestCount = quest.QuestCurrentCount,
-                QuestLocation = quest.QuestLocationId,
-                QuestType = quest.ServerQuestType
+                QuestLocation = toInt(quest.QuestLocationId),
+                QuestType = toInt(quest.ServerQuestType)
             });
+        }
+
+        private static int toInt(string value)
+        {
+            int result;
+            return int.TryParse(value, out result) ? result : 0;
         }
     }
 }

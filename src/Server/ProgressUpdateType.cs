@@ -7,6 +7,7 @@ namespace Server
         DownPanel,
         Chests,
         MainMenu,
-        WorldMap
+        WorldMap,
+        items
     }    
 }
