@@ -38,6 +38,7 @@ namespace UnityEngine
 		public Rect rect { get; private set; } = new Rect(0, 0, 1, 1);
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; } = 100;
+		public Bounds bounds => new Bounds(Vector3.zero, rect.size / pixelsPerUnit);
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
 			new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name };
@@ -45,9 +46,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader { get; set; }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source?.shader; }
+		public Material(Shader shader) { name = shader?.name; }
 		internal Material() { }
 	}
 
@@ -160,7 +159,8 @@ namespace UnityEngine
 			{
 				foreach (var pair in clicks)
 				{
-					GameObject target = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? go;
+					GameObject target = pair.Key == "" || pair.Key == go.name ? go
+						: go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? placeholder(go, pair.Key, typeof(UI.Button));
 					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
 					button.onClick.addPersistent(added[0], (string)pair.Value);
 				}
@@ -177,18 +177,34 @@ namespace UnityEngine
 			return go;
 		}
 
+		// A child object carrying a component of the type; a button or toggle gets the Image that Unity's UI menu gives one.
+		private static GameObject placeholder(GameObject parent, string name, Type component)
+		{
+			GameObject holder = newObject(name, parent.transform);
+			if (typeof(UI.Selectable).IsAssignableFrom(component)) holder.AddComponent<UI.Image>();
+			holder.AddComponent(component);
+			return holder;
+		}
+
 		// Fills each empty serialized field of an engine-object type with a blank placeholder, without looping.
 		private static void fill(Component c, HashSet<Type> path)
 		{
 			foreach (var f in Headless.serializedFields(c.GetType(), false))
 			{
 				Type ft = f.FieldType;
-				if (!typeof(Object).IsAssignableFrom(ft) || f.GetValue(c) as Object != null) continue;
+				object value = f.GetValue(c);
+				if (value == null && !typeof(Object).IsAssignableFrom(ft))
+				{
+					// Unity's deserialization never leaves a serialized string, array, list or class null.
+					f.SetValue(c, ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true));
+					continue;
+				}
+				if (!typeof(Object).IsAssignableFrom(ft) || value as Object != null) continue;
 				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, c.transform));
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
 					if (ft.IsAbstract || path.Contains(ft)) continue;
-					Component child = newObject(f.Name, c.transform).AddComponent(ft);
+					Component child = placeholder(c.gameObject, f.Name, ft).GetComponent(ft);
 					f.SetValue(c, child);
 					path.Add(ft);
 					fill(child, path);
