@@ -9,16 +9,18 @@ namespace Engine
     {
         private readonly DiContainer _container;
         private readonly UIBinder _binder;
+        private readonly IResourceManager _resourceManager;
         private readonly IUIView _uiView;
         private readonly List<Window> _windows = new List<Window>();
 
         public event Action<Window> onShowWindow;
         public event Action<Window> onCloseWindow;
 
-        public UIManager(DiContainer container, UIBinder binder, IUIView uiView)
+        public UIManager(DiContainer container, UIBinder binder, IResourceManager resourceManager, IUIView uiView)
         {
             _container = container;
             _binder = binder;
+            _resourceManager = resourceManager;
             _uiView = uiView;
         }
 
@@ -36,9 +38,9 @@ namespace Engine
             var binding = _binder.getBinding(windowType);
             var model = (IWindowModel) _container.Instantiate(Type.GetType(binding.model, true));
             var presenter = (IWindowPresenter) _container.Instantiate(Type.GetType(binding.presenter, true));
-            var viewObject = _container.InstantiatePrefab(Resources.Load<GameObject>(binding.view));
+            var view = _resourceManager.createInstanceAndGetComponent<IWindowView>(binding.view);
+            var viewObject = view.getGameObject();
             viewObject.transform.SetParent(_uiView.transform, false);
-            var view = viewObject.GetComponent<IWindowView>();
             var window = (Window) Activator.CreateInstance(windowType, model, view, presenter);
             window.depth = depth < 0 ? WINDOW_DEPTH.DEFAULT : depth;
             window.onClosed = callback;
