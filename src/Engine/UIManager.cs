@@ -45,7 +45,9 @@ namespace Engine
             window.depth = depth < 0 ? WINDOW_DEPTH.DEFAULT : depth;
             window.onClosed = callback;
             viewObject.AddComponent<WindowInfo>().window = window;
-            _windows.Insert(_windows.FindLastIndex(w => w.depth <= window.depth) + 1, window);
+            var index = _windows.FindLastIndex(w => w.depth <= window.depth) + 1;
+            _windows.Insert(index, window);
+            viewObject.transform.SetSiblingIndex(index);
 
             view.init(presenter);
             presenter.init(model, view);
