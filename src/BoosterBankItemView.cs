@@ -2,7 +2,6 @@ using Engine;
 using UnityEngine;
 using System.Xml;
 using app;
-using game.data.storage;
 using utils;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using app;
 using Kitchen;
-using UGUI.UIButton;
 
 public class BuildingUpgradeConfig : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DevToDev;
-using mwt;
 using utils;
 using Zenject;
 using UnityEngine;
@@ -9,9 +8,7 @@ using UnityEngine.UI;
 using analytics;
 using app;
 using Engine;
-using game.model;
 using kitchenLib;
-using kitchenLib.processing;
 using ObjT = System.IComparable<int>;
 
 public class ClientProgress : MonoBehaviour

@@ -9,13 +9,10 @@ using Engine;
 using Kitchen;
 using LitJson;
 using mapLib;
-using Middleware;
 using Models;
 using Net;
 using notifications;
 using Server;
-using UI.IncomeDialog;
-using UGUI.UIButton;
 using utils;
 
 using UnityEngine;

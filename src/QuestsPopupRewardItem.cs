@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Models;
-using MyExceptions;
 using app;
 
 public class QuestsPopupRewardItem : MonoBehaviour

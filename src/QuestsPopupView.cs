@@ -10,7 +10,6 @@ using Models;
 using utils;
 using Zenject;
 using sound;
-using MyExceptions;
 
 public class QuestsPopupView : MonoBehaviour, IWindowView
 {

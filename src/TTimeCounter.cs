@@ -1,13 +1,9 @@
 using System;
 using System.Xml;
-using app.user;
-using game.mechanics.level.model;
 using kitchenLib;
-using kitchenLib.utils;
 using mapLib;
 using Devtodev.Unity3D.Scripts;
 using Engine;
-using Engine.Patterns.Adapter;
 using Kitchen;
 using Server;
 using utils;

@@ -10,12 +10,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using app;
 using Server;
-using Services;
 using ui;
 using UnityEngine.Purchasing;
 using Zenject;
 using Animations;
-using Kitchen.Extensions;
 
 public class TUpPanel : MonoBehaviour, IObservable
 {

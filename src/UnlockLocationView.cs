@@ -1,6 +1,5 @@
 using app;
 using Engine;
-using Engine.Audio;
 using mapLib;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,13 +7,11 @@ using Newtonsoft.Json;
 using utils;
 using Zenject;
 using Models;
-using app.logging;
 using UBootstrap.Webp;
 using Facebook.Unity;
 using Net;
 using Engine.Localization;
 using Kitchen;
-using Assets.game_app.scripts.ui.fbFriends;
 using LitJson;
 
 public class UnlockLocationView : NestedPrefab {

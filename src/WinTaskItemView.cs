@@ -3,8 +3,6 @@ using Engine.Bindings;
 using UnityEngine;
 using UnityEngine.UI;
 using app;
-using app.user;
-using Data;
 using Models;
 using Task = Models.Task;
 

@@ -7,7 +7,6 @@ using DG.Tweening;
 using Social;
 using Zenject;
 using utils;
-using Engine.Commands;
 
 namespace Kitchen
 {

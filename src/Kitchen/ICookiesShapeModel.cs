@@ -1,7 +1,6 @@
 using Engine;
 using System;
 using System.Xml;
-using UnityEngine.Assertions;
 
 namespace Kitchen
 {

@@ -1,5 +1,4 @@
 using Engine;
-using MusicUtils.pakage;
 
 namespace Kitchen
 {

@@ -1,6 +1,5 @@
 using System;
 using app;
-using Kitchen.Net;
 using Server;
 
 namespace Kitchen

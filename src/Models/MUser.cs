@@ -4,7 +4,6 @@ using System.Linq;
 using externalLib;
 using System.Collections.Generic;
 using System.Collections;
-using kitchenLib.anywhereBooster;
 using static kitchenLib.TKitchen;
 using Zenject;
 using Animations;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml;
-using Attributes;
 using utils;
 using Xmls;
 using Zenject;

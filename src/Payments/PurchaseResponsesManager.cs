@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using System.Xml;
-using Attributes;
 using DevToDev;
 using Zenject;
 using Purchases;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml;
-using Attributes;
 using Engine;
 using utils;
 using Xmls;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Engine.Impl.Macros;
 using UnityEngine;
 
 namespace Social

@@ -3,7 +3,6 @@ using mapLib;
 using System.Collections.Generic;
 using System.Xml;
 using Zenject;
-using startObjectLib;
 using static app.Game;
 
 namespace app

@@ -1,4 +1,3 @@
-using Assets.Scripts.user_version_2.halloween.togglelib;
 using UnityEngine;
 using UnityEngine.UI;
 namespace itemsLib

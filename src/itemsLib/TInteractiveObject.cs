@@ -1,6 +1,5 @@
 using System;
 using kitchenLib;
-using Pages;
 using UnityEngine;
 
 namespace itemsLib 

@@ -1,11 +1,9 @@
 using Kitchen;
 using System;
 using app;
-using Pages;
 using System.Xml;
 using Models;
 using utils;
-using Libraries;
 using kitchenLib;
 using System.Collections.Generic;
 using Engine;

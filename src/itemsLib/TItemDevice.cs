@@ -1,9 +1,7 @@
 using System.Xml;
 using Pages;
-using Libraries;
 using System;
 using kitchenLib;
-using uiLib;
 using utils;
 using System.Collections.Generic;
 using Engine;

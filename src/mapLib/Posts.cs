@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using Engine;
-using Kitchen.Utils;
 using Zenject;
 using app;
 

@@ -4,8 +4,6 @@ using app;
 using Zenject;
 using Engine;
 using Models;
-using Engine.Data;
-using Kitchen.Utils;
 using Xmls;
 
 namespace mapLib {

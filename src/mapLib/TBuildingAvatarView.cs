@@ -1,15 +1,12 @@
 using System;
-using Engine.Data;
 using Models;
 using Server;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using utils;
-using Network;
 using app;
 using Kitchen;
-using Kitchen.Utils;
 using Zenject;
 using Engine;
 

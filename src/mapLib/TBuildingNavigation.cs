@@ -1,4 +1,3 @@
-using Kitchen.Utils;
 using Models;
 using System;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using Xmls;
 using Zenject;
 using Engine;
 using app;
-using Settings.Migrations;
 
 namespace mapLib
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Engine;
-using hint;
 using kitchenLib;
 using Models;
 using utils;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using app;
-using audioTools;
 using Engine;
 using kitchenLib;
 using Models;

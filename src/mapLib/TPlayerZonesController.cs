@@ -1,6 +1,5 @@
 using app;
 using com.ootii.Actors.LifeCores;
-using data;
 using Engine;
 using Models;
 using System;

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using app;
-using data;
 using Engine;
-using Engine.impl.DefaultComponent;
 using LitJson;
 using Models;
 using utils;
-using XmlLoader;
 using Zenject;
 
 namespace mapLib

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Engine;
-using Engine.Views;
-using Engine.Views.Services;
 using UnityEngine;
 using Zenject;
 using Object = UnityEngine.Object;

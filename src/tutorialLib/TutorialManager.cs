@@ -4,8 +4,6 @@ using System.Linq;
 using System.Xml;
 using app;
 using DevToDev;
-using Engine.Events;
-using Engine.Facebook;
 using kitchenLib;
 using Kitchen;
 using LitJson;
