@@ -57,7 +57,7 @@ public class GameHost
 		var context = new GameObject("ProjectContext");
 		UnityEngine.Object.DontDestroyOnLoad(context);
 		_container = new DiContainer();
-		var installer = context.AddComponent<ProjectInstaller>();
+		var installer = (MonoInstaller)context.AddComponent(gameType("ProjectInstaller"));
 		_container.Inject(installer);
 		installer.InstallBindings();
 
@@ -76,8 +76,14 @@ public class GameHost
 			return;
 		var app = new GameObject("AppConfigurator");
 		app.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-		app.AddComponent<AppConfigurator>();
+		app.AddComponent(gameType("AppConfigurator"));
 		_container.InjectGameObject(app);
+	}
+
+	// A class of the game's own assembly, by name.
+	private static Type gameType(string name)
+	{
+		return typeof(Scenes).Assembly.GetType(name, true);
 	}
 
 	/// <summary>Runs one command; false on quit.</summary>
