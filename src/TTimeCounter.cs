@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using kitchenLib;
 using mapLib;
-using Devtodev.Unity3D.Scripts;
 using Engine;
 using Kitchen;
 using Server;

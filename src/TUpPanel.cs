@@ -1,6 +1,5 @@
 using System;
 using Configs;
-using CreativeSpore.SuperTilemapEditor;
 using Engine;
 using Engine.Localization;
 using Kitchen;

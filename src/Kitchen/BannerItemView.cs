@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using app;
-using DG.Tweening;
 
 namespace Kitchen
 {

@@ -9,7 +9,6 @@ using Zenject;
 using Purchases;
 using Xmls;
 using Engine;
-using DG.Tweening;
 using DigitalRuby.Tween;
 
 namespace Kitchen

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using Engine;
 using UnityEngine.SceneManagement;
 using DigitalRuby.Tween;

@@ -1,5 +1,4 @@
 using Engine.Net;
-using Facebook.Unity.Canvas;
 using LitJson;
 using System;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using analytics;
 using app;
-using devtodev_cross;
 using Engine;
 using itemsLib;
 using Kitchen;

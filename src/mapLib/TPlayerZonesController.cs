@@ -1,5 +1,4 @@
 using app;
-using com.ootii.Actors.LifeCores;
 using Engine;
 using Models;
 using System;

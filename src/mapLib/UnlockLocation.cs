@@ -1,7 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using com.adjust.sdk.purchase;
-using com.ootii.Actors.LifeCores;
 using Engine;
 using UnityEngine;
 using UnityEngine.EventSystems;

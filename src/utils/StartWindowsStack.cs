@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using app;
 using Engine;
-using Facebook.MiniJSON;
 using Kitchen;
 using LitJson;
 using mapLib;
