@@ -1,5 +1,4 @@
 using Engine;
-using kitchenLib.Kitchen;
 using mapLib;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using cherryMapLib;
 using Kitchen;
 using Models;
 using mapLib;
@@ -14,7 +13,6 @@ using Zenject;
 using UI.Header;
 using utils;
 using sound;
-using platform.localizationManager;
 using UnityEngine;
 using UnityEngine.UI;
 

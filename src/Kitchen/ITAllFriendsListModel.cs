@@ -1,5 +1,4 @@
 using Engine;
-using Kitchen.Background;
 using Models;
 using System;
 using System.Collections.Generic;

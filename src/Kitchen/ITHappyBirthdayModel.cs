@@ -1,4 +1,3 @@
-using Background.Gift;
 using Engine;
 using Models;
 using System;

@@ -2,7 +2,6 @@ using System;
 using Zenject;
 using Engine;
 using Models;
-using Engine.Commands;
 using Xmls;
 using Social;
 

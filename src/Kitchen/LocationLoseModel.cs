@@ -1,6 +1,6 @@
 using System;
 using app;
-using Kitchen.Net;
+using Net;
 using Server;
 
 namespace Kitchen
