@@ -1,5 +1,6 @@
 using System;
 using app;
+using Net;
 using Server;
 
 namespace Kitchen
