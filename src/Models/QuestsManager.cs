@@ -38,7 +38,7 @@ namespace Models
             _uiManager = uiManager;
             _user = user;
             _fileCache = fileCache;
-            clear();
+            QuestsManagerReset(true);
         }
 
         private void clear()
@@ -61,7 +61,9 @@ namespace Models
         private void onQuestsLoaded(object response)
         {
             JsonData data = (JsonData)response;
-            XmlNode questsXml = XmlDataAdapter.nodeFromText(_fileCache.getText("quests.xml"));
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(_fileCache.getText("quests.xml"));
+            XmlNode questsXml = document.DocumentElement;
             clear();
             foreach (JsonData progress in JsonDataAdapter.toArray(data["q"]))
             {
