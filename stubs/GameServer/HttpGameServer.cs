@@ -97,8 +97,34 @@ namespace GameServer
 					da["d"] = (int)da["d"] % 7 + 1;
 					da["drt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 					return new JObject { ["da"] = da };
+				case "/q/gq":
+					var today = DateTimeOffset.UtcNow.Date;
+					return new JObject
+					{
+						["q"] = quests(form),
+						["dt"] = new DateTimeOffset(today.AddDays(1)).ToUnixTimeSeconds(),
+						["wt"] = new DateTimeOffset(today.AddDays(7 - ((int)today.DayOfWeek + 6) % 7)).ToUnixTimeSeconds()
+					};
+				case "/q/qu":
+					var quest = quests(form).FirstOrDefault(q => (string)q["qid"] == form["qid"]);
+					if (quest == null)
+						return new JObject { ["errorCode"] = 2 };
+					foreach (var key in new[] { "s", "c" })
+						quest[key] = int.Parse(form[key]);
+					return new JObject();
 			}
 			return null;
+		}
+
+		// The quests of a player: every quest of quests.xml, in progress from zero until the game reports otherwise.
+		private JArray quests(Dictionary<string, string> form)
+		{
+			form.TryGetValue("sid", out var sid);
+			var key = "quests_" + (sid ?? "");
+			if (_state[key] == null)
+				_state[key] = new JArray(System.Xml.Linq.XDocument.Load(Path.Combine(_resources, "defaultConfig", "quests.xml")).Root.Elements("quest")
+					.Select(q => new JObject { ["qid"] = (string)q.Attribute("id"), ["t"] = (string)q.Attribute("type"), ["c"] = 0, ["s"] = 1, ["l"] = "" }));
+			return (JArray)_state[key];
 		}
 
 		// The daily bonus of a player: "d" the day (1..7) to take next, "drt" when the last one was taken (unix seconds).
