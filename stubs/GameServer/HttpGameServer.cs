@@ -123,7 +123,7 @@ namespace GameServer
 			var key = "quests_" + (sid ?? "");
 			if (_state[key] == null)
 				_state[key] = new JArray(System.Xml.Linq.XDocument.Load(Path.Combine(_resources, "defaultConfig", "quests.xml")).Root.Elements("quest")
-					.Select(q => new JObject { ["qid"] = (string)q.Attribute("id"), ["t"] = (string)q.Attribute("type"), ["c"] = 0, ["s"] = 1, ["l"] = "" }));
+					.Select(q => new JObject { ["qid"] = (int)q.Attribute("id"), ["t"] = (string)q.Attribute("type"), ["c"] = 0, ["s"] = 1, ["l"] = "" }));
 			return (JArray)_state[key];
 		}
 
