@@ -27,8 +27,7 @@ namespace Engine.Localization
                 PlayerPrefs.SetString(PREFS_KEY, value);
                 PlayerPrefs.Save();
 
-                if (OnChanged != null)
-                    OnChanged(field_activeLanguage, prevValue, value);
+                WindowModelHelper.safeCall(OnChanged, field_activeLanguage, prevValue, value);
             }
         }
     }
