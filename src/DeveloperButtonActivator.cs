@@ -1,6 +1,5 @@
 using Engine;
 using Kitchen;
-using net;
 using UnityEngine;
 using Zenject;
 

@@ -1,7 +1,7 @@
 using System.Xml;
-using Pages;
 using System;
 using kitchenLib;
+using Kitchen;
 using utils;
 using System.Collections.Generic;
 using Engine;

@@ -24,7 +24,6 @@ using itemsLib;
 
 namespace tutorialLib
 {
-	using xml;
 
 	public class TutorialManager
     {
