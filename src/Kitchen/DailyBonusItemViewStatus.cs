@@ -9,5 +9,6 @@ namespace Kitchen
 
         currentCasual,
         currentPrem,
+        WideCurrentFuture, HighCurrentFuture, WideUsed, HighUsed, WideNotUsed, HighNotUsed,
     }
 }

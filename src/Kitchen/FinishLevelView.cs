@@ -15,6 +15,7 @@ using utils;
 using sound;
 using UnityEngine;
 using UnityEngine.UI;
+using Random = UnityEngine.Random;
 
 namespace Kitchen
 {

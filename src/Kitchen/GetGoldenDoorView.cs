@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Engine;
 using UnityEngine.SceneManagement;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using DigitalRuby.Tween;
 
 namespace Kitchen

@@ -5,6 +5,7 @@ namespace Kitchen
 {
     using System;
     using System.Collections;
+    using app;
     using kitchenLib;
     using mapLib;
     using Models;

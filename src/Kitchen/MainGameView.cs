@@ -19,6 +19,7 @@ namespace Kitchen
         public Transform rewardLayer;
         public Transform UI;
         public Transform heart_progress_mc_heart;
+        public Transform heart_progress_gold_mc;
         public Transform progressMarkersStartPoint;
         public Transform progressMarkersEndPoint;
         public Transform[] starPoints;

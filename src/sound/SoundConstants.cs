@@ -4,6 +4,7 @@ namespace sound
     {
         public static string MONEY_PICKUP = "audioSwf_snd_money_pickup";
         public static string BUY = "audioSwf_snd_buy";
+        public static string STOP_ALL_SOUNDS = "STOP_ALL_SOUNDS";
         public static string STAR_1 = "audioSwf_snd_1star";
         public static string STAR_2 = "audioSwf_snd_2stars";
         public static string STAR_3 = "audioSwf_snd_3stars";

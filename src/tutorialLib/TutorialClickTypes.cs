@@ -5,6 +5,7 @@ namespace tutorialLib
     public enum TutorialClickTypes
     {
         NoneClick,
+        None = NoneClick,
         OnPointerClick,
         OnPointerUp,
         OnPointerDown

@@ -7,7 +7,7 @@ namespace utils
 	/// </summary>
 	public static class CollectionsAdapter
 	{
-		public static T shift<T>(List<T> list)
+		public static T shift<T>(this List<T> list)
 		{
 			T first = list[0];
 			list.RemoveAt(0);

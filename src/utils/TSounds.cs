@@ -73,9 +73,9 @@ namespace utils
 			_soundManager.PlayKitchenMusic(level);
 		}
 
-        public int PlaySound(string aSoundName, int repeatCount = 0, bool isNotStopableSound = false, float aVolume = 1)
+        public int PlaySound(string aSoundName, long repeatCount = 0, bool isNotStopableSound = false, float aVolume = 1)
         {
-			_soundManager.PlaySound(aSoundName, repeatCount, isNotStopableSound, aVolume);
+			_soundManager.PlaySound(aSoundName, (int) repeatCount, isNotStopableSound, aVolume);
 			
 			return -1;
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace kitchenLib.uiLib {
 	public static class ItemIcon{
-		public static Sprite getIcon(Object obj) {
+		public static Sprite getIcon(this Object obj) {
 			return obj as Sprite;
 		}
 	}
