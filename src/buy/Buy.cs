@@ -37,7 +37,7 @@ namespace buy
             _aipResponse = aipResponse;
         }
 
-        public void item(ItemData needItemData, System.Action success, System.Action canceled, bool buyInLevel = false, bool premium = false)
+        public void item(ItemData needItemData, System.Action success, System.Action canceled = null, bool buyInLevel = false, bool premium = false)
         {
             _coroutineHost.StartCoroutine(processBuy(needItemData, success, canceled, buyInLevel, premium));
         }
