@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using utils;
 using Zenject;
 using sound;
-using MyExceptions;
 using Object = UnityEngine.Object;
 
 public class QuestCompletePopupView : MonoBehaviour, IWindowView

@@ -7,7 +7,6 @@ using Models;
 using Engine;
 using app;
 using mapLib;
-using Map;
 using ui;
 using tutorialLib;
 

@@ -5,7 +5,6 @@ using app;
 using DevToDev;
 using Engine;
 using Kitchen;
-using net;
 using utils;
 using Zenject;
 using UnityEngine;

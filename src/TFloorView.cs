@@ -1,5 +1,4 @@
 using app;
-using app.logging;
 using mapLib;
 using System.Collections.Generic;
 using UnityEngine;

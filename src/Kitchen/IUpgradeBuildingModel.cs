@@ -1,5 +1,4 @@
 using Engine;
-using MusicUtils.pakage;
 using System.Collections.Generic;
 
 namespace Kitchen

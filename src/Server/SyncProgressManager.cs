@@ -6,7 +6,6 @@ using Zenject;
 using LitJson;
 using Engine.Guid;
 using Engine.Net;
-using Extensions;
 using Facebook.Unity;
 using Kitchen;
 using Models;

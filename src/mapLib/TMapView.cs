@@ -7,7 +7,6 @@ using Models;
 using UnityEngine;
 using utils;
 using Zenject;
-using Tools = utils.Tools;
 
 namespace mapLib
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using utils;
-using CustomButton = Engine.impl.DefaultComponent.CustomButton;
 using Image = UnityEngine.UI.Image;
 using Random = UnityEngine.Random;
 

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CarWaypoint
+{
+    public Transform Waypoint;
+    public float TurnAngle;
+}

@@ -1,0 +1,7 @@
+namespace Kitchen
+{
+    public class BuildingUpgradePrice
+    {
+        public int Stars;
+    }
+}

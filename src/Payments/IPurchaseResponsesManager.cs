@@ -1,0 +1,6 @@
+namespace Payments
+{
+	public interface IPurchaseResponsesManager
+	{
+	}
+}

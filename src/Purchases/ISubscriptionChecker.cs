@@ -1,0 +1,7 @@
+namespace Purchases
+{
+    internal interface ISubscriptionChecker
+    {
+        bool isSubscriptionActive(string productID);
+    }
+}

@@ -1,0 +1,7 @@
+namespace mapLib
+{
+    public interface ITMapViewFactory
+    {
+        TMapView Create(int mapId);
+    }
+}
