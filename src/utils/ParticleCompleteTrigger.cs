@@ -21,7 +21,7 @@ namespace utils
 
 		public RectTransform RectTransform
 		{
-			get { return GetComponent<RectTransform>(); }
+			get { return (RectTransform) transform; }
 		}
 
 		public void Reset()
