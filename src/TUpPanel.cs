@@ -1,5 +1,4 @@
 using System;
-using Configs;
 using CreativeSpore.SuperTilemapEditor;
 using Engine;
 using Engine.Localization;

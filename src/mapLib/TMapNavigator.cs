@@ -1,6 +1,8 @@
 using app;
 using Engine;
+using kitchenLib;
 using LitJson;
+using Models;
 using System;
 using System.Collections;
 using System.Collections.Generic;
