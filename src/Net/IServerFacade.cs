@@ -56,14 +56,14 @@ namespace Net
 
         void sendGift(Action<object> completeHandler, Action<string> errorHandler, string gifts);
 
-        void giftGet(Action<object> completeHandler, Action<string> errorHandler, string gifts, bool send);
+        void giftGet(Action<object> completeHandler, Action<string> errorHandler, string gifts, bool send = false);
 
         void unlockSend(Action<object> completeHandler, Action<string> errorHandler, string receiverUID);
-        void unlockRequest(Action<object> completeHandler, Action<string> errorHandler, string receiverUID, bool answer);
+        void unlockRequest(Action<object> completeHandler, Action<string> errorHandler, string receiverUID, bool answer = false);
         void unlockAccept(Action<object> completeHandler, Action<string> errorHandler, string receiverUID);
 
         void energySend(Action<object> completeHandler, Action<string> errorHandler, string receiverUID);
-        void energyRequest(Action<object> completeHandler, Action<string> errorHandler, string receiverUID, bool answer);
+        void energyRequest(Action<object> completeHandler, Action<string> errorHandler, string receiverUID, bool answer = false);
         void energyAccept(Action<object> completeHandler, Action<string> errorHandler, string receiverUID);
         void energyRequestShown(Action<object> completeHandler, Action<string> errorHandler);
 

@@ -4,6 +4,8 @@ namespace mapLib
     {
         Easy, 
         Normal,
-        Hard
+        Hard,
+        Medium = Normal,
+        Endless = 3
     }
 }

@@ -3,6 +3,7 @@ using System.Xml;
 using Engine;
 using Zenject;
 using app;
+using utils;
 
 namespace mapLib
 {

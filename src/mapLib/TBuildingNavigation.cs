@@ -6,6 +6,7 @@ using Xmls;
 using Zenject;
 using Engine;
 using app;
+using utils;
 
 namespace mapLib
 {
