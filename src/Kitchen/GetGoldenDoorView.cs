@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Engine;
 using UnityEngine.SceneManagement;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using DigitalRuby.Tween;
 
 namespace Kitchen
