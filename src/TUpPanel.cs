@@ -1,5 +1,4 @@
 using System;
-using Configs;
 using Engine;
 using Engine.Localization;
 using Kitchen;
