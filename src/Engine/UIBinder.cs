@@ -11,6 +11,7 @@ namespace Engine
             public string model;
             public string presenter;
             public string view;
+            public string scene;
         }
 
         private readonly Dictionary<Type, WindowBinding> _bindings = new Dictionary<Type, WindowBinding>();
@@ -26,6 +27,17 @@ namespace Engine
         public WindowBinding getBinding(Type windowType)
         {
             return _bindings[windowType];
+        }
+
+        public IEnumerable<Type> getSceneWindows(string scene)
+        {
+            foreach (var pair in _bindings)
+            {
+                if (pair.Value.scene == scene)
+                {
+                    yield return pair.Key;
+                }
+            }
         }
     }
 }

@@ -21,6 +21,20 @@ namespace Engine
             _binder = binder;
             _resourceManager = resourceManager;
             _uiView = uiView;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += onSceneLoaded;
+        }
+
+        // A scene replaces the windows of the previous one (those below the transition screen) with its own.
+        private void onSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+        {
+            foreach (var window in _windows.FindAll(w => w.depth < WINDOW_DEPTH.WINDOW_5))
+            {
+                closeWindow(window);
+            }
+            foreach (var windowType in _binder.getSceneWindows(scene.name))
+            {
+                showWindow(windowType, WINDOW_DEPTH.DEFAULT);
+            }
         }
 
         public int openCount => _windows.Count;
