@@ -57,7 +57,7 @@ public class GameHost
 		var context = new GameObject("ProjectContext");
 		UnityEngine.Object.DontDestroyOnLoad(context);
 		_container = new DiContainer();
-		var installer = (MonoInstaller)context.AddComponent(gameType("ProjectInstaller"));
+		var installer = context.AddComponent<ProjectInstaller>();
 		_container.Inject(installer);
 		installer.InstallBindings();
 
@@ -76,14 +76,8 @@ public class GameHost
 			return;
 		var app = new GameObject("AppConfigurator");
 		app.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-		app.AddComponent(gameType("AppConfigurator"));
+		app.AddComponent<AppConfigurator>();
 		_container.InjectGameObject(app);
-	}
-
-	// A class of the game's own assembly, by name.
-	private static Type gameType(string name)
-	{
-		return typeof(Scenes).Assembly.GetType(name, true);
 	}
 
 	/// <summary>Runs one command; false on quit.</summary>
