@@ -1,6 +1,6 @@
 namespace Social
 {
-    public interface IBaseSocialNetwork
+    public interface IBaseSocialNetwork : ISocialNetwork
     {
     }
 }

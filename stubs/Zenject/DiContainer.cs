@@ -161,6 +161,8 @@ namespace Zenject
 
 		// Builds an instance (a component on a new inactive GameObject for components, else through its constructor),
 		// hands it to onBuilt (the singleton cache, so member injection may loop back to it), then injects its members.
+		private readonly List<Action> _pendingInjections = new List<Action>();
+
 		internal object create(Type concrete, IEnumerable<(Type, object)> extraArgs, Action<object> onBuilt)
 		{
 			var args = new List<(Type, object)>(extraArgs);
@@ -172,8 +174,11 @@ namespace Zenject
 				gameObject.transform.SetParent(context(), false);
 				instance = gameObject.AddComponent(concrete);
 				onBuilt?.Invoke(instance);
-				injectMembers(instance, args);
-				gameObject.SetActive(true);
+				injectLater(() =>
+				{
+					injectMembers(instance, args);
+					gameObject.SetActive(true);
+				});
 				return instance;
 			}
 			ConstructorInfo[] constructors = concrete.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
@@ -198,8 +203,25 @@ namespace Zenject
 				_constructing.Remove(concrete);
 			}
 			onBuilt?.Invoke(instance);
-			injectMembers(instance, args);
+			injectLater(() => injectMembers(instance, args));
 			return instance;
+		}
+
+		// Field, property and method injection allows circular dependencies: what is built while a constructor's
+		// arguments are resolved gets its members once the outermost constructor has run.
+		private void injectLater(Action inject)
+		{
+			_pendingInjections.Add(inject);
+			if (_constructing.Count > 0)
+			{
+				return;
+			}
+			while (_pendingInjections.Count > 0)
+			{
+				Action next = _pendingInjections[_pendingInjections.Count - 1];
+				_pendingInjections.RemoveAt(_pendingInjections.Count - 1);
+				next();
+			}
 		}
 
 		// Fields and properties first, base classes before derived ones, then [Inject] methods in the same order.
