@@ -23,15 +23,15 @@ namespace LogSupport
 
         public void writeLine(string header, string content, string stacktrace)
         {
-            if (string.IsNullOrEmpty(header))
-            {
-                return;
-            }
-
             if (string.IsNullOrEmpty(_logFile))
             {
                 createFileName();
                 _stacktraceWriter = new StacktraceWriter(_logPath, _codec);
+            }
+
+            if (string.IsNullOrEmpty(header))
+            {
+                return;
             }
 
             _codec.write(_logPath, header);

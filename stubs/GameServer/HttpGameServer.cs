@@ -79,11 +79,14 @@ namespace GameServer
 					{
 						["w"] = new JArray(files.OrderBy(f => f).Select(f => new JObject { ["p"] = "xml/" + Path.GetRelativePath(dir, f).Replace('\\', '/'), ["e"] = 1 })),
 						["u"] = _base + "/static/",
-						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = "0.0.0", ["URL_FOR_LOGGING"] = _base + "/mo/lo" }
+						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = "0.0.0", ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in" }
 					};
 				case "/mo/p":
 					var flashvars = JObject.Parse(File.ReadAllText(Path.Combine(_resources, "Config", "flashvars", "flashvars.json")));
 					return new JObject { ["init"] = flashvars["init"], ["auth"] = flashvars["auth"] ?? new JObject() };
+				case "/mo/in":
+					Console.WriteLine("[GameServer] install reported: " + (form.TryGetValue("data", out var install) ? install : ""));
+					return new JObject();
 				case "/mo/lo":
 				case "/mo/l":
 					Console.WriteLine("[GameServer] logs received: " + form.Sum(kv => kv.Value.Length) + " chars");
