@@ -1,5 +1,4 @@
 using System;
-using CreativeSpore.SuperTilemapEditor;
 using Engine;
 using Engine.Localization;
 using Kitchen;
