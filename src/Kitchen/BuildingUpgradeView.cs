@@ -81,10 +81,14 @@ namespace Kitchen
         public void init(IWindowPresenter presenter)
         {
             _presenter = (IUpgradeBuildingPresenter)presenter;
-            _config.Init(_library, _presenter.getMapUpdateData(_config.BuildingId), this);
             _upgradePopup.SetActive(false);
             _levelBtn.onClick.AddListener(OnLevelClick);
             _upgradeBtn.onClick.AddListener(OnUpgradeClick);
+        }
+
+        private void Start()
+        {
+            _config.Init(_library, _presenter.getMapUpdateData(_config.BuildingId), this);
         }
 
         public BuildingElement BuildingElement()

@@ -26,6 +26,10 @@ namespace Kitchen
             _playButton.onClick.AddListener(_presenter.StartGame);
             _logInButton.onClick.AddListener(OnLogInClick);
             _logOutButton.onClick.AddListener(_presenter.LogOut);
+        }
+
+        private void Start()
+        {
             UpdateFBLogButtonState(_presenter.model.IsLoggedIn());
         }
 
