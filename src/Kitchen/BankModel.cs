@@ -4,7 +4,7 @@ using Net;
 
 namespace Kitchen
 {
-    public static class BankModel
+    public partial class BankModel
     {
         public static void show(int tabNum, IUIManager uiManager, int depth, IServerFacade serverFacade, Action<Window, object> callback = null)
         {
