@@ -32,13 +32,13 @@ namespace LogSupport
             Application.logMessageReceived += handleLog;
             LocalDataManager.onUserResourseChanged.AddListener(onUserResourseChanged);
             _startTick = _time.getTimer();
-            dumpSystemAndApplicationInfo();
 
             _configuration = new LogConfiguration(_fullLogger.getLogsFolder(), _fileSystem);
             _configuration.load();
 
             _configurationRes = new LogConfiguration(_resLogger.getLogsFolder(), _fileSystem);
             _configurationRes.load();
+            dumpSystemAndApplicationInfo();
         }
 
         public Logger getFullLogsLogger()

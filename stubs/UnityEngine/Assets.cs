@@ -155,6 +155,21 @@ namespace UnityEngine
 				}
 			}
 			foreach (Component c in added) fill(c, path2);
+			// "arrays": {"field": n} gives a serialized array field of the recipe's components n blank placeholders.
+			foreach (var pair in recipe["arrays"] as JObject ?? new JObject())
+				foreach (Component c in added)
+				{
+					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == pair.Key && x.FieldType.IsArray);
+					if (f == null) continue;
+					Type et = f.FieldType.GetElementType();
+					Array items = Array.CreateInstance(et, (int)pair.Value);
+					for (int i = 0; i < items.Length; i++)
+					{
+						GameObject holder = et == typeof(GameObject) ? newObject(pair.Key + i, go.transform) : placeholder(go, pair.Key + i, et);
+						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
+					}
+					f.SetValue(c, items);
+				}
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)

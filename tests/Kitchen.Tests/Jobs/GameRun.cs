@@ -1,0 +1,49 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Kitchen.Tests.Jobs
+{
+	// Runs the game as `dotnet run --project host` does, in a data folder of its own, with a script of host commands;
+	// answers what it printed. The game-server stand-in listens on one port, so these runs go one at a time.
+	[CollectionDefinition("game runs", DisableParallelization = true)]
+	public class GameRunCollection
+	{
+	}
+
+	public sealed class GameRun : IDisposable
+	{
+		public readonly string dataFolder = Path.Combine(Path.GetTempPath(), "kitchen-test-" + Guid.NewGuid().ToString("N"));
+
+		public GameRun()
+		{
+			Directory.CreateDirectory(dataFolder);
+		}
+
+		public string run(params string[] commands)
+		{
+			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+			{
+				WorkingDirectory = dataFolder,
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true
+			};
+			using (var process = Process.Start(start))
+			{
+				var errors = process.StandardError.ReadToEndAsync();
+				process.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+				process.StandardInput.Close();
+				var output = process.StandardOutput.ReadToEnd();
+				Assert.True(process.WaitForExit(120000), "the game did not quit");
+				return output + errors.Result;
+			}
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(dataFolder, true);
+		}
+	}
+}
