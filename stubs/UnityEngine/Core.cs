@@ -59,7 +59,28 @@ namespace UnityEngine
 
 		public static event LogCallback logMessageReceived;
 
-		internal static void raiseLog(string message, string stack, LogType type) => logMessageReceived?.Invoke(message, stack, type);
+		private static bool _raising;
+
+		// As in Unity, a log handler's exception never reaches the caller of Debug.Log, and logs made inside a handler
+		// are not handed to the handlers again.
+		internal static void raiseLog(string message, string stack, LogType type)
+		{
+			if (_raising || logMessageReceived == null)
+				return;
+			_raising = true;
+			foreach (LogCallback handler in logMessageReceived.GetInvocationList())
+			{
+				try
+				{
+					handler(message, stack, type);
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("Exception in a log handler: " + e);
+				}
+			}
+			_raising = false;
+		}
 
 		private static string folder(string name)
 		{
