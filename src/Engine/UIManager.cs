@@ -62,8 +62,8 @@ namespace Engine
             _windows.Insert(index, window);
             viewObject.transform.SetSiblingIndex(index);
 
-            presenter.init(model, view);
             view.init(presenter);
+            presenter.init(model, view);
             model.init();
             onShowWindow?.Invoke(window);
             return window;
