@@ -202,6 +202,11 @@ namespace Zenject
 			{
 				_constructing.Remove(concrete);
 			}
+			// The container never loops back: a factory gets it at once, as it may be used by the constructor it is handed to.
+			for (Type type = concrete; type != null; type = type.BaseType)
+			{
+				type.GetFields(Members).Where(f => f.FieldType == typeof(DiContainer) && f.IsDefined(typeof(InjectAttribute))).ToList().ForEach(f => f.SetValue(instance, this));
+			}
 			onBuilt?.Invoke(instance);
 			injectLater(() => injectMembers(instance, args));
 			return instance;
