@@ -30,9 +30,21 @@ namespace GameServer
 			_listener.Prefixes.Add(_base + "/");
 		}
 
+		// The port is this machine's one game server: another game running here holds it until it quits, so wait for it.
 		public void start()
 		{
-			_listener.Start();
+			for (var tries = 0; ; tries++)
+			{
+				try
+				{
+					_listener.Start();
+					break;
+				}
+				catch (HttpListenerException) when (tries < 1200)
+				{
+					Thread.Sleep(250);
+				}
+			}
 			new Thread(() =>
 			{
 				while (_listener.IsListening)
