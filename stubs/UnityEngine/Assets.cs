@@ -170,6 +170,13 @@ namespace UnityEngine
 					}
 					f.SetValue(c, items);
 				}
+			// "parents": {"child": "panel"} nests a placeholder child in a panel (an Image) of its own, as the prefab did.
+			foreach (var pair in recipe["parents"] as JObject ?? new JObject())
+			{
+				GameObject panel = newObject((string)pair.Value, go.transform);
+				panel.AddComponent<UI.Image>();
+				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).SetParent(panel.transform, false);
+			}
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)
