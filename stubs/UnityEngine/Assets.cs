@@ -154,6 +154,13 @@ namespace UnityEngine
 					path2.Add(t);
 				}
 			}
+			// "prefabs": {"field": "path"} points a field of the recipe's components at the prefab of another recipe.
+			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
+				foreach (Component c in added)
+				{
+					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == pair.Key);
+					f?.SetValue(c, Load((string)pair.Value, f.FieldType));
+				}
 			foreach (Component c in added) fill(c, path2);
 			// "arrays": {"field": n} gives a serialized array field of the recipe's components n blank placeholders.
 			foreach (var pair in recipe["arrays"] as JObject ?? new JObject())
@@ -171,13 +178,6 @@ namespace UnityEngine
 					}
 					f.SetValue(c, items);
 				}
-			// "parents": {"child": "panel"} nests a placeholder child in a panel (an Image) of its own, as the prefab did.
-			foreach (var pair in recipe["parents"] as JObject ?? new JObject())
-			{
-				GameObject panel = newObject((string)pair.Value, go.transform);
-				panel.AddComponent<UI.Image>();
-				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).SetParent(panel.transform, false);
-			}
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)
@@ -187,6 +187,28 @@ namespace UnityEngine
 					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
 					button.onClick.addPersistent(added[0], (string)pair.Value);
 				}
+			}
+			// "values": {"field": v} or {"child/field": v} sets plain serialized fields of the recipe's (or a child's) components.
+			foreach (var pair in recipe["values"] as JObject ?? new JObject())
+			{
+				string[] parts = pair.Key.Split('/');
+				GameObject owner = parts.Length == 1 ? go : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject;
+				foreach (Component c in owner._components)
+				{
+					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1]);
+					f?.SetValue(c, pair.Value.ToObject(f.FieldType));
+				}
+			}
+			// "parents": {"child": "panel"} nests a child in the named child, or in a new panel (an Image), as the prefab did.
+			foreach (var pair in recipe["parents"] as JObject ?? new JObject())
+			{
+				Transform panel = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == (string)pair.Value);
+				if (panel == null)
+				{
+					panel = newObject((string)pair.Value, go.transform).transform;
+					panel.gameObject.AddComponent<UI.Image>();
+				}
+				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).SetParent(panel, false);
 			}
 			return _prefabs[path] = go;
 		}
@@ -210,7 +232,9 @@ namespace UnityEngine
 		}
 
 		// Fills each empty serialized field of an engine-object type with a blank placeholder, without looping.
-		private static void fill(Component c, HashSet<Type> path)
+		private static void fill(Component c, HashSet<Type> path) => fill(c, c.gameObject, path);
+
+		private static void fill(object c, GameObject owner, HashSet<Type> path)
 		{
 			foreach (var f in Headless.serializedFields(c.GetType(), false))
 			{
@@ -219,15 +243,22 @@ namespace UnityEngine
 				if (value == null && !typeof(Object).IsAssignableFrom(ft))
 				{
 					// Unity's deserialization never leaves a serialized string, array, list or class null.
-					f.SetValue(c, ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true));
+					object created = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true);
+					f.SetValue(c, created);
+					// A nested serialized class of the game's gets its engine-object fields filled on the same object.
+					if (ft.IsClass && ft.Assembly != typeof(object).Assembly && !ft.IsArray && path.Add(ft))
+					{
+						fill(created, owner, path);
+						path.Remove(ft);
+					}
 					continue;
 				}
 				if (!typeof(Object).IsAssignableFrom(ft) || value as Object != null) continue;
-				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, c.transform));
+				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, owner.transform));
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
 					if (ft.IsAbstract || path.Contains(ft)) continue;
-					Component child = placeholder(c.gameObject, f.Name, ft).GetComponent(ft);
+					Component child = placeholder(owner, f.Name, ft).GetComponent(ft);
 					f.SetValue(c, child);
 					path.Add(ft);
 					fill(child, path);
