@@ -14,7 +14,7 @@ namespace GameServer
 	public class HttpGameServer
 	{
 		public const int PORT = 8765;
-		private readonly HttpListener _listener = new HttpListener();
+		private HttpListener _listener;
 		private readonly string _resources;
 		private readonly string _stateFile;
 		private readonly JObject _state;
@@ -27,7 +27,6 @@ namespace GameServer
 			Directory.CreateDirectory(dataDir);
 			_stateFile = Path.Combine(dataDir, "server.json");
 			_state = File.Exists(_stateFile) ? JObject.Parse(File.ReadAllText(_stateFile)) : new JObject();
-			_listener.Prefixes.Add(_base + "/");
 		}
 
 		// The port is this machine's one game server: another game running here holds it until it quits, so wait for it.
@@ -37,6 +36,8 @@ namespace GameServer
 			{
 				try
 				{
+					_listener = new HttpListener();
+					_listener.Prefixes.Add(_base + "/");
 					_listener.Start();
 					break;
 				}
