@@ -167,6 +167,7 @@ namespace UnityEngine
 					{
 						GameObject holder = et == typeof(GameObject) ? newObject(pair.Key + i, go.transform) : placeholder(go, pair.Key + i, et);
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
+						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
 					}
 					f.SetValue(c, items);
 				}

@@ -174,7 +174,7 @@ namespace Zenject
 				gameObject.transform.SetParent(context(), false);
 				instance = gameObject.AddComponent(concrete);
 				onBuilt?.Invoke(instance);
-				injectLater(() =>
+				injectLater(_pendingInjections.Count, () =>
 				{
 					injectMembers(instance, args);
 					gameObject.SetActive(true);
@@ -189,6 +189,7 @@ namespace Zenject
 			{
 				throw new ZenjectException("Unable to instantiate type '" + concrete.FullName + "'");
 			}
+			int mark = _pendingInjections.Count;
 			if (!_constructing.Add(concrete))
 			{
 				throw new ZenjectException("Circular dependency while constructing '" + concrete.FullName + "'");
@@ -203,23 +204,24 @@ namespace Zenject
 				_constructing.Remove(concrete);
 			}
 			onBuilt?.Invoke(instance);
-			injectLater(() => injectMembers(instance, args));
+			injectLater(mark, () => injectMembers(instance, args));
 			return instance;
 		}
 
 		// Field, property and method injection allows circular dependencies: what is built while a constructor's
 		// arguments are resolved gets its members once the outermost constructor has run.
-		private void injectLater(Action inject)
+		private void injectLater(int mark, Action inject)
 		{
 			_pendingInjections.Add(inject);
 			if (_constructing.Count > 0)
 			{
 				return;
 			}
-			while (_pendingInjections.Count > 0)
+			// Oldest first (a constructor's arguments before the object), and only what this construction queued.
+			while (_pendingInjections.Count > mark)
 			{
-				Action next = _pendingInjections[_pendingInjections.Count - 1];
-				_pendingInjections.RemoveAt(_pendingInjections.Count - 1);
+				Action next = _pendingInjections[mark];
+				_pendingInjections.RemoveAt(mark);
 				next();
 			}
 		}
