@@ -104,6 +104,22 @@ namespace GameServer
 				case "/mo/l":
 					Console.WriteLine("[GameServer] logs received: " + form.Sum(kv => kv.Value.Length) + " chars");
 					return new JObject();
+				case "/b/ar":
+					var claims = playerState("claims", form);
+					var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					if (now - ((long?)claims[form["bid"]] ?? 0) < 86400)
+						return new JObject { ["errorCode"] = 3 };
+					claims[form["bid"]] = now;
+					var levels = (JObject)playerState("buildings", form)[form["bid"]] ?? new JObject();
+					return new JObject { ["g"] = levels.Properties().Sum(e => buildingElement(form["bid"], e.Name, "income", (int)e.Value)), ["t"] = now };
+				case "/b/bu":
+					var building = playerState("buildings", form);
+					if (building[form["bid"]] == null)
+						building[form["bid"]] = new JObject();
+					building[form["bid"]][form["abid"]] = int.Parse(form["l"]);
+					return new JObject();
+				case "/b/gb":
+					return new JObject(playerState("buildings", form).Properties().Select(b => new JProperty(b.Name, new JObject(((JObject)b.Value).Properties().Select(e => new JProperty(e.Name, e.Value.ToString()))))));
 				case "/d/gd":
 					return new JObject { ["da"] = daily(form) };
 				case "/d/r":
@@ -141,6 +157,24 @@ namespace GameServer
 				_state[key] = new JArray(System.Xml.Linq.XDocument.Load(Path.Combine(_resources, "defaultConfig", "quests.xml")).Root.Elements("quest")
 					.Select(q => new JObject { ["qid"] = (int)q.Attribute("id"), ["t"] = (string)q.Attribute("type"), ["c"] = 0, ["s"] = 1, ["l"] = "" }));
 			return (JArray)_state[key];
+		}
+
+		// A player's part of the state: "buildings" {building: {element: level}}, "claims" {building: last income claim}.
+		private JObject playerState(string name, Dictionary<string, string> form)
+		{
+			form.TryGetValue("sid", out var sid);
+			var key = name + "_" + (sid ?? "");
+			if (_state[key] == null)
+				_state[key] = new JObject();
+			return (JObject)_state[key];
+		}
+
+		// A value of buildings_upgrade.xml for an element's level: <building id><element id stars="..." income="..."/>.
+		private int buildingElement(string building, string element, string attribute, int level)
+		{
+			var values = (string)System.Xml.Linq.XDocument.Load(Path.Combine(_resources, "defaultConfig", "buildings_upgrade.xml")).Root.Elements("building")
+				.First(b => (string)b.Attribute("id") == building).Elements("element").First(e => (string)e.Attribute("id") == element).Attribute(attribute);
+			return level > 0 ? int.Parse(values.Split(',')[level - 1]) : 0;
 		}
 
 		// The daily bonus of a player: "d" the day (1..7) to take next, "drt" when the last one was taken (unix seconds).
