@@ -27,6 +27,8 @@ namespace Kitchen
 
         [Inject]
         private ILibrary _library;
+        [Inject]
+        private mapLib.TMapNavigator _mapNavigator;
 
         [SerializeField]
         private BuildingUpgradeConfig _config;
@@ -88,6 +90,8 @@ namespace Kitchen
 
         private void Start()
         {
+            _config = _library.createMovieClip("building" + _mapNavigator.currentMapId).GetComponent<BuildingUpgradeConfig>();
+            _config.transform.SetParent(transform, false);
             _config.Init(_library, _presenter.getMapUpdateData(_config.BuildingId), this);
         }
 

@@ -162,22 +162,27 @@ namespace UnityEngine
 					f?.SetValue(c, Load((string)pair.Value, f.FieldType));
 				}
 			foreach (Component c in added) fill(c, path2);
-			// "arrays": {"field": n} gives a serialized array field of the recipe's components n blank placeholders.
+			// "arrays": {"field": n} (or {"child/field": n}) gives a serialized array field of the recipe's components
+			// (or of a child's) n blank placeholders.
 			foreach (var pair in recipe["arrays"] as JObject ?? new JObject())
-				foreach (Component c in added)
+			{
+				string[] parts = pair.Key.Split('/');
+				GameObject owner = parts.Length == 1 ? go : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject;
+				foreach (Component c in parts.Length == 1 ? added : owner._components)
 				{
-					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == pair.Key && x.FieldType.IsArray);
+					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1] && x.FieldType.IsArray);
 					if (f == null) continue;
 					Type et = f.FieldType.GetElementType();
 					Array items = Array.CreateInstance(et, (int)pair.Value);
 					for (int i = 0; i < items.Length; i++)
 					{
-						GameObject holder = et == typeof(GameObject) ? newObject(pair.Key + i, go.transform) : placeholder(go, pair.Key + i, et);
+						GameObject holder = et == typeof(GameObject) ? newObject(f.Name + i, owner.transform) : placeholder(owner, f.Name + i, et);
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
 						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
 					}
 					f.SetValue(c, items);
 				}
+			}
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)
@@ -185,7 +190,8 @@ namespace UnityEngine
 					GameObject target = pair.Key == "" || pair.Key == go.name ? go
 						: go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? placeholder(go, pair.Key, typeof(UI.Button));
 					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
-					button.onClick.addPersistent(added[0], (string)pair.Value);
+					// The method is the view's, or that of a component of the child (a list item's own handler).
+					button.onClick.addPersistent(target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod((string)pair.Value) != null) ?? added[0], (string)pair.Value);
 				}
 			}
 			// "values": {"field": v} or {"child/field": v} sets plain serialized fields of the recipe's (or a child's) components.

@@ -8,7 +8,8 @@ namespace Kitchen.Tests.Jobs
 	public class WorldmapTests
 	{
 		// A first start saves a new player; this turns the save into a player at level 5 with three stars on each of the
-		// first five levels, element 1 of building 0 at level 2 (that building earns income) and the server knowing it.
+		// first five levels, element 1 of building 0 at level 2 (that building earns income; the server knows it) and ten
+		// stars to spend on building 0.
 		private static void makeReturningPlayer(GameRun game)
 		{
 			game.run("wait 10");
@@ -18,7 +19,7 @@ namespace Kitchen.Tests.Jobs
 			JObject progress = (JObject)ai["response"]["p"];
 			progress["c"] = 5;
 			progress["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
-			progress["mu"] = JArray.Parse("[{'i':0,'up':{'1':'2'}}]");
+			progress["mu"] = JArray.Parse("[{'i':0,'up':{'1':'2'},'s':10}]");
 			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
 			File.WriteAllText(prefsFile, prefs.ToString());
 			string serverFile = Path.Combine(game.dataFolder, "data", "server", "server.json");
@@ -40,6 +41,26 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("MoneyButton [Button]", before);
 				Assert.Contains("_goldCountText \"540\"", after);
 				Assert.DoesNotContain("MoneyButton [Button]", after);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aReturningPlayerUpgradesABuildingElementWhileTheStarsLast()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click UpgradeButton", "wait 5", "click _elements1", "wait 1", "screen",
+					"click _upgradeBtn", "wait 1", "click _elements1", "wait 1", "screen",
+					"click _upgradeBtn", "wait 1", "click _elements1", "wait 1", "screen");
+				var screens = output.Split("---- screen ----");
+				// Element 1 at level 2: level 3 costs 6 of the 10 stars; level 4 costs 8, more than the 4 left.
+				Assert.Contains("BuildingUpgradeView", screens[1]);
+				Assert.Contains("_upgradeStarsText \"6\"", screens[1]);
+				Assert.Contains("_upgradeStarsText \"8\"", screens[2]);
+				Assert.Contains("_upgradePopup", screens[3]);
+				Assert.Contains("_upgradeStarsText \"8\"", screens[3]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
