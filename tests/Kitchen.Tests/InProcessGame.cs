@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -30,6 +31,15 @@ namespace Kitchen.Tests
 					var installer = context.AddComponent<ProjectInstaller>();
 					_container.Inject(installer);
 					installer.InstallBindings();
+					// The game data as the data updater leaves it in the cache, read by every wrapper.
+					var cache = _container.Resolve<Engine.Cache.IFileCache>();
+					foreach (var file in Directory.GetFiles(Path.Combine(GameHost.resourcesFolder(), "defaultConfig")))
+						cache.addFile(Path.GetFileName(file), File.ReadAllText(file), "1");
+					foreach (var type in typeof(Xmls.XmlWrapper).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(Xmls.XmlWrapper))))
+					{
+						var wrapper = _container.Resolve(type);
+						(type.GetMethod("load") ?? type.GetMethod("Load")).Invoke(wrapper, null);
+					}
 				}
 				return _container;
 			}
