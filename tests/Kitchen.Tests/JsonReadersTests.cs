@@ -12,6 +12,7 @@ namespace Kitchen.Tests
 		public void theDefaultProfileFillsTheUserAndEncryptedMoneyIsDecrypted()
 		{
 			var user = InProcessGame.container.Resolve<IMUser>();
+			LocalDataManager.reset();
 			var profile = externalLib.Json.ToObject(LocalDataManager.getAIResponce(null))["response"];
 			user.update(profile);
 			Assert.Equal(520, user.gold);
