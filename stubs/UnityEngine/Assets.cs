@@ -176,6 +176,11 @@ namespace UnityEngine
 					Array items = Array.CreateInstance(et, (int)pair.Value);
 					for (int i = 0; i < items.Length; i++)
 					{
+						if (!typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject))
+						{
+							items.SetValue(placeholder(et, f.Name + i), i);
+							continue;
+						}
 						GameObject holder = et == typeof(GameObject) ? newObject(f.Name + i, owner.transform) : placeholder(owner, f.Name + i, et);
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
 						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
@@ -204,6 +209,13 @@ namespace UnityEngine
 					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1]);
 					f?.SetValue(c, pair.Value.ToObject(f.FieldType));
 				}
+			}
+			// "add": {"child": ["Type", ...]} gives a child the components its prefab carried (an animator on a placeholder).
+			foreach (var pair in recipe["add"] as JObject ?? new JObject())
+			{
+				GameObject child = go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).gameObject;
+				foreach (string typeName in pair.Value.Values<string>())
+					child.AddComponent(findType(typeName));
 			}
 			// "parents": {"child": "panel"} nests a child in the named child, or in a new panel (an Image), as the prefab did.
 			foreach (var pair in recipe["parents"] as JObject ?? new JObject())
