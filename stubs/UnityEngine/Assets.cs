@@ -215,7 +215,7 @@ namespace UnityEngine
 			{
 				GameObject child = go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).gameObject;
 				foreach (string typeName in pair.Value.Values<string>())
-					child.AddComponent(findType(typeName));
+					fill(child.AddComponent(findType(typeName)), path2);
 			}
 			// "parents": {"child": "panel"} nests a child in the named child, or in a new panel (an Image), as the prefab did.
 			foreach (var pair in recipe["parents"] as JObject ?? new JObject())

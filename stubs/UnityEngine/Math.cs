@@ -221,9 +221,11 @@ namespace UnityEngine
 		public static int Range(int min, int max) => max <= min ? min : _rnd.Next(min, max);
 	}
 
+	[System.Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
+		public AnimationCurve() : this(new Keyframe[0]) { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public float Evaluate(float time)
 		{
