@@ -2,5 +2,8 @@ namespace Kitchen
 {
 	public class BoosterData
 	{
+		public int id;
+		public int price;
+		public int count;
 	}
 }
