@@ -1,11 +1,17 @@
 namespace Kitchen
 {
+    using System.Xml;
     using Engine;
     using UnityEngine;
+    using UnityEngine.UI;
+    using utils;
 
     public class ChestOpenView : MonoBehaviour, IWindowView
     {
-        private IChestOpenPresenter _presenter;
+        [SerializeField] private GameObject _chestClosed;
+        [SerializeField] private Text _rewardsText;
+
+        private ChestOpenPresenter _presenter;
 
         public GameObject getGameObject()
         {
@@ -14,7 +20,18 @@ namespace Kitchen
 
         public void init(IWindowPresenter presenter)
         {
-            _presenter = (IChestOpenPresenter) presenter;
+            _presenter = (ChestOpenPresenter) presenter;
+            _presenter.model.OnChanged += (field, oldValue, newValue) => showRewards();
+        }
+
+        private void showRewards()
+        {
+            _chestClosed.SetActive(false);
+            _rewardsText.text = "";
+            foreach (XmlNode reward in _presenter.model.rewards)
+            {
+                _rewardsText.text += reward.attrAsString("id") + " +" + reward.attrAsString("count") + "\n";
+            }
         }
 
         public void closePressed()
