@@ -35,7 +35,6 @@ namespace Kitchen
 			item = nowNeedItemDev;
 			this.buyInLevel = buyInLevel;
 			this.premium = premium;
-			WindowModelHelper.safeCall(OnChanged, "item");
 		}
 
 		public void buy()

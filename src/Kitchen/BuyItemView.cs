@@ -21,10 +21,9 @@ namespace Kitchen
 		public void init(IWindowPresenter presenter)
 		{
 			_presenter = (BuyItemPresenter) presenter;
-			_presenter.model.OnChanged += (field, oldValue, newValue) => show();
 		}
 
-		private void show()
+		private void Start()
 		{
 			itemsLib.ItemData item = _presenter.model.item;
 			_name.text = item.name;

@@ -21,6 +21,10 @@ namespace Kitchen
         public void init(IWindowPresenter presenter)
         {
             _presenter = (ChestOpenPresenter) presenter;
+        }
+
+        private void Start()
+        {
             _presenter.model.OnChanged += (field, oldValue, newValue) => showRewards();
         }
 

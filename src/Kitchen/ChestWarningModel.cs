@@ -34,7 +34,6 @@ namespace Kitchen
 		{
 			stars = Game.instance.user.getStars();
 			needStars = chestNode.attrAsInt("need_stars");
-			WindowModelHelper.safeCall(OnChanged, "needStars");
 		}
 
 		public void close()

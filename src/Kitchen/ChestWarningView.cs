@@ -18,7 +18,11 @@ namespace Kitchen
 		public void init(IWindowPresenter presenter)
 		{
 			_presenter = (ChestWarningPresenter) presenter;
-			_presenter.model.OnChanged += (field, oldValue, newValue) => _starsCount.text = _presenter.model.stars + "/" + _presenter.model.needStars;
+		}
+
+		private void Start()
+		{
+			_starsCount.text = _presenter.model.stars + "/" + _presenter.model.needStars;
 		}
 
 		public void closePressed()

@@ -40,7 +40,6 @@ namespace Kitchen
 			this.startKitchenData = startKitchenData;
 			kitchenResult = kitchenRes;
 			level = startKitchenData.location.id;
-			WindowModelHelper.safeCall(OnChanged, "levelData");
 		}
 
 		public void replay()

@@ -45,7 +45,6 @@ namespace Kitchen
 		{
 			TKitchen.instance.paused = Game.instance.paused = true;
 			this.timeEndedState = timeEndedState;
-			WindowModelHelper.safeCall(OnChanged, "timeEndedState");
 		}
 
 		public void Confirm()

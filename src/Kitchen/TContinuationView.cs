@@ -20,10 +20,9 @@ namespace Kitchen
 		public void init(IWindowPresenter presenter)
 		{
 			_presenter = (TContinuationPresenter) presenter;
-			_presenter.model.OnChanged += (field, oldValue, newValue) => show();
 		}
 
-		private void show()
+		private void Start()
 		{
 			_timeEndedPanel.SetActive(_presenter.model.timeEndedState);
 			_guestsEndedPanel.SetActive(!_presenter.model.timeEndedState);
