@@ -64,5 +64,24 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void aReturningPlayerUnlocksTheNextBuildingWithStarKeys()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click _keysButton", "wait 1", "screen", "click keysButton", "wait 2", "screen");
+				var screens = output.Split("---- screen ----");
+				// Three stars on each of the five levels of map 0 earn five keys; the post before building 1 costs three.
+				Assert.Contains("StopBlockpostView", screens[1]);
+				Assert.Contains("_keysText \"5\"", screens[1]);
+				Assert.Contains("_priceText \"3\"", screens[1]);
+				Assert.DoesNotContain("StopBlockpostView", screens[2]);
+				Assert.Contains("_keysCountText \"2\"", screens[2]);
+				Assert.Equal(2, screens[2].Split("PlayButton [Button]").Length - 1);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
 	}
 }
