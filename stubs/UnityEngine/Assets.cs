@@ -154,35 +154,39 @@ namespace UnityEngine
 					path2.Add(t);
 				}
 			}
-			// "prefabs": {"field": "path"} points a field of the recipe's components at the prefab of another recipe.
+			// Keys name a field of the recipe's components ("field") or of a named child's ("child/field").
+			// "prefabs": {"field": "path" or ["path", ...]} points a field at the prefab(s) of other recipes.
 			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
-				foreach (Component c in added)
-				{
-					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == pair.Key);
-					f?.SetValue(c, Load((string)pair.Value, f.FieldType));
-				}
+				if (!pair.Key.Contains('/'))
+					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
 			foreach (Component c in added) fill(c, path2);
-			// "arrays": {"field": n} (or {"child/field": n}) gives a serialized array field of the recipe's components
-			// (or of a child's) n blank placeholders.
+			// "arrays": {"field": n} gives a serialized array field n blank placeholders.
 			foreach (var pair in recipe["arrays"] as JObject ?? new JObject())
-			{
-				string[] parts = pair.Key.Split('/');
-				GameObject owner = parts.Length == 1 ? go : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject;
-				foreach (Component c in parts.Length == 1 ? added : owner._components)
+				foreach (var (c, f) in fields(go, added, pair.Key).Where(x => x.f.FieldType.IsArray))
 				{
-					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1] && x.FieldType.IsArray);
-					if (f == null) continue;
 					Type et = f.FieldType.GetElementType();
 					Array items = Array.CreateInstance(et, (int)pair.Value);
 					for (int i = 0; i < items.Length; i++)
 					{
-						GameObject holder = et == typeof(GameObject) ? newObject(f.Name + i, owner.transform) : placeholder(owner, f.Name + i, et);
+						GameObject holder = et == typeof(GameObject) ? newObject(f.Name + i, c.transform) : placeholder(c.gameObject, f.Name + i, et);
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
 						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
 					}
 					f.SetValue(c, items);
 				}
+			// "children": {"name" or "parent/name": ["Type", ...]} adds named children carrying components.
+			foreach (var pair in recipe["children"] as JObject ?? new JObject())
+			{
+				string[] parts = pair.Key.Split('/');
+				GameObject child = newObject(parts[parts.Length - 1], parts.Length == 1 ? go.transform : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]));
+				foreach (string typeName in pair.Value.Values<string>()) fill(child.AddComponent(findType(typeName)), path2);
 			}
+			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
+				if (pair.Key.Contains('/'))
+					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
+			// "values": {"field": v} sets plain serialized fields.
+			foreach (var pair in recipe["values"] as JObject ?? new JObject())
+				foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, pair.Value.ToObject(f.FieldType));
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)
@@ -192,17 +196,6 @@ namespace UnityEngine
 					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
 					// The method is the view's, or that of a component of the child (a list item's own handler).
 					button.onClick.addPersistent(target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod((string)pair.Value) != null) ?? added[0], (string)pair.Value);
-				}
-			}
-			// "values": {"field": v} or {"child/field": v} sets plain serialized fields of the recipe's (or a child's) components.
-			foreach (var pair in recipe["values"] as JObject ?? new JObject())
-			{
-				string[] parts = pair.Key.Split('/');
-				GameObject owner = parts.Length == 1 ? go : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject;
-				foreach (Component c in owner._components)
-				{
-					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1]);
-					f?.SetValue(c, pair.Value.ToObject(f.FieldType));
 				}
 			}
 			// "parents": {"child": "panel"} nests a child in the named child, or in a new panel (an Image), as the prefab did.
@@ -217,6 +210,26 @@ namespace UnityEngine
 				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).SetParent(panel, false);
 			}
 			return _prefabs[path] = go;
+		}
+
+		private static IEnumerable<(Component c, System.Reflection.FieldInfo f)> fields(GameObject go, List<Component> added, string key)
+		{
+			string[] parts = key.Split('/');
+			var owners = parts.Length == 1 ? added : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject._components.ToList();
+			foreach (Component c in owners)
+			{
+				var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1]);
+				if (f != null) yield return (c, f);
+			}
+		}
+
+		private static object prefab(JToken paths, Type type)
+		{
+			if (!type.IsArray) return Load((string)paths, type);
+			string[] all = paths.Values<string>().ToArray();
+			Array items = Array.CreateInstance(type.GetElementType(), all.Length);
+			for (int i = 0; i < all.Length; i++) items.SetValue(Load(all[i], type.GetElementType()), i);
+			return items;
 		}
 
 		private static GameObject newObject(string name, Transform parent)

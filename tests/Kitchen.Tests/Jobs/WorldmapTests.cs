@@ -9,8 +9,8 @@ namespace Kitchen.Tests.Jobs
 	{
 		// A first start saves a new player; this turns the save into a player at level 5 with three stars on each of the
 		// first five levels, element 1 of building 0 at level 2 (that building earns income; the server knows it) and ten
-		// stars to spend on building 0.
-		private static void makeReturningPlayer(GameRun game)
+		// stars to spend on building 0. The last of the five levels is won lastLevelWins times.
+		private static void makeReturningPlayer(GameRun game, int lastLevelWins = 1)
 		{
 			game.run("wait 10");
 			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
@@ -19,6 +19,7 @@ namespace Kitchen.Tests.Jobs
 			JObject progress = (JObject)ai["response"]["p"];
 			progress["c"] = 5;
 			progress["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
+			progress["m"][4]["w"] = lastLevelWins;
 			progress["mu"] = JArray.Parse("[{'i':0,'up':{'1':'2'},'s':10}]");
 			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
 			File.WriteAllText(prefsFile, prefs.ToString());
@@ -80,6 +81,29 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("StopBlockpostView", screens[2]);
 				Assert.Contains("_keysCountText \"2\"", screens[2]);
 				Assert.Equal(2, screens[2].Split("PlayButton [Button]").Length - 1);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aReturningPlayerEntersTheLocationMapAndPicksALevelWonThreeTimes()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, 3);
+				// The player's door is the last one (level 5), won three times: well done, nothing to play.
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "screen", "click _touchArea", "wait 1", "screen",
+					"click closeButton", "wait 1", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("MainMenuView", screens[1]);
+				Assert.DoesNotContain("WorldMapView", screens[1]);
+				for (int level = 1; level <= 5; level++)
+				{
+					Assert.Contains("_levelNumber \"" + level + "\"", screens[1]);
+				}
+				Assert.Contains("WellDonePopupView", screens[2]);
+				Assert.DoesNotContain("WellDonePopupView", screens[3]);
+				Assert.Contains("MainMenuView", screens[3]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
