@@ -35,13 +35,13 @@ namespace Kitchen.Tests.Jobs
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game);
-				var output = game.run("wait 10", "screen", "click MoneyButton", "wait 3", "screen");
-				var before = output.Substring(output.IndexOf("---- screen ----"));
-				var after = output.Substring(output.LastIndexOf("---- screen ----"));
-				Assert.Contains("_goldCountText \"520\"", before);
-				Assert.Contains("MoneyButton [Button]", before);
-				Assert.Contains("_goldCountText \"540\"", after);
-				Assert.DoesNotContain("MoneyButton [Button]", after);
+				var output = game.run("wait 10", "screen", "click MoneyButton", "wait 3", "screen", "click _blockedBuildingBtn", "wait 1", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("_goldCountText \"520\"", screens[1]);
+				Assert.Contains("MoneyButton [Button]", screens[1]);
+				Assert.Contains("_goldCountText \"540\"", screens[2]);
+				Assert.DoesNotContain("MoneyButton [Button]", screens[2]);
+				Assert.Contains("BlockedBuildingView", screens[3]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
