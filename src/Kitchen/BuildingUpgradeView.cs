@@ -29,6 +29,8 @@ namespace Kitchen
         private ILibrary _library;
         [Inject]
         private mapLib.TMapNavigator _mapNavigator;
+        [Inject]
+        private IUIManager _uiManager;
 
         [SerializeField]
         private BuildingUpgradeConfig _config;
@@ -86,6 +88,7 @@ namespace Kitchen
             _upgradePopup.SetActive(false);
             _levelBtn.onClick.AddListener(OnLevelClick);
             _upgradeBtn.onClick.AddListener(OnUpgradeClick);
+            _playBtn.onClick.AddListener(OnPlayClick);
         }
 
         private void Start()
@@ -114,6 +117,12 @@ namespace Kitchen
                 _selectedElement.UpdateElement(_selectedElement.Level + 1);
             _selectedElement.CloseElementUpgrade();
             _upgradePopup.SetActive(false);
+        }
+
+        // Play goes to the building's location map.
+        private void OnPlayClick()
+        {
+            _uiManager.showWindow(typeof(TransitionScreenWindow), WINDOW_DEPTH.WINDOW_5, null, true).setData("menu", null, null, null);
         }
 
         private void OnLevelClick()

@@ -54,7 +54,7 @@ namespace Kitchen.Tests.Jobs
 				makeReturningPlayer(game);
 				var output = game.run("wait 10", "click UpgradeButton", "wait 5", "click _elements1", "wait 1", "screen",
 					"click _upgradeBtn", "wait 1", "click _elements1", "wait 1", "screen",
-					"click _upgradeBtn", "wait 1", "click _elements1", "wait 1", "screen");
+					"click _upgradeBtn", "wait 1", "click _elements1", "wait 1", "screen", "click _playBtn", "wait 5", "screen");
 				var screens = output.Split("---- screen ----");
 				// Element 1 at level 2: level 3 costs 6 of the 10 stars; level 4 costs 8, more than the 4 left.
 				Assert.Contains("BuildingUpgradeView", screens[1]);
@@ -62,6 +62,7 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("_upgradeStarsText \"8\"", screens[2]);
 				Assert.Contains("_upgradePopup", screens[3]);
 				Assert.Contains("_upgradeStarsText \"8\"", screens[3]);
+				Assert.Contains("MainMenuView", screens[4]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
