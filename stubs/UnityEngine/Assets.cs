@@ -284,6 +284,14 @@ namespace UnityEngine
 					}
 					continue;
 				}
+				// A serializable struct of the game's is filled the same way (in its box, then stored back).
+				if (ft.IsValueType && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly != typeof(Object).Assembly && path.Add(ft))
+				{
+					fill(value, owner, path);
+					f.SetValue(c, value);
+					path.Remove(ft);
+					continue;
+				}
 				if (!typeof(Object).IsAssignableFrom(ft) || value as Object != null) continue;
 				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, owner.transform));
 				else if (typeof(Component).IsAssignableFrom(ft))
