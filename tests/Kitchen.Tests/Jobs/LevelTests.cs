@@ -1,0 +1,51 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Kitchen.Tests.Jobs
+{
+	[Collection("game runs")]
+	public class LevelTests
+	{
+		// A first start saves a new player; this makes the save a player at level 5 who won each of the first five levels once.
+		private static void makeReturningPlayer(GameRun game)
+		{
+			game.run("wait 10");
+			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
+			JObject progress = (JObject)ai["response"]["p"];
+			progress["c"] = 5;
+			progress["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':1,'w':1}]");
+			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+			File.WriteAllText(prefsFile, prefs.ToString());
+		}
+
+		[Fact]
+		public void aPlayerStartsALevelFromItsPopupGuestsComeAndThePauseLeavesToTheMap()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _touchArea", "wait 2", "screen",
+					"click buttonPlay", "wait 20", "screen", "click pauseButton", "wait 1", "screen", "click playButton", "wait 1", "screen",
+					"click pauseButton", "wait 1", "click gotoMapButton", "wait 10", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("StartLevelView", screens[1]);
+				Assert.Contains("BoosterItemView(Clone) [Button]", screens[1]);
+				Assert.Contains("_chiefBubbleText \"", screens[1]);
+				Assert.Contains("START KITCHEN: mapId=0, locationId = 4", output);
+				Assert.Contains("MainGameView", screens[2]);
+				Assert.DoesNotContain("StartLevelView", screens[2]);
+				Assert.Contains("guest(Clone)", screens[2]);
+				Assert.Contains("PauseView", screens[3]);
+				Assert.Contains("_soundToggle [Toggle on]", screens[3]);
+				Assert.DoesNotContain("PauseView", screens[4]);
+				Assert.Contains("MainGameView", screens[4]);
+				Assert.Contains("MainMenuView", screens[5]);
+				Assert.DoesNotContain("MainGameView", screens[5]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+	}
+}
