@@ -25,6 +25,21 @@ namespace Kitchen.Tests
 		}
 
 		[Fact]
+		public void aTaskCountsUpAndMovesToItsNextNeedOnceMet()
+		{
+			var user = InProcessGame.container.Resolve<IMUser>();
+			LocalDataManager.reset();
+			InProcessGame.container.Resolve<app.IGame>();
+			user.updateTasksProgress();
+			var serveGuests = user.tasks.Find(t => t.needType == TaskType.mans);
+			user.updateTask(TaskType.mans, 4, true);
+			Assert.Equal(4, serveGuests.progress);
+			user.updateTask(TaskType.mans, 8, true);
+			Assert.Equal(12, serveGuests.progress);
+			Assert.Equal(25, serveGuests.need);
+		}
+
+		[Fact]
 		public void theNetworkSettingNamesTheActiveServer()
 		{
 			var config = InProcessGame.container.Resolve<NetConfig>();
