@@ -27,6 +27,10 @@ namespace Kitchen
 
         [Inject]
         private ILibrary _library;
+        [Inject]
+        private mapLib.TMapNavigator _mapNavigator;
+        [Inject]
+        private IUIManager _uiManager;
 
         [SerializeField]
         private BuildingUpgradeConfig _config;
@@ -84,10 +88,13 @@ namespace Kitchen
             _upgradePopup.SetActive(false);
             _levelBtn.onClick.AddListener(OnLevelClick);
             _upgradeBtn.onClick.AddListener(OnUpgradeClick);
+            _playBtn.onClick.AddListener(OnPlayClick);
         }
 
         private void Start()
         {
+            _config = _library.createMovieClip("building" + _mapNavigator.currentMapId).GetComponent<BuildingUpgradeConfig>();
+            _config.transform.SetParent(transform, false);
             _config.Init(_library, _presenter.getMapUpdateData(_config.BuildingId), this);
         }
 
@@ -110,6 +117,12 @@ namespace Kitchen
                 _selectedElement.UpdateElement(_selectedElement.Level + 1);
             _selectedElement.CloseElementUpgrade();
             _upgradePopup.SetActive(false);
+        }
+
+        // Play goes to the building's location map.
+        private void OnPlayClick()
+        {
+            _uiManager.showWindow(typeof(TransitionScreenWindow), WINDOW_DEPTH.WINDOW_5, null, true).setData("menu", null, null, null);
         }
 
         private void OnLevelClick()

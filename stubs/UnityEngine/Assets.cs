@@ -154,23 +154,39 @@ namespace UnityEngine
 					path2.Add(t);
 				}
 			}
+			// Keys name a field of the recipe's components ("field") or of a named child's ("child/field").
+			// "prefabs": {"field": "path" or ["path", ...]} points a field at the prefab(s) of other recipes.
+			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
+				if (!pair.Key.Contains('/'))
+					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
 			foreach (Component c in added) fill(c, path2);
-			// "arrays": {"field": n} gives a serialized array field of the recipe's components n blank placeholders.
+			// "arrays": {"field": n} gives a serialized array field n blank placeholders.
 			foreach (var pair in recipe["arrays"] as JObject ?? new JObject())
-				foreach (Component c in added)
+				foreach (var (c, f) in fields(go, added, pair.Key).Where(x => x.f.FieldType.IsArray))
 				{
-					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == pair.Key && x.FieldType.IsArray);
-					if (f == null) continue;
 					Type et = f.FieldType.GetElementType();
 					Array items = Array.CreateInstance(et, (int)pair.Value);
 					for (int i = 0; i < items.Length; i++)
 					{
-						GameObject holder = et == typeof(GameObject) ? newObject(pair.Key + i, go.transform) : placeholder(go, pair.Key + i, et);
+						GameObject holder = et == typeof(GameObject) ? newObject(f.Name + i, c.transform) : placeholder(c.gameObject, f.Name + i, et);
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
 						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
 					}
 					f.SetValue(c, items);
 				}
+			// "children": {"name" or "parent/name": ["Type", ...]} adds named children carrying components.
+			foreach (var pair in recipe["children"] as JObject ?? new JObject())
+			{
+				string[] parts = pair.Key.Split('/');
+				GameObject child = newObject(parts[parts.Length - 1], parts.Length == 1 ? go.transform : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]));
+				foreach (string typeName in pair.Value.Values<string>()) fill(child.AddComponent(findType(typeName)), path2);
+			}
+			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
+				if (pair.Key.Contains('/'))
+					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
+			// "values": {"field": v} sets plain serialized fields.
+			foreach (var pair in recipe["values"] as JObject ?? new JObject())
+				foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, pair.Value.ToObject(f.FieldType));
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)
@@ -178,10 +194,42 @@ namespace UnityEngine
 					GameObject target = pair.Key == "" || pair.Key == go.name ? go
 						: go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? placeholder(go, pair.Key, typeof(UI.Button));
 					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
-					button.onClick.addPersistent(added[0], (string)pair.Value);
+					// The method is the view's, or that of a component of the child (a list item's own handler).
+					button.onClick.addPersistent(target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod((string)pair.Value) != null) ?? added[0], (string)pair.Value);
 				}
 			}
+			// "parents": {"child": "panel"} nests a child in the named child, or in a new panel (an Image), as the prefab did.
+			foreach (var pair in recipe["parents"] as JObject ?? new JObject())
+			{
+				Transform panel = go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == (string)pair.Value);
+				if (panel == null)
+				{
+					panel = newObject((string)pair.Value, go.transform).transform;
+					panel.gameObject.AddComponent<UI.Image>();
+				}
+				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).SetParent(panel, false);
+			}
 			return _prefabs[path] = go;
+		}
+
+		private static IEnumerable<(Component c, System.Reflection.FieldInfo f)> fields(GameObject go, List<Component> added, string key)
+		{
+			string[] parts = key.Split('/');
+			var owners = parts.Length == 1 ? added : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject._components.ToList();
+			foreach (Component c in owners)
+			{
+				var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1]);
+				if (f != null) yield return (c, f);
+			}
+		}
+
+		private static object prefab(JToken paths, Type type)
+		{
+			if (!type.IsArray) return Load((string)paths, type);
+			string[] all = paths.Values<string>().ToArray();
+			Array items = Array.CreateInstance(type.GetElementType(), all.Length);
+			for (int i = 0; i < all.Length; i++) items.SetValue(Load(all[i], type.GetElementType()), i);
+			return items;
 		}
 
 		private static GameObject newObject(string name, Transform parent)
@@ -203,7 +251,9 @@ namespace UnityEngine
 		}
 
 		// Fills each empty serialized field of an engine-object type with a blank placeholder, without looping.
-		private static void fill(Component c, HashSet<Type> path)
+		private static void fill(Component c, HashSet<Type> path) => fill(c, c.gameObject, path);
+
+		private static void fill(object c, GameObject owner, HashSet<Type> path)
 		{
 			foreach (var f in Headless.serializedFields(c.GetType(), false))
 			{
@@ -212,15 +262,22 @@ namespace UnityEngine
 				if (value == null && !typeof(Object).IsAssignableFrom(ft))
 				{
 					// Unity's deserialization never leaves a serialized string, array, list or class null.
-					f.SetValue(c, ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true));
+					object created = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true);
+					f.SetValue(c, created);
+					// A nested serialized class of the game's gets its engine-object fields filled on the same object.
+					if (ft.IsClass && ft.Assembly != typeof(object).Assembly && !ft.IsArray && path.Add(ft))
+					{
+						fill(created, owner, path);
+						path.Remove(ft);
+					}
 					continue;
 				}
 				if (!typeof(Object).IsAssignableFrom(ft) || value as Object != null) continue;
-				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, c.transform));
+				if (ft == typeof(GameObject)) f.SetValue(c, newObject(f.Name, owner.transform));
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
 					if (ft.IsAbstract || path.Contains(ft)) continue;
-					Component child = placeholder(c.gameObject, f.Name, ft).GetComponent(ft);
+					Component child = placeholder(owner, f.Name, ft).GetComponent(ft);
 					f.SetValue(c, child);
 					path.Add(ft);
 					fill(child, path);
