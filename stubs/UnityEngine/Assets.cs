@@ -206,8 +206,13 @@ namespace UnityEngine
 					GameObject target = pair.Key == "" || pair.Key == go.name ? go
 						: go.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == pair.Key)?.gameObject ?? placeholder(go, pair.Key, typeof(UI.Button));
 					UI.Button button = target.GetComponent<UI.Button>() ?? target.AddComponent<UI.Button>();
-					// The method is the view's, or that of a component of the child (a list item's own handler).
-					button.onClick.addPersistent(target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod((string)pair.Value) != null) ?? added[0], (string)pair.Value);
+					// The method is the view's, or that of a component of the child or of a parent (a list item's own handler);
+					// "method(text)" gives the call a static string argument.
+					string[] call = ((string)pair.Value).TrimEnd(')').Split('(');
+					Component handler = null;
+					for (Transform t = target.transform; t != null && handler == null; t = t.parent)
+						handler = t.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod(call[0]) != null);
+					button.onClick.addPersistent(handler ?? added[0], call[0], call.Length > 1 ? call[1] : null);
 				}
 			}
 			// "parents": {"child": "panel"} nests a child in the named child, or in a new panel (an Image), as the prefab did.

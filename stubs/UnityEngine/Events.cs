@@ -15,6 +15,7 @@ namespace UnityEngine.Events
 	{
 		public Object target;
 		public string methodName;
+		public string argument;
 	}
 
 	[Serializable]
@@ -24,7 +25,9 @@ namespace UnityEngine.Events
 		[NonSerialized] private List<Delegate> _listeners = new List<Delegate>();
 
 		// Wires a public method of target as the Inspector did; it is copied with the object on Instantiate.
-		internal void addPersistent(Object target, string methodName) => _persistent.Add(new PersistentCall { target = target, methodName = methodName });
+		// A call may carry a static string argument, as the Inspector allows.
+		internal void addPersistent(Object target, string methodName, string argument = null) =>
+			_persistent.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 
 		protected void add(Delegate d) => _listeners.Add(d);
 		protected void remove(Delegate d) => _listeners.Remove(d);
@@ -43,7 +46,7 @@ namespace UnityEngine.Events
 				}
 				try
 				{
-					m.Invoke(call.target, m.GetParameters().Length == 0 ? null : args);
+					m.Invoke(call.target, m.GetParameters().Length == 0 ? null : call.argument != null ? new object[] { call.argument } : args);
 				}
 				catch (TargetInvocationException ex)
 				{

@@ -8,7 +8,7 @@ namespace Kitchen.Tests.Jobs
 	public class LevelTests
 	{
 		// A first start saves a new player; this makes the save a player at level 5 who won each of the first five levels once
-		// and owns two extra-clients boosters.
+		// and owns two extra-clients and two heart-blast boosters.
 		private static void makeReturningPlayer(GameRun game)
 		{
 			game.run("wait 10");
@@ -19,6 +19,7 @@ namespace Kitchen.Tests.Jobs
 			progress["c"] = 5;
 			progress["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':1,'w':1}]");
 			ai["response"]["i"]["30207"] = JObject.Parse("{'c':2,'u':0}");
+			ai["response"]["i"]["30203"] = JObject.Parse("{'c':2,'u':0}");
 			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
 			File.WriteAllText(prefsFile, prefs.ToString());
 		}
@@ -51,20 +52,26 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void aBoosterPickedInTheStartPopupIsSpentOnTheLevel()
+		public void boostersArePickedInTheStartPopupAndUsedDuringTheLevel()
 		{
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game);
 				// The extra-clients booster is the last of the four the popup offers.
 				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _touchArea", "wait 2", "click BoosterItemView(Clone)", "wait 1", "screen",
-					"click buttonPlay", "wait 10", "click pauseButton", "wait 1", "click gotoMapButton", "wait 10", "click _touchArea", "wait 2", "screen");
+					"click buttonPlay", "wait 12", "screen", "click heartBlastButton", "wait 0.5", "screen", "wait 3", "screen",
+					"click pauseButton", "wait 1", "click gotoMapButton", "wait 10", "click _touchArea", "wait 2", "screen");
 				var screens = output.Split("---- screen ----");
 				var picked = screens[1].Substring(screens[1].LastIndexOf("BoosterItemView(Clone)"));
 				Assert.Contains("BG_ON", picked);
 				Assert.Contains("countText \"2\"", picked);
-				Assert.Contains("START KITCHEN: mapId=0, locationId = 4", output);
-				var after = screens[2].Substring(screens[2].LastIndexOf("BoosterItemView(Clone)"));
+				Assert.Contains("heartBlastCount \"2\"", screens[2]);
+				Assert.DoesNotContain("lovedMode", screens[2]);
+				Assert.Contains("BonusElementAnimationView", screens[3]);
+				Assert.Contains("_itemsText \"Heart Blast\"", screens[3]);
+				Assert.DoesNotContain("BonusElementAnimationView", screens[4]);
+				Assert.Contains("lovedMode", screens[4]);
+				var after = screens[5].Substring(screens[5].LastIndexOf("BoosterItemView(Clone)"));
 				Assert.Contains("BG_OFF", after);
 				Assert.Contains("countText \"1\"", after);
 				Assert.DoesNotContain("Exception", output);
