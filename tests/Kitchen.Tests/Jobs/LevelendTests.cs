@@ -1,0 +1,29 @@
+using Xunit;
+
+namespace Kitchen.Tests.Jobs
+{
+	[Collection("game runs")]
+	public class LevelendTests
+	{
+		// A new player's first level: nobody is served, the two minutes run out, the player gives up.
+		private static readonly string[] timeOut = { "wait 8", "click closeButton", "wait 1", "click _playButton", "wait 125", "screen" };
+
+		[Fact]
+		public void aLevelThatRunsOutOfTimeOffersTheContinuationAndGivingUpShowsTheFailWindow()
+		{
+			using (var game = new GameRun())
+			{
+				var output = game.run(timeOut[0], timeOut[1], timeOut[2], timeOut[3], timeOut[4], timeOut[5], "click closeButton", "wait 5", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("TContinuationView", screens[1]);
+				Assert.Contains("okButton [Button]", screens[1]);
+				Assert.DoesNotContain("FailLevelView", screens[1]);
+				Assert.DoesNotContain("MainGameView", screens[2]);
+				Assert.Contains("FailLevelView", screens[2]);
+				Assert.Contains("_levelText \"1\"", screens[2]);
+				Assert.Contains("replayButton [Button]", screens[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+	}
+}
