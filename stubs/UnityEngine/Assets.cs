@@ -271,18 +271,17 @@ namespace UnityEngine
 			{
 				Type ft = f.FieldType;
 				object value = f.GetValue(c);
-				bool gameStruct = ft.IsValueType && !ft.IsEnum && ft.Assembly != typeof(object).Assembly && ft.Assembly != typeof(Object).Assembly;
-				if ((value == null || gameStruct) && !typeof(Object).IsAssignableFrom(ft))
+				if (value == null && !typeof(Object).IsAssignableFrom(ft))
 				{
 					// Unity's deserialization never leaves a serialized string, array, list or class null.
-					object created = gameStruct ? value : ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true);
-					// A nested serialized class or struct of the game's gets its engine-object fields filled on the same object.
-					if ((ft.IsClass || gameStruct) && ft.Assembly != typeof(object).Assembly && !ft.IsArray && path.Add(ft))
+					object created = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft, true);
+					f.SetValue(c, created);
+					// A nested serialized class of the game's gets its engine-object fields filled on the same object.
+					if (ft.IsClass && ft.Assembly != typeof(object).Assembly && !ft.IsArray && path.Add(ft))
 					{
 						fill(created, owner, path);
 						path.Remove(ft);
 					}
-					f.SetValue(c, created);
 					continue;
 				}
 				// A serializable struct of the game's is filled the same way (in its box, then stored back).
