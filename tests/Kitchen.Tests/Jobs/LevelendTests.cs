@@ -25,5 +25,20 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void theFailWindowReplaysTheLevelThroughTheStartLevelPopup()
+		{
+			using (var game = new GameRun())
+			{
+				var output = game.run(timeOut[0], timeOut[1], timeOut[2], timeOut[3], timeOut[4], "click closeButton", "wait 5", "click replayButton", "wait 5", "screen", "click buttonPlay", "wait 3", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.DoesNotContain("FailLevelView", screens[1]);
+				Assert.Contains("StartLevelView", screens[1]);
+				Assert.Contains("MainGameView", screens[2]);
+				Assert.Equal(2, output.Split("START KITCHEN: mapId=0, locationId = 0").Length - 1);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
 	}
 }
