@@ -40,5 +40,23 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void aMissingBoosterIsBoughtInTheBuyItemPopupAndThenOwned()
+		{
+			using (var game = new GameRun())
+			{
+				var output = game.run(timeOut[0], timeOut[1], timeOut[2], timeOut[3], timeOut[4], "click closeButton", "wait 5", "click replayButton", "wait 5",
+					"click BoosterItemView(Clone)", "wait 2", "screen", "click buyButton", "wait 3", "screen", "click BoosterItemView(Clone)", "wait 2", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("BuyItemView", screens[1]);
+				Assert.Contains("_name \"Extra guests\"", screens[1]);
+				Assert.Contains("_price \"3\"", screens[1]);
+				Assert.DoesNotContain("BuyItemView", screens[2]);
+				Assert.Contains("in-app purchase Extra guests booster x1 for {money=3}", output);
+				Assert.DoesNotContain("BuyItemView", screens[3]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
 	}
 }
