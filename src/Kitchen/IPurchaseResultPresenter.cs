@@ -1,0 +1,9 @@
+using Engine;
+
+namespace Kitchen
+{
+    public interface IPurchaseResultPresenter : IWindowPresenter
+    {
+        void closePressed();
+    }
+}
