@@ -30,6 +30,7 @@ namespace Kitchen
         public void init(IWindowPresenter presenter)
         {
             _presenter = (IBankPresenter)presenter;
+            _itemPrefab.gameObject.SetActive(false);
         }
 
         public void showItems(List<XmlNode> payments)
@@ -44,6 +45,7 @@ namespace Kitchen
                 var item = _container.InstantiatePrefab(_itemPrefab.gameObject).GetComponent<BankItemView>();
                 item.name = payment.attrAsString("purchase_id");
                 item.transform.SetParent(_content, false);
+                item.gameObject.SetActive(true);
                 item.gameObject.AddComponent<Button>().onClick.AddListener(item.BuyItemPressed);
                 item.OnClick = _presenter.buyItem;
                 item.setData(payment);

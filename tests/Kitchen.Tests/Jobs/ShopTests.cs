@@ -1,0 +1,45 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Kitchen.Tests.Jobs
+{
+	[Collection("game runs")]
+	public class ShopTests
+	{
+		// A first start saves a new player; this makes the save a returning player at level 5, who starts on the world map.
+		private static void makeReturningPlayer(GameRun game)
+		{
+			game.run("wait 10");
+			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
+			ai["response"]["p"]["c"] = 5;
+			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
+			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+			File.WriteAllText(prefsFile, prefs.ToString());
+		}
+
+		private static string lastScreen(string output)
+		{
+			return output.Substring(output.LastIndexOf("---- screen ----"));
+		}
+
+		[Fact]
+		public void aBankPurchaseIsDeclinedAndTheGameSaysSo()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click goldButton", "wait 1", "screen", "click com.kitchen.gold.small", "wait 3", "screen");
+				var bank = output.Substring(output.IndexOf("---- screen ----"));
+				Assert.Contains("com.kitchen.gold.small [Button]", bank);
+				Assert.Contains("_quantity \"5000\"", bank);
+				var after = lastScreen(output);
+				Assert.Contains("_title \"Purchase failed\"", after);
+				Assert.Contains("_goldCountText \"520\"", after);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+	}
+}
