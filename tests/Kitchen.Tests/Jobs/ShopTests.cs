@@ -8,13 +8,15 @@ namespace Kitchen.Tests.Jobs
 	public class ShopTests
 	{
 		// A first start saves a new player; this makes the save a returning player at level 5, who starts on the world map.
-		private static void makeReturningPlayer(GameRun game)
+		private static void makeReturningPlayer(GameRun game, int energy = 50)
 		{
 			game.run("wait 10");
 			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
 			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
 			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
 			ai["response"]["p"]["c"] = 5;
+			ai["response"]["u"]["e"] = energy;
+			ai["response"]["u"]["et"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
 			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
 			File.WriteAllText(prefsFile, prefs.ToString());
@@ -38,6 +40,28 @@ namespace Kitchen.Tests.Jobs
 				var after = lastScreen(output);
 				Assert.Contains("_title \"Purchase failed\"", after);
 				Assert.Contains("_goldCountText \"520\"", after);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aPlayerShortOfEnergyRefillsItWithMoneyWhileEnergyPacksAreDeclined()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, 40);
+				var output = game.run("wait 10", "click _energyPanel", "wait 1", "screen", "click com.kitchen.energy.add", "wait 2", "screen",
+					"click okButton", "click refillButton", "wait 2", "screen");
+				var window = output.Substring(output.IndexOf("---- screen ----"));
+				Assert.Contains("_needText \"10\"", window);
+				Assert.Contains("_priceText \"5\"", window);
+				Assert.Contains("com.kitchen.energy.hours3 [Button]", window);
+				var declined = output.Substring(output.IndexOf("---- screen ----", output.IndexOf("---- screen ----") + 1));
+				Assert.Contains("_title \"Purchase failed\"", declined);
+				Assert.Contains("_energyCountText \"40/50\"", declined);
+				var after = lastScreen(output);
+				Assert.Contains("_energyCountText \"50/50\"", after);
+				Assert.Contains("_moneyCountText \"15\"", after);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
