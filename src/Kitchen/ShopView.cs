@@ -2,23 +2,29 @@ using System.Collections.Generic;
 using Engine;
 using UnityEngine;
 using UnityEngine.UI;
+using Zenject;
 
 namespace Kitchen
 {
     public class ShopView : MonoBehaviour, IShopView
     {
+        [Inject]
+        private app.ILibrary _library;
+        [Inject]
+        private IUIManager _uiManager;
+
+        [SerializeField]
+        private Transform _topPanelContainer;
         [SerializeField]
         private Transform _content;
         [SerializeField]
-        private GameObject _itemPrefab;
+        private ShopDeviceView _itemPrefab;
         [SerializeField]
         private GameObject _recommendPanel;
-        [SerializeField]
-        private Button _backButton;
 
         private IShopPresenter _presenter;
-        private Dictionary<int, List<ShopItem>> _shopItems;
-        private readonly Dictionary<int, GameObject> _itemViews = new Dictionary<int, GameObject>();
+        private readonly Dictionary<int, ShopItem> _items = new Dictionary<int, ShopItem>();
+        private readonly Dictionary<int, ShopDeviceView> _itemViews = new Dictionary<int, ShopDeviceView>();
 
         public GameObject getGameObject()
         {
@@ -28,32 +34,40 @@ namespace Kitchen
         public void init(IWindowPresenter presenter)
         {
             _presenter = (IShopPresenter)presenter;
-            _backButton.onClick.AddListener(_presenter.BackPressed);
+            _itemPrefab.gameObject.SetActive(false);
+        }
+
+        private void Start()
+        {
+            Transform topPanel = _library.createMovieClip("topPanel");
+            utils.UnityAdapter.addChild(_topPanelContainer, topPanel, true);
+            TUpPanel upPanel = topPanel.GetComponent<TUpPanel>();
+            upPanel.InitPanel(true, null);
+            upPanel.BtBack.onClick.AddListener(_presenter.BackPressed);
         }
 
         public void InitModule(Dictionary<int, List<ShopItem>> shopItems)
         {
-            _shopItems = shopItems;
-            foreach (var itemView in _itemViews.Values)
-                Destroy(itemView);
-            _itemViews.Clear();
             foreach (var pair in shopItems)
             {
                 var itemView = Instantiate(_itemPrefab, _content);
                 itemView.name = pair.Key.ToString();
-                itemView.SetActive(pair.Value.Count > 0);
+                int itemId = pair.Key;
+                itemView.gameObject.AddComponent<Button>().onClick.AddListener(() => itemPressed(itemId));
+                itemView.gameObject.SetActive(pair.Value.Count > 0);
                 _itemViews[pair.Key] = itemView;
+                if (pair.Value.Count > 0)
+                {
+                    UpdateShopItem(pair.Value[0]);
+                }
             }
             _presenter.InitializedSuccessfully();
         }
 
         public void UpdateShopItem(ShopItem newItem)
         {
-            foreach (var pair in _shopItems)
-            {
-                if (pair.Value.Contains(newItem))
-                    _itemViews[pair.Key].SetActive(true);
-            }
+            _items[newItem.id] = newItem;
+            _itemViews[newItem.id].setData(newItem);
         }
 
         public void SetRecommendedItems(List<ShopRecommendItem> recItems)
@@ -61,10 +75,28 @@ namespace Kitchen
             _recommendPanel.SetActive(recItems.Count > 0);
         }
 
-        public GameObject GetShopItemById(int itemId)
+        public ShopDeviceView GetShopItemById(int itemId)
         {
-            GameObject itemView;
-            return _itemViews.TryGetValue(itemId, out itemView) ? itemView : null;
+            ShopDeviceView itemView;
+            return _itemViews.TryGetValue(itemId, out itemView) && itemView.gameObject.activeSelf ? itemView : null;
+        }
+
+        // a fully upgraded device opens the max-item window, any other the upgrade window
+        private void itemPressed(int itemId)
+        {
+            if (_items[itemId].isMax)
+            {
+                _uiManager.showWindow(typeof(TMaxItemWindow), -1, null, true).setData(itemId);
+                return;
+            }
+            _uiManager.showWindow(typeof(TBuyInShop), -1, (sender, result) =>
+            {
+                var buyResult = (BuyInShopModel.Result)result;
+                if (buyResult.type == "RESULT_BUY")
+                {
+                    _presenter.UpdateItem(itemId);
+                }
+            }, true).setData(itemId);
         }
     }
 }
