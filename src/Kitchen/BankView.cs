@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml;
 using Engine;
 using UnityEngine;
-using UnityEngine.UI;
 using utils;
 using Zenject;
 
@@ -30,7 +29,6 @@ namespace Kitchen
         public void init(IWindowPresenter presenter)
         {
             _presenter = (IBankPresenter)presenter;
-            _itemPrefab.gameObject.SetActive(false);
         }
 
         public void showItems(List<XmlNode> payments)
@@ -45,8 +43,6 @@ namespace Kitchen
                 var item = _container.InstantiatePrefab(_itemPrefab.gameObject).GetComponent<BankItemView>();
                 item.name = payment.attrAsString("purchase_id");
                 item.transform.SetParent(_content, false);
-                item.gameObject.SetActive(true);
-                item.gameObject.AddComponent<Button>().onClick.AddListener(item.BuyItemPressed);
                 item.OnClick = _presenter.buyItem;
                 item.setData(payment);
                 _items.Add(item.gameObject);

@@ -35,7 +35,6 @@ namespace Kitchen
         public void init(IWindowPresenter presenter)
         {
             _presenter = (IBuyEnergyPresenter)presenter;
-            _itemPrefab.gameObject.SetActive(false);
         }
 
         // the energy packs sold for real money
@@ -46,8 +45,6 @@ namespace Kitchen
                 var item = _container.InstantiatePrefab(_itemPrefab.gameObject).GetComponent<BankItemView>();
                 item.name = pack.attrAsString("purchase_id");
                 item.transform.SetParent(_content, false);
-                item.gameObject.SetActive(true);
-                item.gameObject.AddComponent<Button>().onClick.AddListener(item.BuyItemPressed);
                 item.OnClick = data => _presenter.buyPressed(data.attrAsInt("id"));
                 item.setData(pack);
             }

@@ -1,3 +1,4 @@
+using System;
 using app;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,11 +15,23 @@ namespace Kitchen
         [SerializeField]
         private Text _price;
 
+        public Action<ShopItem> OnClick;
+        private ShopItem _item;
+
         public void setData(ShopItem item)
         {
+            _item = item;
             _name.text = Game.instance.getText("ITEMS_PROD_ID_" + item.id);
             _level.text = item.level + "/" + item.maxLevel;
             _price.text = item.isMax ? Game.instance.getText("SHOP_MAX_LEVEL") : item.price;
+        }
+    
+        public void ItemPressed()
+        {
+            if (OnClick != null)
+            {
+                OnClick(_item);
+            }
         }
     }
 }

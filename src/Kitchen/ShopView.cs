@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Engine;
 using UnityEngine;
-using UnityEngine.UI;
 using Zenject;
 
 namespace Kitchen
@@ -23,7 +22,6 @@ namespace Kitchen
         private GameObject _recommendPanel;
 
         private IShopPresenter _presenter;
-        private readonly Dictionary<int, ShopItem> _items = new Dictionary<int, ShopItem>();
         private readonly Dictionary<int, ShopDeviceView> _itemViews = new Dictionary<int, ShopDeviceView>();
 
         public GameObject getGameObject()
@@ -34,7 +32,6 @@ namespace Kitchen
         public void init(IWindowPresenter presenter)
         {
             _presenter = (IShopPresenter)presenter;
-            _itemPrefab.gameObject.SetActive(false);
         }
 
         private void Start()
@@ -52,8 +49,7 @@ namespace Kitchen
             {
                 var itemView = Instantiate(_itemPrefab, _content);
                 itemView.name = pair.Key.ToString();
-                int itemId = pair.Key;
-                itemView.gameObject.AddComponent<Button>().onClick.AddListener(() => itemPressed(itemId));
+                itemView.OnClick = itemPressed;
                 itemView.gameObject.SetActive(pair.Value.Count > 0);
                 _itemViews[pair.Key] = itemView;
                 if (pair.Value.Count > 0)
@@ -66,7 +62,6 @@ namespace Kitchen
 
         public void UpdateShopItem(ShopItem newItem)
         {
-            _items[newItem.id] = newItem;
             _itemViews[newItem.id].setData(newItem);
         }
 
@@ -82,9 +77,10 @@ namespace Kitchen
         }
 
         // a fully upgraded device opens the max-item window, any other the upgrade window
-        private void itemPressed(int itemId)
+        private void itemPressed(ShopItem item)
         {
-            if (_items[itemId].isMax)
+            int itemId = item.id;
+            if (item.isMax)
             {
                 _uiManager.showWindow(typeof(TMaxItemWindow), -1, null, true).setData(itemId);
                 return;
