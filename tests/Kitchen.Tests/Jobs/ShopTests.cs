@@ -65,5 +65,24 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void aPlayerUpgradesTheGrillInTheShopAndIsSentToTheBankForTheJuicer()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click shopButton", "wait 5", "click 5001", "wait 1", "click _upgradeButton",
+					"wait 1", "click 5005", "wait 1", "click _upgradeButton", "wait 1", "screen", "click closeButton", "click _closeButton", "click _btBack", "wait 5", "screen");
+				var shop = output.Substring(output.IndexOf("---- screen ----"));
+				Assert.Contains("_goldCountText \"220\"", shop);
+				Assert.Contains("_name \"Grill\"\n          _level \"1/2\"\n          _price \"800 + 2\"", shop.Replace("\r", ""));
+				Assert.Contains("_name \"Juicer\"", shop);
+				Assert.Contains("BankView", shop);
+				Assert.Contains("MainMenuView", lastScreen(output));
+				Assert.DoesNotContain("ShopView", lastScreen(output));
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
 	}
 }
