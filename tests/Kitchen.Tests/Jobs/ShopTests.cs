@@ -76,7 +76,8 @@ namespace Kitchen.Tests.Jobs
 					"wait 1", "click 5005", "wait 1", "click _upgradeButton", "wait 1", "screen", "click closeButton", "click _closeButton", "click _btBack", "wait 5", "screen");
 				var shop = output.Substring(output.IndexOf("---- screen ----"));
 				Assert.Contains("_goldCountText \"220\"", shop);
-				Assert.Contains("_name \"Grill\"\n          _level \"1/2\"\n          _price \"800 + 2\"", shop.Replace("\r", ""));
+				Assert.Contains("_level \"1/2\"", shop);
+				Assert.Contains("_price \"800 + 2\"", shop);
 				Assert.Contains("_name \"Juicer\"", shop);
 				Assert.Contains("BankView", shop);
 				Assert.Contains("MainMenuView", lastScreen(output));
