@@ -68,7 +68,7 @@ namespace Kitchen
             }
             // the currency packs of the tab; offers, actions and chests ("file") are sold elsewhere
             List<XmlNode> items = _paymentsXml.getPayments().FindAll(x => x.attrAsString("type") == TAB_TYPES[tabNum] && !x.hasOwnProperty("file"));
-            OnChanged.safeCall("payments", tabNum, items);
+            OnChanged.safeCall("payments", TOfferBuyAgain.instance.active, items);
         }
 
         public void buyItem(XmlNode data)

@@ -21,7 +21,7 @@ namespace Kitchen
         {
             if (field == "payments")
             {
-                _view.showItems((List<XmlNode>)newValue);
+                _view.showItems((List<XmlNode>)newValue, (bool)oldValue);
             }
         }
 

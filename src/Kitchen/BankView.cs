@@ -18,6 +18,9 @@ namespace Kitchen
         [SerializeField]
         private BankItemView _itemPrefab;
 
+        [SerializeField]
+        private BankItemWithOfferView _offerItemPrefab;
+
         private IBankPresenter _presenter;
         private readonly List<GameObject> _items = new List<GameObject>();
 
@@ -31,7 +34,8 @@ namespace Kitchen
             _presenter = (IBankPresenter)presenter;
         }
 
-        public void showItems(List<XmlNode> payments)
+        // withOffer: the buy-again offer is on, each pack shows the bonus it brings
+        public void showItems(List<XmlNode> payments, bool withOffer)
         {
             foreach (var item in _items)
             {
@@ -40,13 +44,26 @@ namespace Kitchen
             _items.Clear();
             foreach (var payment in payments)
             {
-                var item = _container.InstantiatePrefab(_itemPrefab.gameObject).GetComponent<BankItemView>();
-                item.name = payment.attrAsString("purchase_id");
-                item.transform.SetParent(_content, false);
+                if (withOffer)
+                {
+                    var offerItem = addItem(_offerItemPrefab, payment);
+                    offerItem.OnClick = _presenter.buyItem;
+                    offerItem.setData(payment);
+                    continue;
+                }
+                var item = addItem(_itemPrefab, payment);
                 item.OnClick = _presenter.buyItem;
                 item.setData(payment);
-                _items.Add(item.gameObject);
             }
+        }
+
+        private T addItem<T>(T prefab, XmlNode payment) where T : Component
+        {
+            var item = _container.InstantiatePrefab(prefab.gameObject).GetComponent<T>();
+            item.name = payment.attrAsString("purchase_id");
+            item.transform.SetParent(_content, false);
+            _items.Add(item.gameObject);
+            return item;
         }
 
         public void closePressed()

@@ -1,7 +1,6 @@
 using System;
 using app;
 using Engine;
-using Models;
 using Net;
 using utils;
 
@@ -16,13 +15,11 @@ namespace Kitchen
 
 		private readonly IUIManager _uiManager;
 		private readonly IServerFacade _serverFacade;
-		private readonly IMUser _user;
 
-		public TOfferBuyAgain(IUIManager uiManager, IServerFacade serverFacade, IMUser user)
+		public TOfferBuyAgain(IUIManager uiManager, IServerFacade serverFacade)
 		{
 			_uiManager = uiManager;
 			_serverFacade = serverFacade;
-			_user = user;
 			instance = this;
 		}
 
@@ -35,8 +32,8 @@ namespace Kitchen
 		{
 			get
 			{
-				return _user.offerBuyAgain != null && _user.offerBuyAgain.hasOwnProperty("c")
-					&& Convert.ToInt32(_user.offerBuyAgain["c"].ToString()) > 1;
+				var offer = Game.instance.user.offerBuyAgain;
+				return offer != null && offer.hasOwnProperty("c") && Convert.ToInt32(offer["c"].ToString()) > 1;
 			}
 		}
 

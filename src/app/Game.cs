@@ -216,6 +216,7 @@ namespace app {
             ((_purchasesManager as PurchasesManager)).onInitManager += onPurchasesManagerInitHandler;
 
             _container.Resolve<IPurchaseResponsesManager>();
+            _container.Resolve<TOfferBuyAgain>();
             
             _tutorialManager = _container.Resolve<TutorialManager>();
 

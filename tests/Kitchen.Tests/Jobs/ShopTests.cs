@@ -85,5 +85,24 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void theBuyAgainOfferOpensTheBankWithItsBonusAndItsPurchaseIsDeclined()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				// the special offers the data updater saved: the next payment brings twice the currency
+				File.WriteAllText(Path.Combine(game.dataFolder, "data", "cache", "cache", "special_offers.xml"), "<specialOffers><offer c=\"2\"/></specialOffers>");
+				var output = game.run("wait 10", "screen", "click com.kitchen.gold.small", "wait 3", "screen");
+				var offer = output.Substring(output.IndexOf("---- screen ----"));
+				Assert.Contains("BankView", offer);
+				Assert.Contains("bonus \"+5000\"", offer);
+				var after = lastScreen(output);
+				Assert.Contains("_title \"Purchase failed\"", after);
+				Assert.Contains("_goldCountText \"520\"", after);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
 	}
 }
