@@ -14,7 +14,7 @@ namespace GameServer
 	public class HttpGameServer
 	{
 		public const int PORT = 8765;
-		private readonly HttpListener _listener = new HttpListener();
+		private HttpListener _listener = new HttpListener();
 		private readonly string _resources;
 		private readonly string _stateFile;
 		private readonly JObject _state;
@@ -43,6 +43,8 @@ namespace GameServer
 				catch (HttpListenerException) when (tries < 1200)
 				{
 					Thread.Sleep(250);
+					_listener = new HttpListener();
+					_listener.Prefixes.Add(_base + "/");
 				}
 			}
 			new Thread(() =>
