@@ -104,6 +104,8 @@ namespace GameServer
 				case "/mo/l":
 					Console.WriteLine("[GameServer] logs received: " + form.Sum(kv => kv.Value.Length) + " chars");
 					return new JObject();
+				case "/mo/ss":
+					return syncProgress(form);
 				case "/d/gd":
 					return new JObject { ["da"] = daily(form) };
 				case "/d/r":
@@ -151,6 +153,20 @@ namespace GameServer
 			if (_state[key] == null)
 				_state[key] = new JObject { ["d"] = 1, ["drt"] = 0L };
 			return (JObject)_state[key];
+		}
+
+		// The saved progress of a player ("d", at revision "r"): a client at the saved revision saves over it; a client at
+		// another revision (another device saved since) is answered status 2 (merge) with the saved progress.
+		private JObject syncProgress(Dictionary<string, string> form)
+		{
+			form.TryGetValue("uid", out var uid);
+			var key = "progress_" + (uid ?? "");
+			var saved = (JObject)_state[key];
+			var revision = int.Parse(form["r"]);
+			if (saved != null && (int)saved["r"] != revision)
+				return new JObject { ["s"] = 2, ["ud"] = saved["d"], ["r"] = saved["r"] };
+			_state[key] = new JObject { ["r"] = revision + 1, ["d"] = JObject.Parse(form["d"]) };
+			return new JObject { ["r"] = revision + 1 };
 		}
 
 		private static bool dayOver(long unixTime)
