@@ -1,0 +1,47 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Kitchen.Tests.Jobs
+{
+	[Collection("game runs")]
+	public class SocialTests
+	{
+		// A first start saves a new player; this turns the save into a player at level 5 (start-of-session popups
+		// come from level 2 on).
+		private static void makeReturningPlayer(GameRun game)
+		{
+			game.run("wait 10");
+			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
+			ai["response"]["p"]["c"] = 5;
+			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
+			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+			File.WriteAllText(prefsFile, prefs.ToString());
+		}
+
+		private static string[] screens(string output)
+		{
+			return output.Split("---- screen ----");
+		}
+
+		[Fact]
+		public void aReturningPlayerClaimsTheFirstDailyBonus()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _playButton", "wait 5", "screen", "click receiveButton", "wait 3", "screen");
+				var screen = screens(output);
+				// Day 1 of daily_bonus.xml gives 100 gold; the player had 520.
+				Assert.Contains("DailyBonusView", screen[1]);
+				Assert.Contains("_goldCountText \"520\"", screen[1]);
+				Assert.DoesNotContain("DailyBonusView", screen[2]);
+				Assert.Contains("_goldCountText \"620\"", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+	}
+}
