@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Xml;
 using Engine.Cache;
+using utils;
 
 namespace Xmls
 {
@@ -11,6 +14,11 @@ namespace Xmls
 		public void load()
 		{
 			read();
+		}
+
+		public List<XmlNode> getBanners()
+		{
+			return root.getChildrenOfType("banner");
 		}
 	}
 }
