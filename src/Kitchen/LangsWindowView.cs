@@ -47,6 +47,7 @@ namespace Kitchen
             {
                 // add dynamic component
                 var view = _container.Resolve<LangItemView>();
+                view.updateView(itemStr.Attributes["id"].Value, null, 0, _presenter.model.getTitle(itemStr.Attributes["id"].Value));
                 itemView = view.gameObject;
                 view.OnLangClicked += (langId) =>
                 {

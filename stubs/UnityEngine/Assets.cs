@@ -183,6 +183,9 @@ namespace UnityEngine
 					f.SetValue(c, items);
 				}
 			}
+			// "names": {"child": "name"} renames a placeholder child, as the prefab named it.
+			foreach (var pair in recipe["names"] as JObject ?? new JObject())
+				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).gameObject.name = (string)pair.Value;
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)

@@ -43,5 +43,57 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void thePlayerLogsOutOfFacebookAndInAgainFromTheSettings()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _btSettings", "wait 1", "screen", "click _disconnectButton", "wait 3", "screen",
+					"click closeButton", "wait 1", "click _connectButton", "wait 5", "screen");
+				var screen = screens(output);
+				Assert.Contains("_disconnectButton [Button]", screen[1]);
+				Assert.Contains("FBLogOutView", screen[2]);
+				Assert.Contains("_connectButton [Button]", screen[2]);
+				Assert.DoesNotContain("FBLogOutView", screen[3]);
+				Assert.Contains("_disconnectButton [Button]", screen[3]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void thePlayerChangesTheLanguageToRussian()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _btSettings", "wait 1", "click languageButton", "wait 1", "screen", "click ru", "wait 1",
+					"screen", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen");
+				var screen = screens(output);
+				Assert.Contains("LangsWindowView", screen[1]);
+				Assert.DoesNotContain("LangsWindowView", screen[2]);
+				Assert.Contains("_titleText \"День 7\"", screen[3]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void theMusicTurnedOffInTheSettingsStaysOff()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var first = game.run("wait 10", "click closeButton", "wait 1", "click _btSettings", "wait 1",
+					"click _musicToggle", "wait 1", "screen");
+				var second = game.run("wait 10", "click _btSettings", "wait 1", "screen");
+				Assert.Contains("_musicToggle [Toggle off]", screens(first)[1]);
+				Assert.Contains("_soundsToggle [Toggle on]", screens(first)[1]);
+				Assert.Contains("_musicToggle [Toggle off]", screens(second)[1]);
+				Assert.DoesNotContain("Exception", first + second);
+			}
+		}
 	}
 }
