@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -40,6 +41,32 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("_goldCountText \"520\"", screen[1]);
 				Assert.DoesNotContain("DailyBonusView", screen[2]);
 				Assert.Contains("_goldCountText \"620\"", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aReturningPlayerClaimsACompletedQuestAfterTheDailyBonus()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				// The server knows the main quest "complete 3 levels" (2 crystals) as complete.
+				string serverFile = Path.Combine(game.dataFolder, "data", "server", "server.json");
+				JObject server = JObject.Parse(File.ReadAllText(serverFile));
+				JObject quest = (JObject)((JArray)server["quests_"]).First(q => (int)q["qid"] == 2);
+				quest["c"] = 3;
+				quest["s"] = 2;
+				File.WriteAllText(serverFile, server.ToString());
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _playButton", "wait 5", "click receiveButton", "wait 3", "screen", "click confirmButton", "wait 3", "screen");
+				var screen = screens(output);
+				Assert.Contains("_titleText \"Quest complete\"", screen[1]);
+				Assert.Contains("_itemName \"Complete levels\"", screen[1]);
+				Assert.Contains("_itemAmount \"2\"", screen[1]);
+				Assert.Contains("_moneyCountText \"20\"", screen[1]);
+				Assert.DoesNotContain("QuestCompletePopupView", screen[2]);
+				Assert.Contains("_moneyCountText \"22\"", screen[2]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
