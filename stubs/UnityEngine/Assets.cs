@@ -170,9 +170,10 @@ namespace UnityEngine
 				GameObject owner = parts.Length == 1 ? go : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject;
 				foreach (Component c in parts.Length == 1 ? added : owner._components)
 				{
-					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1] && x.FieldType.IsArray);
+					// Unity serializes a List<T> field as it does an array.
+					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1] && (x.FieldType.IsArray || x.FieldType.IsGenericType && x.FieldType.GetGenericTypeDefinition() == typeof(List<>)));
 					if (f == null) continue;
-					Type et = f.FieldType.GetElementType();
+					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 					Array items = Array.CreateInstance(et, (int)pair.Value);
 					for (int i = 0; i < items.Length; i++)
 					{
@@ -180,7 +181,7 @@ namespace UnityEngine
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
 						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
 					}
-					f.SetValue(c, items);
+					f.SetValue(c, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
 				}
 			}
 			// "names": {"child": "name"} renames a placeholder child, as the prefab named it.
@@ -197,11 +198,13 @@ namespace UnityEngine
 					button.onClick.addPersistent(target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod((string)pair.Value) != null) ?? added[0], (string)pair.Value);
 				}
 			}
-			// "values": {"field": v} or {"child/field": v} sets plain serialized fields of the recipe's (or a child's) components.
+			// "values": {"field": v} or {"child/.../field": v} sets plain serialized fields of the recipe's (or a child's) components.
 			foreach (var pair in recipe["values"] as JObject ?? new JObject())
 			{
 				string[] parts = pair.Key.Split('/');
-				GameObject owner = parts.Length == 1 ? go : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject;
+				GameObject owner = go;
+				for (int i = 0; i < parts.Length - 1; i++)
+					owner = owner.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[i]).gameObject;
 				foreach (Component c in owner._components)
 				{
 					var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1]);

@@ -38,6 +38,8 @@ namespace Kitchen.Tests.Jobs
 				var screen = screens(output);
 				// Day 1 of daily_bonus.xml gives 100 gold; the player had 520.
 				Assert.Contains("DailyBonusView", screen[1]);
+				Assert.Contains("DayTitleText \"Day 1\"", screen[1]);
+				Assert.Contains("RewardCounterText \"X100\"", screen[1]);
 				Assert.Contains("_goldCountText \"520\"", screen[1]);
 				Assert.DoesNotContain("DailyBonusView", screen[2]);
 				Assert.Contains("_goldCountText \"620\"", screen[2]);
