@@ -125,4 +125,23 @@ namespace Kitchen.Tests.Jobs
 			}
 		}
 	}
+
+	// The quest counter: progress adds up to the quest's need and no further; reaching it completes the quest.
+	public class QuestCounterTests
+	{
+		[Fact]
+		public void aQuestCountsUpToItsNeedThenIsComplete()
+		{
+			var xml = utils.XmlDataAdapter.nodeFromText("<quest id=\"1\" name=\"serveClients\" type=\"daily\" needCount=\"15\"><rewards><reward type=\"money\" value=\"100\"/></rewards></quest>");
+			var quest = new Models.Quest(LitJson.JsonMapper.ToObject("{\"qid\":1,\"t\":\"daily\",\"c\":10,\"s\":1}"), xml);
+
+			quest.CounterAdd(3);
+			Assert.Equal(13, quest.QuestCurrentCount);
+			Assert.Equal(Models.QuestStatus.InProgress, quest.Status);
+
+			quest.CounterAdd(5);
+			Assert.Equal(15, quest.QuestCurrentCount);
+			Assert.Equal(Models.QuestStatus.Complete, quest.Status);
+		}
+	}
 }
