@@ -92,10 +92,11 @@ namespace GameServer
 					{
 						["w"] = new JArray(files.OrderBy(f => f).Select(f => new JObject { ["p"] = "xml/" + Path.GetRelativePath(dir, f).Replace('\\', '/'), ["e"] = 1 })),
 						["u"] = _base + "/static/",
-						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = "0.0.0", ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in" }
+						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = activeClientVersion(), ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in" }
 					};
 				case "/mo/p":
 					var flashvars = JObject.Parse(File.ReadAllText(Path.Combine(_resources, "Config", "flashvars", "flashvars.json")));
+					flashvars["init"]["ACTIVE_CLIENT_VERSION"] = activeClientVersion();
 					return new JObject { ["init"] = flashvars["init"], ["auth"] = flashvars["auth"] ?? new JObject() };
 				case "/mo/in":
 					Console.WriteLine("[GameServer] install reported: " + (form.TryGetValue("data", out var install) ? install : ""));
@@ -153,6 +154,12 @@ namespace GameServer
 			if (_state[key] == null)
 				_state[key] = new JObject { ["d"] = 1, ["drt"] = 0L };
 			return (JObject)_state[key];
+		}
+
+		// The oldest client version the server still serves ("activeClientVersion" in its state; any by default).
+		private string activeClientVersion()
+		{
+			return (string)_state["activeClientVersion"] ?? "0.0.0";
 		}
 
 		// The saved progress of a player ("d", at revision "r"): a client at the saved revision saves over it; a client at

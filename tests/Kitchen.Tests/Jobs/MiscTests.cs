@@ -34,5 +34,29 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", first + output);
 			}
 		}
+
+		[Fact]
+		public void aClientOlderThanTheServedVersionIsHeldAtAnUpdateBox()
+		{
+			using (var game = new GameRun())
+			{
+				Directory.CreateDirectory(Path.Combine(game.dataFolder, "data", "server"));
+				File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), "{\"activeClientVersion\": \"9.0.0\"}");
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 3", "click _nextButton", "wait 1", "screen");
+				var screen = screenOf(output);
+				Assert.Contains("MessageBoxView", screen);
+				Assert.Contains("_messageText \"A new version is available\"", screen);
+				Assert.DoesNotContain("_closeButton", screen);
+				Assert.Contains("OpenURL: market://details?id=", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aVersionIsActualUnlessOlderNumberByNumber()
+		{
+			Assert.True(Engine.VersionComparer.isCurrentVersionActual("1.2.0", "1.10"));
+			Assert.False(Engine.VersionComparer.isCurrentVersionActual("9.0.0", "1.0"));
+		}
 	}
 }
