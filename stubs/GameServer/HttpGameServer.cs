@@ -92,7 +92,7 @@ namespace GameServer
 					{
 						["w"] = new JArray(files.OrderBy(f => f).Select(f => new JObject { ["p"] = "xml/" + Path.GetRelativePath(dir, f).Replace('\\', '/'), ["e"] = 1 })),
 						["u"] = _base + "/static/",
-						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = activeClientVersion(), ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in" }
+						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = activeClientVersion(), ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in", ["USER_REWARD"] = reward() }
 					};
 				case "/mo/p":
 					var flashvars = JObject.Parse(File.ReadAllText(Path.Combine(_resources, "Config", "flashvars", "flashvars.json")));
@@ -105,6 +105,8 @@ namespace GameServer
 				case "/mo/l":
 					Console.WriteLine("[GameServer] logs received: " + form.Sum(kv => kv.Value.Length) + " chars");
 					return new JObject();
+				case "/mo/r":
+					return reward();
 				case "/mo/ss":
 					return syncProgress(form);
 				case "/d/gd":
@@ -154,6 +156,20 @@ namespace GameServer
 			if (_state[key] == null)
 				_state[key] = new JObject { ["d"] = 1, ["drt"] = 0L };
 			return (JObject)_state[key];
+		}
+
+		// Resources granted by the server ("reward" in its state, e.g. {"g": 100}): handed out once ("e" 0), then nothing
+		// to add ("e" 2); "t" is when the client may ask again.
+		private JObject reward()
+		{
+			var answer = new JObject { ["e"] = 2, ["t"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600 };
+			if (_state["reward"] is JObject grant)
+			{
+				answer["e"] = 0;
+				answer["d"] = grant;
+				_state.Remove("reward");
+			}
+			return answer;
 		}
 
 		// The oldest client version the server still serves ("activeClientVersion" in its state; any by default).
