@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Kitchen.Tests.Jobs
@@ -48,6 +49,29 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("_messageText \"A new version is available\"", screen);
 				Assert.DoesNotContain("_closeButton", screen);
 				Assert.Contains("OpenURL: market://details?id=", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aReturningPlayerSendsTheLastSessionsLogsAndGetsTheResourcesTheServerGrants()
+		{
+			using (var game = new GameRun())
+			{
+				game.run("wait 10");
+				var prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+				var prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
+				var ai = JsonNode.Parse((string)prefs["AI_KEY"]);
+				ai["response"]["p"]["c"] = 3;
+				prefs["AI_KEY"] = ai.ToJsonString();
+				File.WriteAllText(prefsFile, prefs.ToJsonString());
+				File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), "{\"reward\": {\"g\": 100, \"m\": 5}}");
+
+				var output = game.run("wait 15", "screen");
+				var screen = screenOf(output);
+				Assert.Contains("[GameServer] logs received", output);
+				Assert.Contains("_goldCountText \"620\"", screen);
+				Assert.Contains("_moneyCountText \"25\"", screen);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
