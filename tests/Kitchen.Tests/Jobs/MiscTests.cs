@@ -53,25 +53,45 @@ namespace Kitchen.Tests.Jobs
 			}
 		}
 
+		// A first start saves a new player; this makes it a player at level 3 whose building 0 has element 1 at level 2,
+		// and gives the server its state.
+		private static void makeReturningPlayer(GameRun game, string serverState)
+		{
+			game.run("wait 10");
+			var prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			var prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
+			var ai = JsonNode.Parse((string)prefs["AI_KEY"]);
+			ai["response"]["p"]["c"] = 3;
+			ai["response"]["p"]["mu"] = JsonNode.Parse("[{\"i\": 0, \"up\": {\"1\": \"2\"}, \"s\": 0}]");
+			prefs["AI_KEY"] = ai.ToJsonString();
+			File.WriteAllText(prefsFile, prefs.ToJsonString());
+			File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), serverState);
+		}
+
 		[Fact]
 		public void aReturningPlayerSendsTheLastSessionsLogsAndGetsTheResourcesTheServerGrants()
 		{
 			using (var game = new GameRun())
 			{
-				game.run("wait 10");
-				var prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-				var prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
-				var ai = JsonNode.Parse((string)prefs["AI_KEY"]);
-				ai["response"]["p"]["c"] = 3;
-				prefs["AI_KEY"] = ai.ToJsonString();
-				File.WriteAllText(prefsFile, prefs.ToJsonString());
-				File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), "{\"reward\": {\"g\": 100, \"m\": 5}}");
-
+				makeReturningPlayer(game, "{\"reward\": {\"g\": 100, \"m\": 5}}");
 				var output = game.run("wait 15", "screen");
 				var screen = screenOf(output);
 				Assert.Contains("[GameServer] logs received", output);
 				Assert.Contains("_goldCountText \"620\"", screen);
 				Assert.Contains("_moneyCountText \"25\"", screen);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void claimingABuildingsIncomeSchedulesTheNextDaysIncomeNotification()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, "{\"buildings_\": {\"0\": {\"1\": 2}}}");
+				var output = game.run("wait 10", "click MoneyButton", "wait 3", "screen");
+				Assert.Contains("_goldCountText \"540\"", screenOf(output));
+				Assert.Contains("Notification 1 in 86400000 ms: Kitchen: Your restaurants' income is ready to collect!", output);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
