@@ -97,6 +97,19 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void theInstallIsReportedOnlyOnTheFirstStart()
+		{
+			using (var game = new GameRun())
+			{
+				var first = game.run("wait 10");
+				var second = game.run("wait 10");
+				Assert.Contains("[GameServer] install reported: {\"v\":\"1.0\",\"p\":\"android\"}", first);
+				Assert.DoesNotContain("install reported", second);
+				Assert.DoesNotContain("Exception", first + second);
+			}
+		}
+
+		[Fact]
 		public void aVersionIsActualUnlessOlderNumberByNumber()
 		{
 			Assert.True(Engine.VersionComparer.isCurrentVersionActual("1.2.0", "1.10"));
