@@ -110,6 +110,23 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void theTutorialPointsAReturningPlayerAtABuildingsIncome()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, "{\"buildings_\": {\"0\": {\"1\": 2}}}");
+				var output = game.run("wait 10", "click closeButton", "click _logInButton", "wait 3", "click _playButton", "wait 5",
+					"click closeButton", "wait 5", "screen", "click MoneyButton", "wait 3", "screen");
+				var pointed = screenOf(output);
+				Assert.Contains("TutorialView", pointed);
+				Assert.Contains("TooltipText \"Your restaurant has earned income. Tap to collect it!\"", pointed);
+				Assert.DoesNotContain("TutorialView", screenOf(output, 1));
+				Assert.Contains("STEP = 5041", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
 		public void aVersionIsActualUnlessOlderNumberByNumber()
 		{
 			Assert.True(Engine.VersionComparer.isCurrentVersionActual("1.2.0", "1.10"));
