@@ -92,10 +92,11 @@ namespace GameServer
 					{
 						["w"] = new JArray(files.OrderBy(f => f).Select(f => new JObject { ["p"] = "xml/" + Path.GetRelativePath(dir, f).Replace('\\', '/'), ["e"] = 1 })),
 						["u"] = _base + "/static/",
-						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = "0.0.0", ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in" }
+						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = activeClientVersion(), ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in", ["USER_REWARD"] = reward() }
 					};
 				case "/mo/p":
 					var flashvars = JObject.Parse(File.ReadAllText(Path.Combine(_resources, "Config", "flashvars", "flashvars.json")));
+					flashvars["init"]["ACTIVE_CLIENT_VERSION"] = activeClientVersion();
 					return new JObject { ["init"] = flashvars["init"], ["auth"] = flashvars["auth"] ?? new JObject() };
 				case "/mo/in":
 					Console.WriteLine("[GameServer] install reported: " + (form.TryGetValue("data", out var install) ? install : ""));
@@ -104,6 +105,10 @@ namespace GameServer
 				case "/mo/l":
 					Console.WriteLine("[GameServer] logs received: " + form.Sum(kv => kv.Value.Length) + " chars");
 					return new JObject();
+				case "/mo/r":
+					return reward();
+				case "/mo/ss":
+					return syncProgress(form);
 				case "/b/ar":
 					var claims = playerState("claims", form);
 					var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -120,8 +125,6 @@ namespace GameServer
 					return new JObject();
 				case "/b/gb":
 					return new JObject(playerState("buildings", form).Properties().Select(b => new JProperty(b.Name, new JObject(((JObject)b.Value).Properties().Select(e => new JProperty(e.Name, e.Value.ToString()))))));
-				case "/mo/ss":
-					return syncProgress(form);
 				case "/d/gd":
 					return new JObject { ["da"] = daily(form) };
 				case "/d/r":
@@ -187,6 +190,26 @@ namespace GameServer
 			if (_state[key] == null)
 				_state[key] = new JObject { ["d"] = 1, ["drt"] = 0L };
 			return (JObject)_state[key];
+		}
+
+		// Resources granted by the server ("reward" in its state, e.g. {"g": 100}): handed out once ("e" 0), then nothing
+		// to add ("e" 2); "t" is when the client may ask again.
+		private JObject reward()
+		{
+			var answer = new JObject { ["e"] = 2, ["t"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600 };
+			if (_state["reward"] is JObject grant)
+			{
+				answer["e"] = 0;
+				answer["d"] = grant;
+				_state.Remove("reward");
+			}
+			return answer;
+		}
+
+		// The oldest client version the server still serves ("activeClientVersion" in its state; any by default).
+		private string activeClientVersion()
+		{
+			return (string)_state["activeClientVersion"] ?? "0.0.0";
 		}
 
 		// The saved progress of a player ("d", at revision "r"): a client at the saved revision saves over it; a client at

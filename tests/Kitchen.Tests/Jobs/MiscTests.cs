@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Kitchen.Tests.Jobs
@@ -33,6 +34,103 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("\"p\":\"did\"", output);
 				Assert.DoesNotContain("Exception", first + output);
 			}
+		}
+
+		[Fact]
+		public void aClientOlderThanTheServedVersionIsHeldAtAnUpdateBox()
+		{
+			using (var game = new GameRun())
+			{
+				Directory.CreateDirectory(Path.Combine(game.dataFolder, "data", "server"));
+				File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), "{\"activeClientVersion\": \"9.0.0\"}");
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 3", "click _nextButton", "wait 1", "screen");
+				var screen = screenOf(output);
+				Assert.Contains("MessageBoxView", screen);
+				Assert.Contains("_messageText \"A new version is available\"", screen);
+				Assert.DoesNotContain("_closeButton", screen);
+				Assert.Contains("OpenURL: market://details?id=", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		// A first start saves a new player; this makes it a player at level 3 whose building 0 has element 1 at level 2,
+		// and gives the server its state.
+		private static void makeReturningPlayer(GameRun game, string serverState)
+		{
+			game.run("wait 10");
+			var prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			var prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
+			var ai = JsonNode.Parse((string)prefs["AI_KEY"]);
+			ai["response"]["p"]["c"] = 3;
+			ai["response"]["p"]["mu"] = JsonNode.Parse("[{\"i\": 0, \"up\": {\"1\": \"2\"}, \"s\": 0}]");
+			prefs["AI_KEY"] = ai.ToJsonString();
+			File.WriteAllText(prefsFile, prefs.ToJsonString());
+			File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), serverState);
+		}
+
+		[Fact]
+		public void aReturningPlayerSendsTheLastSessionsLogsAndGetsTheResourcesTheServerGrants()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, "{\"reward\": {\"g\": 100, \"m\": 5}}");
+				var output = game.run("wait 15", "screen");
+				var screen = screenOf(output);
+				Assert.Contains("[GameServer] logs received", output);
+				Assert.Contains("_goldCountText \"620\"", screen);
+				Assert.Contains("_moneyCountText \"25\"", screen);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void claimingABuildingsIncomeSchedulesTheNextDaysIncomeNotification()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, "{\"buildings_\": {\"0\": {\"1\": 2}}}");
+				var output = game.run("wait 10", "click MoneyButton", "wait 3", "screen");
+				Assert.Contains("_goldCountText \"540\"", screenOf(output));
+				Assert.Contains("Notification 1 in 86400000 ms: Kitchen: Your restaurants' income is ready to collect!", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void theInstallIsReportedOnlyOnTheFirstStart()
+		{
+			using (var game = new GameRun())
+			{
+				var first = game.run("wait 10");
+				var second = game.run("wait 10");
+				Assert.Contains("[GameServer] install reported: {\"v\":\"1.0\",\"p\":\"android\"}", first);
+				Assert.DoesNotContain("install reported", second);
+				Assert.DoesNotContain("Exception", first + second);
+			}
+		}
+
+		[Fact]
+		public void theTutorialPointsAReturningPlayerAtABuildingsIncome()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, "{\"buildings_\": {\"0\": {\"1\": 2}}}");
+				var output = game.run("wait 10", "click closeButton", "click _logInButton", "wait 3", "click _playButton", "wait 5",
+					"click closeButton", "wait 5", "screen", "click MoneyButton", "wait 3", "screen");
+				var pointed = screenOf(output);
+				Assert.Contains("TutorialView", pointed);
+				Assert.Contains("TooltipText \"Your restaurant has earned income. Tap to collect it!\"", pointed);
+				Assert.DoesNotContain("TutorialView", screenOf(output, 1));
+				Assert.Contains("STEP = 5041", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aVersionIsActualUnlessOlderNumberByNumber()
+		{
+			Assert.True(Engine.VersionComparer.isCurrentVersionActual("1.2.0", "1.10"));
+			Assert.False(Engine.VersionComparer.isCurrentVersionActual("9.0.0", "1.0"));
 		}
 	}
 }
