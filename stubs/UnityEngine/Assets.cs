@@ -160,11 +160,11 @@ namespace UnityEngine
 				if (!pair.Key.Contains('/'))
 					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
 			foreach (Component c in added) fill(c, path2);
-			// "arrays": {"field": n} gives a serialized array field n blank placeholders.
+			// "arrays": {"field": n} gives a serialized array (or List, which Unity serializes alike) field n blank placeholders.
 			foreach (var pair in recipe["arrays"] as JObject ?? new JObject())
-				foreach (var (c, f) in fields(go, added, pair.Key).Where(x => x.f.FieldType.IsArray))
+				foreach (var (c, f) in fields(go, added, pair.Key).Where(x => x.f.FieldType.IsArray || x.f.FieldType.IsGenericType && x.f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
 				{
-					Type et = f.FieldType.GetElementType();
+					Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
 					Array items = Array.CreateInstance(et, (int)pair.Value);
 					for (int i = 0; i < items.Length; i++)
 					{
@@ -177,7 +177,7 @@ namespace UnityEngine
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
 						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
 					}
-					f.SetValue(c, items);
+					f.SetValue(c, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
 				}
 			// "children": {"name" or "parent/name": ["Type", ...]} adds named children carrying components.
 			foreach (var pair in recipe["children"] as JObject ?? new JObject())
@@ -186,6 +186,9 @@ namespace UnityEngine
 				GameObject child = newObject(parts[parts.Length - 1], parts.Length == 1 ? go.transform : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]));
 				foreach (string typeName in pair.Value.Values<string>()) fill(child.AddComponent(findType(typeName)), path2);
 			}
+			// "names": {"child": "name"} renames a placeholder child, as the prefab named it.
+			foreach (var pair in recipe["names"] as JObject ?? new JObject())
+				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).gameObject.name = (string)pair.Value;
 			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
 				if (pair.Key.Contains('/'))
 					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
@@ -231,8 +234,12 @@ namespace UnityEngine
 
 		private static IEnumerable<(Component c, System.Reflection.FieldInfo f)> fields(GameObject go, List<Component> added, string key)
 		{
+			// "child/.../field": the field of a child found down that path of names.
 			string[] parts = key.Split('/');
-			var owners = parts.Length == 1 ? added : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]).gameObject._components.ToList();
+			GameObject owner = go;
+			for (int i = 0; i < parts.Length - 1; i++)
+				owner = owner.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[i]).gameObject;
+			var owners = parts.Length == 1 ? added : owner._components.ToList();
 			foreach (Component c in owners)
 			{
 				var f = Headless.serializedFields(c.GetType(), false).FirstOrDefault(x => x.Name == parts[parts.Length - 1]);
