@@ -68,7 +68,7 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("heartBlastCount \"2\"", screens[2]);
 				Assert.DoesNotContain("lovedMode", screens[2]);
 				Assert.Contains("BonusElementAnimationView", screens[3]);
-				Assert.Contains("_itemsText \"Heart Blast\"", screens[3]);
+				Assert.Contains("_itemsText \"Heart blast\"", screens[3]);
 				Assert.DoesNotContain("BonusElementAnimationView", screens[4]);
 				Assert.Contains("lovedMode", screens[4]);
 				var after = screens[5].Substring(screens[5].LastIndexOf("BoosterItemView(Clone)"));
