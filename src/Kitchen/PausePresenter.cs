@@ -1,6 +1,5 @@
 namespace Kitchen
 {
-    using System;
     using System.Collections.Generic;
     using Engine;
     using Models;
