@@ -131,6 +131,13 @@ namespace GameServer
 					da["d"] = (int)da["d"] % 7 + 1;
 					da["drt"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 					return new JObject { ["da"] = da };
+				case "/f/r":
+					// The friends a player invited by a Facebook app request: {"to": [ids], "request": id}.
+					var invites = playerState("invites", form);
+					foreach (var to in JObject.Parse(form["d"])["to"])
+						invites[(string)to] = (string)JObject.Parse(form["d"])["request"];
+					Console.WriteLine("[GameServer] friends invited: " + string.Join(",", invites.Properties().Select(p => p.Name)));
+					return new JObject();
 				case "/q/gq":
 					var today = DateTimeOffset.UtcNow.Date;
 					return new JObject

@@ -74,20 +74,25 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void thePlayerLogsOutOfFacebookAndInAgainFromTheSettings()
+		public void thePlayerLogsOutOfFacebookAndInAgainThenInvitesFriends()
 		{
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game);
 				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
 					"click _btSettings", "wait 1", "screen", "click _disconnectButton", "wait 3", "screen",
-					"click closeButton", "wait 1", "click _connectButton", "wait 5", "screen");
+					"click closeButton", "wait 1", "click _connectButton", "wait 5", "screen", "click closeButton", "wait 1",
+					"click _energyPanel", "wait 1", "click askButton", "wait 1", "screen", "click inviteButton", "wait 2", "screen");
 				var screen = screens(output);
 				Assert.Contains("_disconnectButton [Button]", screen[1]);
 				Assert.Contains("FBLogOutView", screen[2]);
 				Assert.Contains("_connectButton [Button]", screen[2]);
 				Assert.DoesNotContain("FBLogOutView", screen[3]);
 				Assert.Contains("_disconnectButton [Button]", screen[3]);
+				// The player has no friends in the game yet: asking for energy offers to invite the Facebook ones.
+				Assert.Contains("FbInviteFriendsWindowView", screen[4]);
+				Assert.DoesNotContain("FbInviteFriendsWindowView", screen[5]);
+				Assert.Contains("[GameServer] friends invited: 100000000000004,100000000000005", output);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
