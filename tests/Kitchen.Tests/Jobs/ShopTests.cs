@@ -65,5 +65,44 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void aPlayerUpgradesTheGrillInTheShopAndIsSentToTheBankForTheJuicer()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click shopButton", "wait 5", "click 5001", "wait 1", "click _upgradeButton",
+					"wait 1", "click 5005", "wait 1", "click _upgradeButton", "wait 1", "screen", "click closeButton", "click _closeButton", "click _btBack", "wait 5", "screen");
+				var shop = output.Substring(output.IndexOf("---- screen ----"));
+				Assert.Contains("_goldCountText \"220\"", shop);
+				Assert.Contains("_level \"1/2\"", shop);
+				Assert.Contains("_price \"800 + 2\"", shop);
+				Assert.Contains("_name \"Juicer\"", shop);
+				Assert.Contains("BankView", shop);
+				Assert.Contains("MainMenuView", lastScreen(output));
+				Assert.DoesNotContain("ShopView", lastScreen(output));
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void theBuyAgainOfferOpensTheBankWithItsBonusAndItsPurchaseIsDeclined()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				// the special offers the data updater saved: the next payment brings twice the currency
+				File.WriteAllText(Path.Combine(game.dataFolder, "data", "cache", "cache", "special_offers.xml"), "<specialOffers><offer c=\"2\"/></specialOffers>");
+				var output = game.run("wait 10", "screen", "click com.kitchen.gold.small", "wait 3", "screen");
+				var offer = output.Substring(output.IndexOf("---- screen ----"));
+				Assert.Contains("BankView", offer);
+				Assert.Contains("bonus \"+5000\"", offer);
+				var after = lastScreen(output);
+				Assert.Contains("_title \"Purchase failed\"", after);
+				Assert.Contains("_goldCountText \"520\"", after);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
 	}
 }
