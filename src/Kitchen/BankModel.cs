@@ -61,7 +61,7 @@ namespace Kitchen
 
         public void setData(int tabNum)
         {
-            // the boosters tab (2) is laid out by its prefab's own booster items
+            // the boosters tab (2) lists no currency packs: boosters are bought with buyBoosterItem
             if (tabNum >= TAB_TYPES.Length)
             {
                 return;
