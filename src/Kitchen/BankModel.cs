@@ -61,9 +61,10 @@ namespace Kitchen
 
         public void setData(int tabNum)
         {
-            // the boosters tab (2) lists no currency packs: boosters are bought with buyBoosterItem
+            // the boosters tab (2): boosters bought with money (buyBoosterItem)
             if (tabNum >= TAB_TYPES.Length)
             {
+                OnChanged.safeCall("boosters");
                 return;
             }
             // the currency packs of the tab; offers, actions and chests ("file") are sold elsewhere

@@ -15,6 +15,7 @@ namespace Kitchen
             _view = (BankView)view;
             _model.OnChanged += onModelChanged;
             _model.OnLessMoney = () => _model.setData(0);
+            _model.OnBoosterBuy = _view.updateBoosters;
         }
 
         private void onModelChanged(string field, object oldValue, object newValue)
@@ -22,6 +23,10 @@ namespace Kitchen
             if (field == "payments")
             {
                 _view.showItems((List<XmlNode>)newValue, (bool)oldValue);
+            }
+            else if (field == "boosters")
+            {
+                _view.showBoosters();
             }
         }
 

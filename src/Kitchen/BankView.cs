@@ -21,6 +21,12 @@ namespace Kitchen
         [SerializeField]
         private BankItemWithOfferView _offerItemPrefab;
 
+        [SerializeField]
+        private GameObject _boostersPanel;
+
+        [SerializeField]
+        private BoosterBankItemView[] _boosterItems;
+
         private IBankPresenter _presenter;
         private readonly List<GameObject> _items = new List<GameObject>();
 
@@ -42,6 +48,7 @@ namespace Kitchen
                 Destroy(item);
             }
             _items.Clear();
+            _boostersPanel.SetActive(false);
             foreach (var payment in payments)
             {
                 if (withOffer)
@@ -64,6 +71,22 @@ namespace Kitchen
             item.transform.SetParent(_content, false);
             _items.Add(item.gameObject);
             return item;
+        }
+
+        public void showBoosters()
+        {
+            foreach (var booster in _boosterItems)
+            {
+                booster.setData(_presenter.GetBoosterItem(booster.BoosterId), _presenter.buyBoosterItem);
+            }
+        }
+
+        public void updateBoosters()
+        {
+            foreach (var booster in _boosterItems)
+            {
+                booster.updateCounter();
+            }
         }
 
         public void closePressed()

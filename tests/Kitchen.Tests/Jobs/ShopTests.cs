@@ -28,18 +28,23 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void aBankPurchaseIsDeclinedAndTheGameSaysSo()
+		public void aBankPurchaseIsDeclinedAndTheGameSaysSoWhileABoosterIsBoughtWithMoney()
 		{
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game);
-				var output = game.run("wait 10", "click goldButton", "wait 1", "screen", "click com.kitchen.gold.small", "wait 3", "screen");
+				var output = game.run("wait 10", "click goldButton", "wait 1", "screen", "click com.kitchen.gold.small", "wait 3", "screen",
+					"click okButton", "click boosterButton", "wait 1", "click _buyButton", "wait 2", "screen");
 				var bank = output.Substring(output.IndexOf("---- screen ----"));
 				Assert.Contains("com.kitchen.gold.small [Button]", bank);
 				Assert.Contains("_quantity \"5000\"", bank);
+				var declined = output.Substring(output.IndexOf("---- screen ----", output.IndexOf("---- screen ----") + 1));
+				Assert.Contains("_title \"Purchase failed\"", declined);
+				Assert.Contains("_goldCountText \"520\"", declined);
+				// a booster of the boosters tab is bought with money (3)
 				var after = lastScreen(output);
-				Assert.Contains("_title \"Purchase failed\"", after);
-				Assert.Contains("_goldCountText \"520\"", after);
+				Assert.Contains("_counter \"1\"", after);
+				Assert.Contains("_moneyCountText \"17\"", after);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
