@@ -92,20 +92,25 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void theBuyAgainOfferOpensTheBankWithItsBonusAndItsPurchaseIsDeclined()
+		public void theBuyAgainOfferShowsItsBonusInTheBankAndTheDynamicOfferIsDeclined()
 		{
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game);
-				// the special offers the data updater saved: the next payment brings twice the currency
-				File.WriteAllText(Path.Combine(game.dataFolder, "data", "cache", "cache", "special_offers.xml"), "<specialOffers><offer c=\"2\"/></specialOffers>");
-				var output = game.run("wait 10", "screen", "click com.kitchen.gold.small", "wait 3", "screen");
-				var offer = output.Substring(output.IndexOf("---- screen ----"));
-				Assert.Contains("BankView", offer);
-				Assert.Contains("bonus \"+5000\"", offer);
-				var after = lastScreen(output);
-				Assert.Contains("_title \"Purchase failed\"", after);
-				Assert.Contains("_goldCountText \"520\"", after);
+				// the offers the data updater saved: the next payment brings twice the currency; action 2000 is on
+				string cache = Path.Combine(game.dataFolder, "data", "cache", "cache");
+				File.WriteAllText(Path.Combine(cache, "special_offers.xml"), "<specialOffers><offer c=\"2\"/></specialOffers>");
+				File.WriteAllText(Path.Combine(cache, "actions.xml"), File.ReadAllText(Path.Combine(cache, "actions.xml")).Replace("status=\"0\"", "status=\"1\""));
+				var output = game.run("wait 10", "screen", "click closeButton", "click closeButton", "click _logInButton", "wait 3", "click _playButton", "wait 3",
+					"click closeButton", "wait 3", "screen", "click buyButton", "wait 3", "screen");
+				var bank = output.Substring(output.IndexOf("---- screen ----"));
+				Assert.Contains("BankView", bank);
+				Assert.Contains("bonus \"+5000\"", bank);
+				var offer = output.Substring(output.IndexOf("---- screen ----", output.IndexOf("---- screen ----") + 1));
+				Assert.Contains("TOfferWinView", offer);
+				Assert.Contains("_title \"Superbucks\"", offer);
+				Assert.Contains("_count \"60\"", offer);
+				Assert.Contains("_title \"Purchase failed\"", lastScreen(output));
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
