@@ -1,0 +1,81 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Kitchen.Tests.Jobs
+{
+	[Collection("game runs")]
+	public class SessionTests
+	{
+		// A first start saves a new player; this turns the save into a player at level 5 (start-of-session popups
+		// come from level 2 on), with the given changes to the saved profile.
+		private static void makeReturningPlayer(GameRun game, int secondsToUpdate, int birthday)
+		{
+			game.run("wait 10");
+			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
+			ai["response"]["p"]["c"] = 5;
+			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
+			ai["response"]["su"] = secondsToUpdate;
+			ai["response"]["u"]["x"] = birthday;
+			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+			File.WriteAllText(prefsFile, prefs.ToString());
+		}
+
+		[Fact]
+		public void thePlayerLogsInToFacebookAndOutAgainOnTheStartScreen()
+		{
+			using (var game = new GameRun())
+			{
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5", "screen",
+					"click _logOutButton", "wait 3", "screen");
+				var screen = output.Split("---- screen ----");
+				Assert.Contains("_logOutButton [Button]", screen[1]);
+				Assert.DoesNotContain("_logInButton", screen[1]);
+				Assert.Contains("_logInButton [Button]", screen[2]);
+				Assert.Contains("FBLogOutView", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aLoggedInPlayerIsWarnedOfAnUpdateAndWishedAHappyBirthday()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, 3600, 1);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _playButton", "wait 5", "screen", "click nextButton", "wait 2", "click receiveButton", "wait 3",
+					"screen", "click getButton", "wait 2", "screen");
+				var screen = output.Split("---- screen ----");
+				Assert.Contains("WarningUpdateView", screen[1]);
+				Assert.Contains("_timeText \"0:59:5", screen[1]);
+				Assert.Contains("OpenURL: market://details?id=", output);
+				Assert.Contains("THappyBirthdayView", screen[2]);
+				Assert.DoesNotContain("WarningUpdateView", screen[2]);
+				Assert.DoesNotContain("THappyBirthdayView", screen[3]);
+				Assert.Contains("WorldMapView", screen[3]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aPlayerNotLoggedInIsAskedToSaveTheProgressAndLogsIn()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, 3600, 0);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _playButton", "wait 5",
+					"click receiveButton", "wait 3", "screen", "click connectButton", "wait 5", "screen");
+				var screen = output.Split("---- screen ----");
+				Assert.Contains("SaveProgressView", screen[1]);
+				Assert.DoesNotContain("WarningUpdateView", screen[1]);
+				Assert.Contains("[ Game ::onLoginHandler ]", output);
+				Assert.DoesNotContain("SaveProgressView", screen[2]);
+				Assert.Contains("WorldMapView", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+	}
+}
