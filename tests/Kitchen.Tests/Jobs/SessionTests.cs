@@ -40,22 +40,28 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void aLoggedInPlayerIsWarnedOfAnUpdateAndWishedAHappyBirthday()
+		public void aLoggedInPlayerIsWarnedOfAnUpdateOfferedTheDynamicOfferAndWishedAHappyBirthday()
 		{
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game, 3600, 1);
+				// The served actions.xml turns its one dynamic offer on.
+				string actionsFile = Path.Combine(game.dataFolder, "data", "cache", "cache", "actions.xml");
+				File.WriteAllText(actionsFile, File.ReadAllText(actionsFile).Replace("status=\"0\"", "status=\"1\""));
 				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
 					"click _playButton", "wait 5", "screen", "click nextButton", "wait 2", "click receiveButton", "wait 3",
-					"screen", "click getButton", "wait 2", "screen");
+					"screen", "click closeButton", "wait 2", "screen", "click getButton", "wait 2", "screen");
 				var screen = output.Split("---- screen ----");
 				Assert.Contains("WarningUpdateView", screen[1]);
 				Assert.Contains("_timeText \"0:59:5", screen[1]);
 				Assert.Contains("OpenURL: market://details?id=", output);
-				Assert.Contains("THappyBirthdayView", screen[2]);
 				Assert.DoesNotContain("WarningUpdateView", screen[2]);
-				Assert.DoesNotContain("THappyBirthdayView", screen[3]);
-				Assert.Contains("WorldMapView", screen[3]);
+				Assert.Contains("TOfferWinView", screen[2]);
+				Assert.Contains("_title \"Superbucks\"", screen[2]);
+				Assert.DoesNotContain("TOfferWinView", screen[3]);
+				Assert.Contains("THappyBirthdayView", screen[3]);
+				Assert.DoesNotContain("THappyBirthdayView", screen[4]);
+				Assert.Contains("WorldMapView", screen[4]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
