@@ -141,6 +141,10 @@ namespace GameServer
 						invites[(string)to] = (string)JObject.Parse(form["d"])["request"];
 					Console.WriteLine("[GameServer] friends invited: " + string.Join(",", invites.Properties().Select(p => p.Name)));
 					return new JObject();
+				case "/m/r":
+					// A server notice the player has read: {"i": id}.
+					playerState("noticesRead", form)[form["i"]] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					return new JObject();
 				case "/q/gq":
 					var today = DateTimeOffset.UtcNow.Date;
 					return new JObject

@@ -9,7 +9,7 @@ namespace Kitchen.Tests.Jobs
 	{
 		// A first start saves a new player; this turns the save into a player at level 5 (start-of-session popups
 		// come from level 2 on), with the given changes to the saved profile.
-		private static void makeReturningPlayer(GameRun game, int secondsToUpdate, int birthday)
+		private static void makeReturningPlayer(GameRun game, int secondsToUpdate, int birthday, string notices = "[]")
 		{
 			game.run("wait 10");
 			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
@@ -19,6 +19,7 @@ namespace Kitchen.Tests.Jobs
 			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
 			ai["response"]["su"] = secondsToUpdate;
 			ai["response"]["u"]["x"] = birthday;
+			ai["response"]["m"] = JArray.Parse(notices);
 			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
 			File.WriteAllText(prefsFile, prefs.ToString());
 		}
@@ -80,6 +81,27 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("[ Game ::onLoginHandler ]", output);
 				Assert.DoesNotContain("SaveProgressView", screen[2]);
 				Assert.Contains("WorldMapView", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aPlayerReadsTheServersNoticesAndOneLeadsOn()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, 0, 0, "[{'i':'7','t':'A new level is open','b':'Play','a':3},{'i':'8','t':'Welcome back, chef!'}]");
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _playButton", "wait 5",
+					"click receiveButton", "wait 3", "screen", "click deleteButton", "wait 2", "screen", "click _blueButton", "wait 3", "screen");
+				var screen = output.Split("---- screen ----");
+				Assert.Contains("_messageText \"Welcome back, chef!\"", screen[1]);
+				Assert.Contains("_messageText \"A new level is open\"", screen[1]);
+				Assert.Contains("_buttonText \"Play\"", screen[1]);
+				Assert.DoesNotContain("Welcome back, chef!", screen[2]);
+				Assert.Contains("A new level is open", screen[2]);
+				Assert.Contains("\"i\":\"8\"", output);
+				Assert.DoesNotContain("MessageWindowView", screen[3]);
+				Assert.Contains("SaveProgressView", screen[3]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
