@@ -92,16 +92,21 @@ namespace Kitchen.Tests.Jobs
 			{
 				makeReturningPlayer(game, 0, 0, "[{'i':'7','t':'A new level is open','b':'Play','a':3},{'i':'8','t':'Welcome back, chef!'}]");
 				var output = game.run("wait 10", "click closeButton", "wait 1", "click _playButton", "wait 5",
-					"click receiveButton", "wait 3", "screen", "click deleteButton", "wait 2", "screen", "click _blueButton", "wait 3", "screen");
+					"click receiveButton", "wait 3", "screen", "click _blueButton", "wait 3", "screen", "click closeButton", "wait 2",
+					"click _btMessages", "wait 2", "screen", "click deleteButton", "wait 2", "screen");
 				var screen = output.Split("---- screen ----");
-				Assert.Contains("_messageText \"Welcome back, chef!\"", screen[1]);
 				Assert.Contains("_messageText \"A new level is open\"", screen[1]);
 				Assert.Contains("_buttonText \"Play\"", screen[1]);
-				Assert.DoesNotContain("Welcome back, chef!", screen[2]);
-				Assert.Contains("A new level is open", screen[2]);
+				Assert.Contains("_messageText \"Welcome back, chef!\"", screen[1]);
+				// The notice's button leads on: the inbox closes and the session's popups go on.
+				Assert.DoesNotContain("MessageWindowView", screen[2]);
+				Assert.Contains("SaveProgressView", screen[2]);
+				// The top panel's button opens the inbox again with the notice not yet read; reading it drops it.
+				Assert.DoesNotContain("A new level is open", screen[3]);
+				Assert.Contains("_messageText \"Welcome back, chef!\"", screen[3]);
+				Assert.Contains("MessageWindowView", screen[4]);
+				Assert.DoesNotContain("Welcome back, chef!", screen[4]);
 				Assert.Contains("\"i\":\"8\"", output);
-				Assert.DoesNotContain("MessageWindowView", screen[3]);
-				Assert.Contains("SaveProgressView", screen[3]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
