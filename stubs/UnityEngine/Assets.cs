@@ -199,9 +199,11 @@ namespace UnityEngine
 				foreach (string typeName in pair.Value.Values<string>())
 					fill(child.AddComponent(findType(typeName)), path2);
 			}
-			// "values": {"field": v} sets plain serialized fields.
+			// "values": {"field": v} sets serialized fields; where an engine object is due (also inside lists and the game's
+			// serializable classes), "@name" points at the recipe's object so named (the component of the type it carries).
+			var refs = Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings { Converters = { new ChildReference(go) } });
 			foreach (var pair in recipe["values"] as JObject ?? new JObject())
-				foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, pair.Value.ToObject(f.FieldType));
+				foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, pair.Value.ToObject(f.FieldType, refs));
 			if (recipe["onClick"] is JObject clicks && added.Count > 0)
 			{
 				foreach (var pair in clicks)
@@ -230,6 +232,21 @@ namespace UnityEngine
 				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).SetParent(panel, false);
 			}
 			return _prefabs[path] = go;
+		}
+
+		private class ChildReference : Newtonsoft.Json.JsonConverter
+		{
+			private readonly GameObject _root;
+			public ChildReference(GameObject root) { _root = root; }
+			public override bool CanConvert(Type t) => typeof(Object).IsAssignableFrom(t);
+			public override bool CanWrite => false;
+			public override void WriteJson(Newtonsoft.Json.JsonWriter w, object v, Newtonsoft.Json.JsonSerializer s) => throw new NotSupportedException();
+			public override object ReadJson(Newtonsoft.Json.JsonReader r, Type t, object existing, Newtonsoft.Json.JsonSerializer s)
+			{
+				if (!(r.Value is string name) || !name.StartsWith("@")) return null;
+				GameObject named = _root.GetComponentsInChildren<Transform>(true).First(x => x.name == name.Substring(1)).gameObject;
+				return t == typeof(GameObject) ? named : (object)named.GetComponent(t);
+			}
 		}
 
 		private static IEnumerable<(Component c, System.Reflection.FieldInfo f)> fields(GameObject go, List<Component> added, string key)

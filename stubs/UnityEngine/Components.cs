@@ -70,6 +70,19 @@ namespace UnityEngine
 
 		// No clips are played here: the current state counts as finished.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { _name = _state, _time = 1f };
+
+		// The events of the clip the prefab's animator plays, "Function(text)" each (set by a recipe's "values").
+		public string[] events;
+
+		// Its object shown, the clip counts as played at once: its events reach the handlers on the object and above it.
+		internal void played()
+		{
+			foreach (string e in events ?? new string[0])
+			{
+				string[] call = e.TrimEnd(')').Split('(');
+				gameObject.SendMessageUpwards(call[0], call.Length > 1 ? call[1] : null, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 	}
 
 	public class AudioSource : Behaviour

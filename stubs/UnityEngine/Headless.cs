@@ -117,6 +117,7 @@ namespace UnityEngine
 			foreach (Component c in go._components.ToArray())
 			{
 				if (!go.activeInHierarchy) return;
+				if (c is Animator animator && animator.enabled) animator.played();
 				if (!(c is MonoBehaviour mb) || mb._destroyed) continue;
 				if (!mb._awoken) awaken(mb);
 				else if (mb.enabled) mb.callMessage("OnEnable");
