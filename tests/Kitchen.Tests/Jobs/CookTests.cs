@@ -13,15 +13,19 @@ namespace Kitchen.Tests.Jobs
 				// The first level: its guests want dish 10001, ingredient 1 grilled on 5001 with ingredient 3, on plate 5003.
 				var output = game.run("wait 8", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen",
 					"click ingredient1", "wait 4", "click ingredient3", "click grillSlot0", "wait 0.5", "screen",
-					"click plateSlot0", "wait 5", "screen");
+					"click plateSlot0", "wait 0.5", "screen", "wait 5", "screen");
 				var screens = output.Split("---- screen ----");
 				Assert.Contains("START KITCHEN: mapId=0, locationId = 0", output);
 				Assert.Contains("levelGoldText \"0\"", screens[1]);
 				Assert.DoesNotContain("onPlate1", screens[1]);
 				Assert.Contains("onPlate1", screens[2]);
 				Assert.Contains("onPlate3", screens[2]);
+				// The served guest leaves happy (its clip's happy_end event), the plate is empty and the level's gold has grown.
+				Assert.Contains("happy", screens[3]);
+				Assert.Contains("PicRewardInf(Clone)", screens[3]);
 				Assert.DoesNotContain("onPlate1", screens[3]);
 				Assert.Contains("levelGoldText \"2\"", screens[3]);
+				Assert.DoesNotContain("happy", screens[4]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
