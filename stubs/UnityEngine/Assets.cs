@@ -168,6 +168,11 @@ namespace UnityEngine
 					Array items = Array.CreateInstance(et, (int)pair.Value);
 					for (int i = 0; i < items.Length; i++)
 					{
+						if (!typeof(Component).IsAssignableFrom(et) && et != typeof(GameObject))
+						{
+							items.SetValue(placeholder(et, f.Name + i), i);
+							continue;
+						}
 						GameObject holder = et == typeof(GameObject) ? newObject(f.Name + i, c.transform) : placeholder(c.gameObject, f.Name + i, et);
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
 						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
@@ -184,6 +189,13 @@ namespace UnityEngine
 			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
 				if (pair.Key.Contains('/'))
 					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
+			// "add": {"child": ["Type", ...]} gives a child the components its prefab carried (an animator on a placeholder).
+			foreach (var pair in recipe["add"] as JObject ?? new JObject())
+			{
+				GameObject child = go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).gameObject;
+				foreach (string typeName in pair.Value.Values<string>())
+					fill(child.AddComponent(findType(typeName)), path2);
+			}
 			// "values": {"field": v} sets plain serialized fields.
 			foreach (var pair in recipe["values"] as JObject ?? new JObject())
 				foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, pair.Value.ToObject(f.FieldType));
@@ -270,6 +282,14 @@ namespace UnityEngine
 						fill(created, owner, path);
 						path.Remove(ft);
 					}
+					continue;
+				}
+				// A serializable struct of the game's is filled the same way (in its box, then stored back).
+				if (ft.IsValueType && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly != typeof(Object).Assembly && path.Add(ft))
+				{
+					fill(value, owner, path);
+					f.SetValue(c, value);
+					path.Remove(ft);
 					continue;
 				}
 				if (!typeof(Object).IsAssignableFrom(ft) || value as Object != null) continue;
