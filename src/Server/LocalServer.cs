@@ -288,7 +288,7 @@ namespace Server
                     break;
 
                 default:
-
+                    completeHandler(null, request);
                     break;
             }
         }

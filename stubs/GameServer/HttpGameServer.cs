@@ -66,6 +66,11 @@ namespace GameServer
 		{
 			var path = context.Request.Url.AbsolutePath;
 			var form = readForm(context.Request);
+			// A server taken down for maintenance ("unavailable" in its state) answers nothing but 503.
+			if ((bool?)_state["unavailable"] == true)
+			{
+				context.Response.StatusCode = 503; context.Response.Close(); return;
+			}
 			if (path.StartsWith("/static/"))
 			{
 				var file = Path.Combine(_resources, "defaultConfig", path.Substring("/static/xml/".Length));

@@ -127,6 +127,22 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void withTheServerDownANewPlayerStillReachesTheStartScreenAndPlaysOffline()
+		{
+			using (var game = new GameRun())
+			{
+				Directory.CreateDirectory(Path.Combine(game.dataFolder, "data", "server"));
+				File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), "{\"unavailable\": true}");
+				var output = game.run("wait 20", "screen", "click closeButton", "click _playButton", "wait 10", "screen");
+				Assert.Contains("503 Service Unavailable", output);
+				Assert.Contains("_playButton [Button]", screenOf(output));
+				Assert.Contains("MainGameView", screenOf(output, 1));
+				Assert.Contains("START KITCHEN: mapId=0, locationId = 0", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
 		public void aVersionIsActualUnlessOlderNumberByNumber()
 		{
 			Assert.True(Engine.VersionComparer.isCurrentVersionActual("1.2.0", "1.10"));
