@@ -143,6 +143,21 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void claimingIncomeWithTheServerDownShowsTheNoConnectionBox()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game, "{\"unavailable\": true}");
+				var output = game.run("wait 25", "click MoneyButton", "wait 2", "screen");
+				var screen = screenOf(output);
+				Assert.Contains("NoConnectionView", screen);
+				Assert.Contains("_messageText \"Server error\"", screen);
+				Assert.DoesNotContain("/b/ar", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
 		public void aVersionIsActualUnlessOlderNumberByNumber()
 		{
 			Assert.True(Engine.VersionComparer.isCurrentVersionActual("1.2.0", "1.10"));
