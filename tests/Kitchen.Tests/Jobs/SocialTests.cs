@@ -1,0 +1,152 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Kitchen.Tests.Jobs
+{
+	[Collection("game runs")]
+	public class SocialTests
+	{
+		// A first start saves a new player; this turns the save into a player at level 5 (start-of-session popups
+		// come from level 2 on).
+		private static void makeReturningPlayer(GameRun game)
+		{
+			game.run("wait 10");
+			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
+			ai["response"]["p"]["c"] = 5;
+			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
+			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+			File.WriteAllText(prefsFile, prefs.ToString());
+		}
+
+		private static string[] screens(string output)
+		{
+			return output.Split("---- screen ----");
+		}
+
+		[Fact]
+		public void aReturningPlayerClaimsTheFirstDailyBonus()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _playButton", "wait 5", "screen", "click receiveButton", "wait 3", "screen");
+				var screen = screens(output);
+				// Day 1 of daily_bonus.xml gives 100 gold; the player had 520.
+				Assert.Contains("DailyBonusView", screen[1]);
+				Assert.Contains("DayTitleText \"Day 1\"", screen[1]);
+				Assert.Contains("RewardCounterText \"X100\"", screen[1]);
+				Assert.Contains("_goldCountText \"520\"", screen[1]);
+				Assert.DoesNotContain("DailyBonusView", screen[2]);
+				Assert.Contains("_goldCountText \"620\"", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aReturningPlayerClaimsACompletedQuestAfterTheDailyBonus()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				// The server knows the main quest "complete 3 levels" (2 crystals) as complete.
+				string serverFile = Path.Combine(game.dataFolder, "data", "server", "server.json");
+				JObject server = JObject.Parse(File.ReadAllText(serverFile));
+				JObject quest = (JObject)((JArray)server["quests_"]).First(q => (int)q["qid"] == 2);
+				quest["c"] = 3;
+				quest["s"] = 2;
+				File.WriteAllText(serverFile, server.ToString());
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _playButton", "wait 5", "click receiveButton", "wait 3", "screen", "click confirmButton", "wait 3", "screen");
+				var screen = screens(output);
+				Assert.Contains("_titleText \"Quest complete\"", screen[1]);
+				Assert.Contains("_itemName \"Complete levels\"", screen[1]);
+				Assert.Contains("_itemAmount \"2\"", screen[1]);
+				Assert.Contains("_moneyCountText \"20\"", screen[1]);
+				Assert.DoesNotContain("QuestCompletePopupView", screen[2]);
+				Assert.Contains("_moneyCountText \"22\"", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void thePlayerLogsOutOfFacebookAndInAgainThenInvitesFriends()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _btSettings", "wait 1", "screen", "click _disconnectButton", "wait 3", "screen",
+					"click closeButton", "wait 1", "click _connectButton", "wait 5", "screen", "click closeButton", "wait 1",
+					"click _energyPanel", "wait 1", "click askButton", "wait 1", "screen", "click inviteButton", "wait 2", "screen");
+				var screen = screens(output);
+				Assert.Contains("_disconnectButton [Button]", screen[1]);
+				Assert.Contains("FBLogOutView", screen[2]);
+				Assert.Contains("_connectButton [Button]", screen[2]);
+				Assert.DoesNotContain("FBLogOutView", screen[3]);
+				Assert.Contains("_disconnectButton [Button]", screen[3]);
+				// The player has no friends in the game yet: asking for energy offers to invite the Facebook ones.
+				Assert.Contains("FbInviteFriendsWindowView", screen[4]);
+				Assert.DoesNotContain("FbInviteFriendsWindowView", screen[5]);
+				Assert.Contains("[GameServer] friends invited: 100000000000004,100000000000005", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void thePlayerChangesTheLanguageToRussian()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
+					"click _btSettings", "wait 1", "click languageButton", "wait 1", "screen", "click ru", "wait 1",
+					"screen", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen");
+				var screen = screens(output);
+				Assert.Contains("LangsWindowView", screen[1]);
+				Assert.DoesNotContain("LangsWindowView", screen[2]);
+				Assert.Contains("_titleText \"День 7\"", screen[3]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void theMusicTurnedOffInTheSettingsStaysOff()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var first = game.run("wait 10", "click closeButton", "wait 1", "click _btSettings", "wait 1",
+					"click _musicToggle", "wait 1", "screen");
+				var second = game.run("wait 10", "click _btSettings", "wait 1", "screen");
+				Assert.Contains("_musicToggle [Toggle off]", screens(first)[1]);
+				Assert.Contains("_soundsToggle [Toggle on]", screens(first)[1]);
+				Assert.Contains("_musicToggle [Toggle off]", screens(second)[1]);
+				Assert.DoesNotContain("Exception", first + second);
+			}
+		}
+	}
+
+	// The quest counter: progress adds up to the quest's need and no further; reaching it completes the quest.
+	public class QuestCounterTests
+	{
+		[Fact]
+		public void aQuestCountsUpToItsNeedThenIsComplete()
+		{
+			var xml = utils.XmlDataAdapter.nodeFromText("<quest id=\"1\" name=\"serveClients\" type=\"daily\" needCount=\"15\"><rewards><reward type=\"money\" value=\"100\"/></rewards></quest>");
+			var quest = new Models.Quest(LitJson.JsonMapper.ToObject("{\"qid\":1,\"t\":\"daily\",\"c\":10,\"s\":1}"), xml);
+
+			quest.CounterAdd(3);
+			Assert.Equal(13, quest.QuestCurrentCount);
+			Assert.Equal(Models.QuestStatus.InProgress, quest.Status);
+
+			quest.CounterAdd(5);
+			Assert.Equal(15, quest.QuestCurrentCount);
+			Assert.Equal(Models.QuestStatus.Complete, quest.Status);
+		}
+	}
+}
