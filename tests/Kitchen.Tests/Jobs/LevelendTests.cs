@@ -1,3 +1,5 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Kitchen.Tests.Jobs
@@ -55,6 +57,32 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("BuyItemView", screens[2]);
 				Assert.Contains("in-app purchase Extra guests booster x1 for {money=3}", output);
 				Assert.DoesNotContain("BuyItemView", screens[3]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void theGoldenDoorPopupGreetsTheFirstTryOfALaterLevelAndGoesAway()
+		{
+			using (var game = new GameRun())
+			{
+				// A first start saves a new player; this makes the first four levels won once, so the fifth is the player's.
+				game.run("wait 10");
+				string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+				JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+				JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
+				ai["response"]["p"]["c"] = 4;
+				ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1}]");
+				prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+				File.WriteAllText(prefsFile, prefs.ToString());
+
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _touchArea", "wait 5", "click buttonPlay", "wait 1", "screen", "wait 5", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("START KITCHEN: mapId=0, locationId = 4", output);
+				Assert.Contains("GetGoldenDoorView", screens[1]);
+				Assert.Contains("_locId \"5\"", screens[1]);
+				Assert.DoesNotContain("GetGoldenDoorView", screens[2]);
+				Assert.Contains("MainGameView", screens[2]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
