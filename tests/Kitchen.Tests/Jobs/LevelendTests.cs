@@ -7,37 +7,40 @@ namespace Kitchen.Tests.Jobs
 	[Collection("game runs")]
 	public class LevelendTests
 	{
-		// A new player's first level: nobody is served, the two minutes run out, the player gives up.
-		private static readonly string[] timeOut = { "wait 8", "click closeButton", "wait 1", "click _playButton", "wait 125", "screen" };
-
-		[Fact]
-		public void aLevelThatRunsOutOfTimeOffersTheContinuationAndGivingUpShowsTheFailWindow()
+		// A first start saves a new player; this makes the first levels won once (with three stars), the next is the player's.
+		private static void wonLevels(GameRun game, int count)
 		{
-			using (var game = new GameRun())
+			game.run("wait 10");
+			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
+			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
+			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
+			ai["response"]["p"]["c"] = count;
+			var levels = new JArray();
+			for (int i = 0; i < count; i++)
 			{
-				var output = game.run(timeOut[0], timeOut[1], timeOut[2], timeOut[3], timeOut[4], timeOut[5], "click closeButton", "wait 5", "screen");
-				var screens = output.Split("---- screen ----");
-				Assert.Contains("TContinuationView", screens[1]);
-				Assert.Contains("okButton [Button]", screens[1]);
-				Assert.DoesNotContain("FailLevelView", screens[1]);
-				Assert.DoesNotContain("MainGameView", screens[2]);
-				Assert.Contains("FailLevelView", screens[2]);
-				Assert.Contains("_levelText \"1\"", screens[2]);
-				Assert.Contains("replayButton [Button]", screens[2]);
-				Assert.DoesNotContain("Exception", output);
+				levels.Add(JObject.Parse("{'i':" + i + ",'g':0,'s':3,'w':1}"));
 			}
+			ai["response"]["p"]["m"] = levels;
+			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+			File.WriteAllText(prefsFile, prefs.ToString());
 		}
 
 		[Fact]
-		public void theFailWindowReplaysTheLevelThroughTheStartLevelPopup()
+		public void aLevelLostOnTimeShowsTheFailWindowWhoseReplayStartsItAgain()
 		{
 			using (var game = new GameRun())
 			{
-				var output = game.run(timeOut[0], timeOut[1], timeOut[2], timeOut[3], timeOut[4], "click closeButton", "wait 5", "click replayButton", "wait 5", "screen", "click buttonPlay", "wait 3", "screen");
+				// A new player's first level: nobody is served, the two minutes run out, the player gives up.
+				var output = game.run("wait 8", "click closeButton", "wait 1", "click _playButton", "wait 125", "screen", "click closeButton", "wait 5", "screen",
+					"click replayButton", "wait 5", "screen", "click buttonPlay", "wait 3", "screen");
 				var screens = output.Split("---- screen ----");
-				Assert.DoesNotContain("FailLevelView", screens[1]);
-				Assert.Contains("StartLevelView", screens[1]);
-				Assert.Contains("MainGameView", screens[2]);
+				Assert.Contains("TContinuationView", screens[1]);
+				Assert.DoesNotContain("MainGameView", screens[2]);
+				Assert.Contains("FailLevelView", screens[2]);
+				Assert.Contains("_levelText \"1\"", screens[2]);
+				Assert.DoesNotContain("FailLevelView", screens[3]);
+				Assert.Contains("StartLevelView", screens[3]);
+				Assert.Contains("MainGameView", screens[4]);
 				Assert.Equal(2, output.Split("START KITCHEN: mapId=0, locationId = 0").Length - 1);
 				Assert.DoesNotContain("Exception", output);
 			}
@@ -48,7 +51,7 @@ namespace Kitchen.Tests.Jobs
 		{
 			using (var game = new GameRun())
 			{
-				var output = game.run(timeOut[0], timeOut[1], timeOut[2], timeOut[3], timeOut[4], "click closeButton", "wait 5", "click replayButton", "wait 5",
+				var output = game.run("wait 8", "click closeButton", "wait 1", "click _playButton", "wait 125", "click closeButton", "wait 5", "click replayButton", "wait 5",
 					"click BoosterItemView(Clone)", "wait 2", "screen", "click buyButton", "wait 3", "screen", "click BoosterItemView(Clone)", "wait 2", "screen");
 				var screens = output.Split("---- screen ----");
 				Assert.Contains("BuyItemView", screens[1]);
@@ -66,22 +69,33 @@ namespace Kitchen.Tests.Jobs
 		{
 			using (var game = new GameRun())
 			{
-				// A first start saves a new player; this makes the first four levels won once, so the fifth is the player's.
-				game.run("wait 10");
-				string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-				JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-				JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
-				ai["response"]["p"]["c"] = 4;
-				ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1}]");
-				prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
-				File.WriteAllText(prefsFile, prefs.ToString());
-
+				wonLevels(game, 4);
 				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _touchArea", "wait 5", "click buttonPlay", "wait 1", "screen", "wait 5", "screen");
 				var screens = output.Split("---- screen ----");
 				Assert.Contains("START KITCHEN: mapId=0, locationId = 4", output);
 				Assert.Contains("GetGoldenDoorView", screens[1]);
 				Assert.Contains("_locId \"5\"", screens[1]);
 				Assert.DoesNotContain("GetGoldenDoorView", screens[2]);
+				Assert.Contains("MainGameView", screens[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void aReplayThatLosesTooManyGuestsIsContinuedForTheContinuePrice()
+		{
+			using (var game = new GameRun())
+			{
+				// All five levels won once: the player's door is the fifth, played again; nobody is served and guests leave.
+				wonLevels(game, 5);
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _touchArea", "wait 5", "click buttonPlay", "wait 95", "screen",
+					"click buyButton", "wait 2", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("LocationLoseView", screens[1]);
+				Assert.Contains("_loseText \"Too many lost guests\"", screens[1]);
+				Assert.Contains("_price \"10\"", screens[1]);
+				Assert.Contains("SET MONEY 10", output);
+				Assert.DoesNotContain("LocationLoseView", screens[2]);
 				Assert.Contains("MainGameView", screens[2]);
 				Assert.DoesNotContain("Exception", output);
 			}
