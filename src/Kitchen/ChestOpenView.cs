@@ -1,6 +1,5 @@
 namespace Kitchen
 {
-    using System.Xml;
     using Engine;
     using UnityEngine;
     using UnityEngine.UI;
@@ -31,11 +30,7 @@ namespace Kitchen
         private void showRewards()
         {
             _chestClosed.SetActive(false);
-            _rewardsText.text = "";
-            foreach (XmlNode reward in _presenter.model.rewards)
-            {
-                _rewardsText.text += reward.attrAsString("id") + " +" + reward.attrAsString("count") + "\n";
-            }
+            _rewardsText.text = string.Join("\n", _presenter.model.rewards.ConvertAll(reward => reward.attrAsString("id") + " +" + reward.attrAsString("count")));
         }
 
         public void closePressed()

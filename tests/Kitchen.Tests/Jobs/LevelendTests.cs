@@ -7,8 +7,9 @@ namespace Kitchen.Tests.Jobs
 	[Collection("game runs")]
 	public class LevelendTests
 	{
-		// A first start saves a new player; this makes the first levels won once (with three stars), the next is the player's.
-		private static void wonLevels(GameRun game, int count)
+		// A first start saves a new player; this makes the first levels won once (with three stars), the next is the player's,
+		// and gives the star chest the stars collected for it.
+		private static void wonLevels(GameRun game, int count, int chestStars = 0)
 		{
 			game.run("wait 10");
 			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
@@ -21,6 +22,7 @@ namespace Kitchen.Tests.Jobs
 				levels.Add(JObject.Parse("{'i':" + i + ",'g':0,'s':3,'w':1}"));
 			}
 			ai["response"]["p"]["m"] = levels;
+			ai["response"]["p"]["ce"] = JArray.Parse("[{'i':0,'t':" + chestStars + ",'s':0}]");
 			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
 			File.WriteAllText(prefsFile, prefs.ToString());
 		}
@@ -97,6 +99,32 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("SET MONEY 10", output);
 				Assert.DoesNotContain("LocationLoseView", screens[2]);
 				Assert.Contains("MainGameView", screens[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void theStarChestWaitsForItsStarsThenOpensOnceWithItsRewards()
+		{
+			using (var game = new GameRun())
+			{
+				wonLevels(game, 5, 9);
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _chestButton", "wait 1", "screen");
+				Assert.Contains("ChestWarningView", output);
+				Assert.Contains("_starsCount \"9/10\"", output);
+				Assert.DoesNotContain("ChestOpenView", output);
+				Assert.DoesNotContain("Exception", output);
+			}
+			using (var game = new GameRun())
+			{
+				wonLevels(game, 5, 10);
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _chestButton", "wait 1", "screen",
+					"click ChestOpenView(Clone)", "wait 2", "screen", "click ChestOpenView(Clone)", "wait 1", "screen");
+				var screens = output.Split("---- screen ----");
+				Assert.Contains("ChestOpenView", screens[1]);
+				Assert.True(screens[2].Contains("_rewardsText \"gold +200\"") || screens[2].Contains("_rewardsText \"money +5\\nenergy +3600\""), screens[2]);
+				Assert.DoesNotContain("chestIcon", screens[2]);
+				Assert.DoesNotContain("ChestOpenView", screens[3]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
