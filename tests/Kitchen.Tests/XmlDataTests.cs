@@ -15,10 +15,10 @@ namespace Kitchen.Tests
 		public void aLevelGivesStarsByGoldAndRewardsByStar()
 		{
 			data<app.IGame>();
-			var level = new MLocation(0, new BaseUser.MapProgressData { GoldCount = 65 }, false, data<GameXmlWrapper>());
+			var level = new MLocation(0, new BaseUser.MapProgressData { GoldCount = 5 }, false, data<GameXmlWrapper>());
 			Assert.Equal(2, level.getStarsByGold());
-			Assert.Equal(0, level.getStarsByGold(39));
-			Assert.Equal(3, level.getStarsByGold(80));
+			Assert.Equal(0, level.getStarsByGold(1));
+			Assert.Equal(3, level.getStarsByGold(6));
 			Assert.Equal(3, level.getMoneyAmountByStar(3));
 			Assert.Equal(new[] { 1, 3 }, level.Dishes[0].Recipe);
 		}
