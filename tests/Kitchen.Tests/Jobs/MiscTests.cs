@@ -74,6 +74,8 @@ namespace Kitchen.Tests.Jobs
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game, "{\"reward\": {\"g\": 100, \"m\": 5}}");
+				// A log file is named by the second it starts in: the next session must start in a later one to send it.
+				System.Threading.Thread.Sleep(1000);
 				var output = game.run("wait 15", "screen");
 				var screen = screenOf(output);
 				Assert.Contains("[GameServer] logs received", output);
