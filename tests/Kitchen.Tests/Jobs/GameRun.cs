@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Kitchen.Tests.Jobs
@@ -39,6 +40,27 @@ namespace Kitchen.Tests.Jobs
 				Assert.True(process.WaitForExit(120000), "the game did not quit");
 				return output + errors.Result;
 			}
+		}
+
+		// Starts the game once as a new player, then edits the saved profile (the "response" of PlayerPrefs' AI_KEY).
+		public void editSave(Action<JObject> edit)
+		{
+			run("wait 10");
+			var prefsFile = Path.Combine(dataFolder, "data", "persistent", "playerprefs.json");
+			var prefs = JObject.Parse(File.ReadAllText(prefsFile));
+			var ai = JObject.Parse((string)prefs["AI_KEY"]);
+			edit((JObject)ai["response"]);
+			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
+			File.WriteAllText(prefsFile, prefs.ToString());
+		}
+
+		// The map progress of a player who has won each of the first levels once, with three stars.
+		public static JArray levelsWon(int count)
+		{
+			var levels = new JArray();
+			for (int i = 0; i < count; i++)
+				levels.Add(JObject.Parse("{'i':" + i + ",'g':0,'s':3,'w':1}"));
+			return levels;
 		}
 
 		public void Dispose()

@@ -1,4 +1,3 @@
-using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -11,17 +10,14 @@ namespace Kitchen.Tests.Jobs
 		// and owns two extra-clients and two heart-blast boosters.
 		private static void makeReturningPlayer(GameRun game)
 		{
-			game.run("wait 10");
-			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
-			JObject progress = (JObject)ai["response"]["p"];
-			progress["c"] = 5;
-			progress["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':1,'w':1}]");
-			ai["response"]["i"]["30207"] = JObject.Parse("{'c':2,'u':0}");
-			ai["response"]["i"]["30203"] = JObject.Parse("{'c':2,'u':0}");
-			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
-			File.WriteAllText(prefsFile, prefs.ToString());
+			game.editSave(save =>
+			{
+				save["p"]["c"] = 5;
+				save["p"]["m"] = GameRun.levelsWon(5);
+				save["p"]["m"][4]["s"] = 1;
+				save["i"]["30207"] = JObject.Parse("{'c':2,'u':0}");
+				save["i"]["30203"] = JObject.Parse("{'c':2,'u':0}");
+			});
 		}
 
 		[Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -11,20 +10,12 @@ namespace Kitchen.Tests.Jobs
 		// and gives the star chest the stars collected for it.
 		private static void wonLevels(GameRun game, int count, int chestStars = 0)
 		{
-			game.run("wait 10");
-			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
-			ai["response"]["p"]["c"] = count;
-			var levels = new JArray();
-			for (int i = 0; i < count; i++)
+			game.editSave(save =>
 			{
-				levels.Add(JObject.Parse("{'i':" + i + ",'g':0,'s':3,'w':1}"));
-			}
-			ai["response"]["p"]["m"] = levels;
-			ai["response"]["p"]["ce"] = JArray.Parse("[{'i':0,'t':" + chestStars + ",'s':0}]");
-			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
-			File.WriteAllText(prefsFile, prefs.ToString());
+				save["p"]["c"] = count;
+				save["p"]["m"] = GameRun.levelsWon(count);
+				save["p"]["ce"] = JArray.Parse("[{'i':0,'t':" + chestStars + ",'s':0}]");
+			});
 		}
 
 		[Fact]

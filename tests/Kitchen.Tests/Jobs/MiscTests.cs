@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Kitchen.Tests.Jobs
@@ -57,14 +56,11 @@ namespace Kitchen.Tests.Jobs
 		// and gives the server its state.
 		private static void makeReturningPlayer(GameRun game, string serverState)
 		{
-			game.run("wait 10");
-			var prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-			var prefs = JsonNode.Parse(File.ReadAllText(prefsFile));
-			var ai = JsonNode.Parse((string)prefs["AI_KEY"]);
-			ai["response"]["p"]["c"] = 3;
-			ai["response"]["p"]["mu"] = JsonNode.Parse("[{\"i\": 0, \"up\": {\"1\": \"2\"}, \"s\": 0}]");
-			prefs["AI_KEY"] = ai.ToJsonString();
-			File.WriteAllText(prefsFile, prefs.ToJsonString());
+			game.editSave(save =>
+			{
+				save["p"]["c"] = 3;
+				save["p"]["mu"] = Newtonsoft.Json.Linq.JArray.Parse("[{'i': 0, 'up': {'1': '2'}, 's': 0}]");
+			});
 			File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), serverState);
 		}
 

@@ -11,17 +11,14 @@ namespace Kitchen.Tests.Jobs
 		// come from level 2 on), with the given changes to the saved profile.
 		private static void makeReturningPlayer(GameRun game, int secondsToUpdate, int birthday, string notices = "[]")
 		{
-			game.run("wait 10");
-			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
-			ai["response"]["p"]["c"] = 5;
-			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
-			ai["response"]["su"] = secondsToUpdate;
-			ai["response"]["u"]["x"] = birthday;
-			ai["response"]["m"] = JArray.Parse(notices);
-			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
-			File.WriteAllText(prefsFile, prefs.ToString());
+			game.editSave(save =>
+			{
+				save["p"]["c"] = 5;
+				save["p"]["m"] = GameRun.levelsWon(5);
+				save["su"] = secondsToUpdate;
+				save["u"]["x"] = birthday;
+				save["m"] = JArray.Parse(notices);
+			});
 		}
 
 		[Fact]

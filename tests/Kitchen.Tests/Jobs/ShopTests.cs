@@ -10,16 +10,13 @@ namespace Kitchen.Tests.Jobs
 		// A first start saves a new player; this makes the save a returning player at level 5, who starts on the world map.
 		private static void makeReturningPlayer(GameRun game, int energy = 50)
 		{
-			game.run("wait 10");
-			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
-			ai["response"]["p"]["c"] = 5;
-			ai["response"]["u"]["e"] = energy;
-			ai["response"]["u"]["et"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
-			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
-			File.WriteAllText(prefsFile, prefs.ToString());
+			game.editSave(save =>
+			{
+				save["p"]["c"] = 5;
+				save["u"]["e"] = energy;
+				save["u"]["et"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				save["p"]["m"] = GameRun.levelsWon(5);
+			});
 		}
 
 		private static string lastScreen(string output)

@@ -12,14 +12,11 @@ namespace Kitchen.Tests.Jobs
 		// come from level 2 on).
 		private static void makeReturningPlayer(GameRun game)
 		{
-			game.run("wait 10");
-			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
-			ai["response"]["p"]["c"] = 5;
-			ai["response"]["p"]["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
-			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
-			File.WriteAllText(prefsFile, prefs.ToString());
+			game.editSave(save =>
+			{
+				save["p"]["c"] = 5;
+				save["p"]["m"] = GameRun.levelsWon(5);
+			});
 		}
 
 		private static string[] screens(string output)

@@ -12,17 +12,13 @@ namespace Kitchen.Tests.Jobs
 		// stars to spend on building 0. The last of the five levels is won lastLevelWins times.
 		private static void makeReturningPlayer(GameRun game, int lastLevelWins = 1)
 		{
-			game.run("wait 10");
-			string prefsFile = Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json");
-			JObject prefs = JObject.Parse(File.ReadAllText(prefsFile));
-			JObject ai = JObject.Parse((string)prefs["AI_KEY"]);
-			JObject progress = (JObject)ai["response"]["p"];
-			progress["c"] = 5;
-			progress["m"] = JArray.Parse("[{'i':0,'g':0,'s':3,'w':1},{'i':1,'g':0,'s':3,'w':1},{'i':2,'g':0,'s':3,'w':1},{'i':3,'g':0,'s':3,'w':1},{'i':4,'g':0,'s':3,'w':1}]");
-			progress["m"][4]["w"] = lastLevelWins;
-			progress["mu"] = JArray.Parse("[{'i':0,'up':{'1':'2'},'s':10}]");
-			prefs["AI_KEY"] = ai.ToString(Newtonsoft.Json.Formatting.None);
-			File.WriteAllText(prefsFile, prefs.ToString());
+			game.editSave(save =>
+			{
+				save["p"]["c"] = 5;
+				save["p"]["m"] = GameRun.levelsWon(5);
+				save["p"]["m"][4]["w"] = lastLevelWins;
+				save["p"]["mu"] = JArray.Parse("[{'i':0,'up':{'1':'2'},'s':10}]");
+			});
 			string serverFile = Path.Combine(game.dataFolder, "data", "server", "server.json");
 			JObject server = JObject.Parse(File.ReadAllText(serverFile));
 			server["buildings_"] = JObject.Parse("{'0':{'1':2}}");
