@@ -1,6 +1,5 @@
 using app;
 using Engine;
-using externalLib;
 using LitJson;
 using Models;
 using Net;
@@ -36,19 +35,9 @@ namespace Kitchen
         {
         }
 
-        // The server's building levels (/b/gb): {"<mapId>": {"<elementId>": "<level>", ...}, ...}.
         public void UpdateBuildingsFromServer(int mapId, BuildingUpgradeConfig config, Action onUpdateComplete)
         {
-            _serverFacade.getBuildingsUpgrades(result =>
-            {
-                var buildings = (JsonData) result;
-                if (buildings.hasOwnProperty(mapId.ToString()))
-                {
-                    LocalServer.instance.progress.setMapUpdateData(mapId,
-                        Json.ToObject<Dictionary<string, string>>(Json.ToJson(buildings[mapId.ToString()], false, false)));
-                }
-                onUpdateComplete?.Invoke();
-            }, error => onUpdateComplete?.Invoke());
+            WorldMapModel.updateBuildingsFromServer(_serverFacade, mapId, onUpdateComplete);
         }
 
         public Dictionary<string, string> getMapUpdateData(int mapId)

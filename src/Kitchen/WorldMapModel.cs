@@ -86,10 +86,15 @@ namespace Kitchen
             LocalServer.instance.progress.setMapClaimData(mapId, JsonDataAdapter.toInt(reward["t"]));
         }
 
-        // The server's building levels (/b/gb): {"<mapId>": {"<elementId>": "<level>", ...}, ...}.
         public void UpdateBuildingsFromServer(int mapId, BuildingUpgradeConfig config, Action onUpdateComplete)
         {
-            _serverFacade.getBuildingsUpgrades(result =>
+            updateBuildingsFromServer(_serverFacade, mapId, onUpdateComplete);
+        }
+
+        // The server's building levels (/b/gb): {"<mapId>": {"<elementId>": "<level>", ...}, ...}.
+        internal static void updateBuildingsFromServer(IServerFacade serverFacade, int mapId, Action onUpdateComplete)
+        {
+            serverFacade.getBuildingsUpgrades(result =>
             {
                 var buildings = (JsonData) result;
                 if (buildings.hasOwnProperty(mapId.ToString()))
