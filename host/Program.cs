@@ -101,6 +101,11 @@ public class GameHost
 					Console.WriteLine("click: no active object named " + parts[1]);
 				Headless.step(1f / 30);
 				break;
+			case "hold":
+				var held = parts[1].Split(' ');
+				if (!Headless.hold(held[0], float.Parse(held[1], System.Globalization.CultureInfo.InvariantCulture)))
+					Console.WriteLine("hold: no active object named " + held[0]);
+				break;
 			case "quit":
 				return false;
 			default:

@@ -231,6 +231,9 @@ namespace UnityEngine
 				}
 				go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).SetParent(panel, false);
 			}
+			// "inactive": ["child", ...] leaves the named children inactive, as the prefab saved them.
+			foreach (string name in recipe["inactive"]?.Values<string>() ?? new string[0])
+				go.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject.SetActive(false);
 			return _prefabs[path] = go;
 		}
 

@@ -315,6 +315,19 @@ namespace UnityEngine
 			return handled;
 		}
 
+		/// <summary>A long tap: pointer down on the active object so named, frames for the seconds held, pointer up (no click); false if none.</summary>
+		public static bool hold(string name, float seconds)
+		{
+			GameObject go = sceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
+			if (go == null) return false;
+			var data = new PointerEventData(EventSystem.current) { pointerPress = go, position = go.transform.position };
+			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
+			foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) send(() => h.OnPointerDown(data));
+			run(seconds);
+			foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) send(() => h.OnPointerUp(data));
+			return true;
+		}
+
 		// Runs one event handler; an exception is logged, as the event system does.
 		private static bool send(Action handler)
 		{
