@@ -292,7 +292,7 @@ namespace UnityEngine
 			{
 				if (c is Text t && t.enabled && !string.IsNullOrEmpty(t.text)) sb.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"');
 				if (c is InputField f && !string.IsNullOrEmpty(f.text)) sb.Append(" [Input \"").Append(f.text).Append("\"]");
-				if (c is Button b && b.isActiveAndEnabled) sb.Append(" [Button]");
+				if (c is Button b && b.isActiveAndEnabled && tappable(go)) sb.Append(" [Button]");
 				if (c is Toggle tg && tg.isActiveAndEnabled) sb.Append(tg.isOn ? " [Toggle on]" : " [Toggle off]");
 			}
 			sb.AppendLine();
@@ -300,11 +300,13 @@ namespace UnityEngine
 				if (child.gameObject.activeInHierarchy) describe(child.gameObject, depth + 1, sb);
 		}
 
-		/// <summary>Presses the active Button of the active object so named, or sends pointer down/up/click to its handlers; false if none.</summary>
+		/// <summary>Presses the active Button of the active object so named, or sends pointer down/up/click to its handlers; false if none.
+		/// The name may be a path of names down from a parent ("Door(Clone)3/_touchArea"), where "Name3" is the third of the
+		/// same-named active siblings as the screen lists them.</summary>
 		public static bool click(string name)
 		{
-			GameObject go = sceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<Button>() is Button b && b.isActiveAndEnabled)
-				?? sceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
+			GameObject[] named = find(name).Where(tappable).ToArray();
+			GameObject go = named.LastOrDefault(g => g.GetComponent<Button>() is Button b && b.isActiveAndEnabled) ?? named.LastOrDefault();
 			if (go == null) return false;
 			var data = new PointerEventData(EventSystem.current) { pointerPress = go, position = go.transform.position };
 			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
@@ -313,6 +315,31 @@ namespace UnityEngine
 			foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) handled |= send(() => h.OnPointerUp(data));
 			foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) handled |= send(() => h.OnPointerClick(data));
 			return handled;
+		}
+
+		private static IEnumerable<GameObject> find(string path)
+		{
+			string[] names = path.Split('/');
+			IEnumerable<GameObject> found = sceneObjects().Where(g => g.activeInHierarchy && isNamed(g, names[0]));
+			foreach (string name in names.Skip(1))
+				found = found.SelectMany(p => p.transform._children.Select(t => t.gameObject).Where(g => g.activeInHierarchy && isNamed(g, name))).ToArray();
+			return found;
+		}
+
+		// The object's own name, or its name and its place (from 1) among its same-named active siblings.
+		private static bool isNamed(GameObject go, string name)
+		{
+			string bare = name.TrimEnd("0123456789".ToCharArray());
+			if (go.name == name || go.name != bare || bare == name) return go.name == name;
+			IEnumerable<Transform> siblings = go.transform.parent?._children ?? roots().Select(g => g.transform);
+			return siblings.Select(t => t.gameObject).Where(g => g.name == bare && g.activeInHierarchy).ToList().IndexOf(go) + 1 == int.Parse(name.Substring(bare.Length));
+		}
+
+		// As Unity's raycast: an object that has graphics takes a tap only through an enabled one (a hidden flag takes none).
+		private static bool tappable(GameObject go)
+		{
+			Graphic[] graphics = go.GetComponentsInChildren<Graphic>();
+			return graphics.Length == 0 || graphics.Any(g => g.enabled);
 		}
 
 		// Runs one event handler; an exception is logged, as the event system does.

@@ -95,18 +95,25 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void thePlayerChangesTheLanguageToRussian()
+		public void thePlayerChangesTheLanguageToRussianAndBackToEnglish()
 		{
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game);
 				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
 					"click _btSettings", "wait 1", "click languageButton", "wait 1", "screen", "click ru", "wait 1",
-					"screen", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen");
+					"screen", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen", "click closeButton", "wait 1",
+					"click _btSettings", "wait 1", "click languageButton", "wait 1", "click en", "wait 1", "click closeButton", "wait 1",
+					"click PlayButton", "wait 5", "click _btShop", "wait 5", "screen");
 				var screen = screens(output);
 				Assert.Contains("LangsWindowView", screen[1]);
+				// Each language item shows (and takes taps on) only its own flag.
+				Assert.Equal(2, screen[1].Split(" en [Button]").Length);
+				Assert.Equal(2, screen[1].Split(" ru [Button]").Length);
 				Assert.DoesNotContain("LangsWindowView", screen[2]);
 				Assert.Contains("_titleText \"День 7\"", screen[3]);
+				Assert.Contains("_name \"Bun\"", screen[4]);
+				Assert.Equal("en", (string)JObject.Parse(File.ReadAllText(Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json")))["language"]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
