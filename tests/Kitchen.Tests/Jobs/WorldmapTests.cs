@@ -83,14 +83,15 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void aReturningPlayerEntersTheLocationMapAndPicksALevelWonThreeTimes()
+		public void aReturningPlayerEntersTheLocationMapPicksALevelWonThreeTimesAndLeavesByTheBottomPanel()
 		{
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game, 3);
 				// The player's door is the last one (level 5), won three times: well done, nothing to play.
-				var output = game.run("wait 10", "click PlayButton", "wait 5", "screen", "click _touchArea", "wait 1", "screen",
-					"click closeButton", "wait 1", "screen");
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "screen", "click Door(Clone)5/_touchArea", "wait 1", "screen",
+					"click closeButton", "wait 1", "screen", "click _btUpgrade", "wait 5", "screen", "click _playBtn", "wait 5",
+					"click _btWorld", "wait 5", "screen");
 				var screens = output.Split("---- screen ----");
 				Assert.Contains("MainMenuView", screens[1]);
 				Assert.DoesNotContain("WorldMapView", screens[1]);
@@ -101,6 +102,11 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("WellDonePopupView", screens[2]);
 				Assert.DoesNotContain("WellDonePopupView", screens[3]);
 				Assert.Contains("MainMenuView", screens[3]);
+				Assert.Contains("_btWorld [Button]", screens[3]);
+				Assert.Contains("BuildingUpgradeView", screens[4]);
+				Assert.DoesNotContain("MainMenuView", screens[4]);
+				Assert.Contains("WorldMapView", screens[5]);
+				Assert.DoesNotContain("MainMenuView", screens[5]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
