@@ -26,14 +26,18 @@ namespace Kitchen.Tests.Jobs
 			using (var game = new GameRun())
 			{
 				makeReturningPlayer(game);
-				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _touchArea", "wait 2", "screen",
+				// Five doors are open; the second is level 2 (location 1), won once: its goal is two stars.
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click Door(Clone)2/_touchArea", "wait 2", "screen",
 					"click buttonPlay", "wait 20", "screen", "click pauseButton", "wait 1", "screen", "click playButton", "wait 1", "screen",
 					"click pauseButton", "wait 1", "click gotoMapButton", "wait 10", "screen");
 				var screens = output.Split("---- screen ----");
 				Assert.Contains("StartLevelView", screens[1]);
 				Assert.Contains("BoosterItemView(Clone) [Button]", screens[1]);
 				Assert.Contains("_chiefBubbleText \"", screens[1]);
-				Assert.Contains("START KITCHEN: mapId=0, locationId = 4", output);
+				Assert.Contains("levelNumberText \"2\"", screens[1]);
+				Assert.Contains("starsGoalText \"2\"", screens[1]);
+				Assert.Contains("starGold2Text \"6\"", screens[1]);
+				Assert.Contains("START KITCHEN: mapId=0, locationId = 1", output);
 				Assert.Contains("MainGameView", screens[2]);
 				Assert.DoesNotContain("StartLevelView", screens[2]);
 				Assert.Contains("guest(Clone)", screens[2]);
