@@ -270,7 +270,7 @@ namespace UnityEngine
 					return nl;
 			}
 			Type t = v.GetType();
-			if (t.IsValueType || depth > 7) return v;
+			if (t.IsValueType && (t.IsPrimitive || t.IsEnum || t.Assembly == typeof(Headless).Assembly) || depth > 7) return v;
 			object res = Activator.CreateInstance(t, true);
 			copyFields(v, res, map, depth + 1);
 			return res;
