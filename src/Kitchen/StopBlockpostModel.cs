@@ -82,7 +82,9 @@ namespace Kitchen
                 {
                     return;
                 }
-                // Every place of the last unlock opens, which unlocks the next building.
+                // The post's unlock gets its places if the player's unlocks have none for it yet (as on reaching its level);
+                // every place of the last unlock opens, which unlocks the next building.
+                _unlocksAll.checkDataOpensUnlock(XmlDataAdapter.attrAsInt(_unlocksAll.getUnlockXml(PostData.Id), "level") + 1, PostData.Id);
                 JsonData last = _user.unlocks[_user.unlocks.Length - 1];
                 foreach (string key in last.Keys)
                 {
@@ -98,6 +100,8 @@ namespace Kitchen
                     unlocks.Add(unlock);
                 }
                 LocalServer.instance.user.setUnlockLevels(unlocks);
+                _user.openUnlock();
+                _mapNavigator.maps[_buildingId].show();
                 _unlocksAll.updateUnlocks(_user.maxOpenLevelId);
                 _uiManager.closeWindow(this, null);
             });

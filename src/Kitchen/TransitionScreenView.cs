@@ -1,3 +1,4 @@
+using System.Collections;
 using Engine;
 using UnityEngine;
 
@@ -17,10 +18,11 @@ namespace Kitchen
             _presenter = (ITransitionScreenPresenter) presenter;
         }
 
-        // The screen is shown: nothing is animated headless, so the show animation ends at once.
-        void Start()
+        // The screen is shown: its show animation (a short fade over the screen it covers) ends, then the scene loads.
+        IEnumerator Start()
         {
             _presenter.model.OnChanged += onModelChanged;
+            yield return new WaitForSeconds(0.3f);
             _presenter.onAnimationCompleted();
         }
 
