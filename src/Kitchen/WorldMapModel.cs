@@ -83,6 +83,7 @@ namespace Kitchen
             }
             _rewards.Remove(mapId);
             _user.gold += JsonDataAdapter.toInt(reward["g"]);
+            LocalServer.instance.user.addGold(JsonDataAdapter.toInt(reward["g"]));
             LocalServer.instance.progress.setMapClaimData(mapId, JsonDataAdapter.toInt(reward["t"]));
         }
 

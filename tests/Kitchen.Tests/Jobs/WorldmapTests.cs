@@ -39,6 +39,7 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("MoneyButton [Button]", screens[2]);
 				Assert.Contains("BlockedBuildingView", screens[3]);
 				Assert.DoesNotContain("Exception", output);
+				Assert.Contains("_goldCountText \"540\"", game.run("wait 10", "screen"));
 			}
 		}
 
