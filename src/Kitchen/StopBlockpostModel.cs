@@ -113,6 +113,7 @@ namespace Kitchen
                 return;
             }
             _user.money -= price;
+            LocalServer.instance.user.decMoney(price);
             _user.starKeys = Math.Max(_user.starKeys, PostData.GetPrice());
             UnlockForKeys();
         }

@@ -9,14 +9,17 @@ namespace Kitchen.Tests.Jobs
 	{
 		// A first start saves a new player; this turns the save into a player at level 5 with three stars on each of the
 		// first five levels, element 1 of building 0 at level 2 (that building earns income; the server knows it) and ten
-		// stars to spend on building 0. The last of the five levels is won lastLevelWins times.
-		private static void makeReturningPlayer(GameRun game, int lastLevelWins = 1)
+		// stars to spend on building 0. The last of the five levels is won lastLevelWins times; the levels from
+		// threeStarLevels on have two stars only.
+		private static void makeReturningPlayer(GameRun game, int lastLevelWins = 1, int threeStarLevels = 5)
 		{
 			game.editSave(save =>
 			{
 				save["p"]["c"] = 5;
 				save["p"]["m"] = GameRun.levelsWon(5);
 				save["p"]["m"][4]["w"] = lastLevelWins;
+				for (int i = threeStarLevels; i < 5; i++)
+					save["p"]["m"][i]["s"] = 2;
 				save["p"]["mu"] = JArray.Parse("[{'i':0,'up':{'1':'2'},'s':10}]");
 			});
 			string serverFile = Path.Combine(game.dataFolder, "data", "server", "server.json");
@@ -65,21 +68,26 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void aReturningPlayerUnlocksTheNextBuildingWithStarKeys()
+		public void aReturningPlayerUnlocksTheNextBuildingWithStarKeysAndCrystalsForTheMissingOne()
 		{
 			using (var game = new GameRun())
 			{
-				makeReturningPlayer(game);
-				var output = game.run("wait 10", "click _keysButton", "wait 1", "screen", "click keysButton", "wait 2", "screen");
+				makeReturningPlayer(game, 1, 2);
+				var output = game.run("wait 10", "click _keysButton", "wait 1", "screen", "click keysButton", "wait 2", "screen",
+					"click crystalsButton", "wait 2", "screen");
 				var screens = output.Split("---- screen ----");
-				// Three stars on each of the five levels of map 0 earn five keys; the post before building 1 costs three.
-				Assert.Contains("StopBlockpostView", screens[1]);
-				Assert.Contains("_keysText \"5\"", screens[1]);
+				// Three stars on two levels of map 0 earn two keys; the post before building 1 costs three, the third 3 crystals.
+				Assert.Contains("_keysText \"2\"", screens[1]);
 				Assert.Contains("_priceText \"3\"", screens[1]);
-				Assert.DoesNotContain("StopBlockpostView", screens[2]);
-				Assert.Contains("_keysCountText \"2\"", screens[2]);
-				Assert.Equal(2, screens[2].Split("PlayButton [Button]").Length - 1);
-				Assert.DoesNotContain("Exception", output);
+				Assert.Contains("_crystalsText \"3\"", screens[1]);
+				Assert.Contains("StopBlockpostView", screens[2]);
+				Assert.DoesNotContain("StopBlockpostView", screens[3]);
+				Assert.Contains("_moneyCountText \"17\"", screens[3]);
+				Assert.Contains("_keysCountText \"0\"", screens[3]);
+				var next = game.run("wait 10", "screen");
+				Assert.Contains("_moneyCountText \"17\"", next);
+				Assert.Equal(2, next.Split("PlayButton [Button]").Length - 1);
+				Assert.DoesNotContain("Exception", output + next);
 			}
 		}
 
