@@ -155,10 +155,12 @@ namespace Models
                 if (reward.QuestRewardType == QuestRewardType.crystals)
                 {
                     _user.money += reward.QuestRewardCount;
+                    Server.LocalServer.instance.user.addMoney(reward.QuestRewardCount);
                 }
                 else
                 {
                     _user.gold += reward.QuestRewardCount;
+                    Server.LocalServer.instance.user.addGold(reward.QuestRewardCount);
                 }
             }
             sendQuest(quest);

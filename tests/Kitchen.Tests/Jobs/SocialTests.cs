@@ -66,6 +66,7 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("_moneyCountText \"20\"", screen[1]);
 				Assert.DoesNotContain("QuestCompletePopupView", screen[2]);
 				Assert.Contains("_moneyCountText \"22\"", screen[2]);
+				Assert.Contains("_moneyCountText \"22\"", game.run("wait 10", "screen"));
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
