@@ -275,6 +275,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
         _serverFacade.itemsUse((res) =>
         {
             oneTutorOnly = false;
+            boost.count--;
             _uiManager.showWindow(typeof (BonusElementAnimationWindow),
                 -1, (sender, res2) =>
                 {

@@ -67,6 +67,9 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("_itemsText \"Heart blast\"", screens[3]);
 				Assert.DoesNotContain("BonusElementAnimationView", screens[4]);
 				Assert.Contains("lovedMode", screens[4]);
+				Assert.Contains("heartBlastCount \"1\"", screens[4]);
+				var prefs = JObject.Parse(System.IO.File.ReadAllText(game.dataFolder + "/data/persistent/playerprefs.json"));
+				Assert.Equal(1, (int)JObject.Parse((string)prefs["AI_KEY"])["response"]["i"]["30203"]["c"]);
 				var after = screens[5].Substring(screens[5].LastIndexOf("BoosterItemView(Clone)"));
 				Assert.Contains("BG_OFF", after);
 				Assert.Contains("countText \"1\"", after);
