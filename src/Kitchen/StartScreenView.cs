@@ -35,7 +35,6 @@ namespace Kitchen
 
         private void OnLogInClick()
         {
-            ToggleButtonsInteractability(false);
             _presenter.LogIn();
         }
 

@@ -131,10 +131,13 @@ namespace Kitchen.Tests.Jobs
 			{
 				Directory.CreateDirectory(Path.Combine(game.dataFolder, "data", "server"));
 				File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), "{\"unavailable\": true}");
-				var output = game.run("wait 20", "screen", "click closeButton", "click _playButton", "wait 10", "screen");
+				// A log-in attempt meets the no-connection box; once it is closed, Play still plays.
+				var output = game.run("wait 20", "screen", "click closeButton", "click _logInButton", "wait 1", "screen",
+					"click closeButton", "click _playButton", "wait 10", "screen");
 				Assert.Contains("503 Service Unavailable", output);
 				Assert.Contains("_playButton [Button]", screenOf(output));
-				Assert.Contains("MainGameView", screenOf(output, 1));
+				Assert.Contains("NoConnectionView", screenOf(output, 1));
+				Assert.Contains("MainGameView", screenOf(output, 2));
 				Assert.Contains("START KITCHEN: mapId=0, locationId = 0", output);
 				Assert.DoesNotContain("Exception", output);
 			}
