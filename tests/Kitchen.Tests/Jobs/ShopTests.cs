@@ -7,8 +7,9 @@ namespace Kitchen.Tests.Jobs
 	[Collection("game runs")]
 	public class ShopTests
 	{
-		// A first start saves a new player; this makes the save a returning player at level 5, who starts on the world map.
-		private static void makeReturningPlayer(GameRun game, int energy = 50)
+		// A first start saves a new player; this makes the save a returning player at level 5, who starts on the world map
+		// (with an N-pay bank offer if nPay).
+		private static void makeReturningPlayer(GameRun game, int energy = 50, bool nPay = false)
 		{
 			game.editSave(save =>
 			{
@@ -16,6 +17,8 @@ namespace Kitchen.Tests.Jobs
 				save["u"]["e"] = energy;
 				save["u"]["et"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 				save["p"]["m"] = GameRun.levelsWon(5);
+				if (nPay)
+					save["bp"] = JObject.Parse("{'c':2,'n':3}");
 			});
 		}
 
@@ -93,7 +96,7 @@ namespace Kitchen.Tests.Jobs
 		{
 			using (var game = new GameRun())
 			{
-				makeReturningPlayer(game);
+				makeReturningPlayer(game, 50, true);
 				// the offers the data updater saved: the next payment brings twice the currency; action 2000 is on
 				string cache = Path.Combine(game.dataFolder, "data", "cache", "cache");
 				File.WriteAllText(Path.Combine(cache, "special_offers.xml"), "<specialOffers><offer c=\"2\"/></specialOffers>");
@@ -103,6 +106,8 @@ namespace Kitchen.Tests.Jobs
 				var bank = output.Substring(output.IndexOf("---- screen ----"));
 				Assert.Contains("BankView", bank);
 				Assert.Contains("bonus \"+5000\"", bank);
+				Assert.Contains("bankNPayIcon", bank);
+				Assert.Contains("_keysCountText \"5\"", bank);
 				var offer = output.Substring(output.IndexOf("---- screen ----", output.IndexOf("---- screen ----") + 1));
 				Assert.Contains("TOfferWinView", offer);
 				Assert.Contains("_title \"Superbucks\"", offer);
