@@ -11,6 +11,7 @@ namespace Kitchen
 		private readonly IUIManager _uiManager;
 		private readonly ISocialManager _socManager;
 		private readonly IRateUSPopup _rateUSPopup = new RateUSPopup();
+		[Zenject.Inject] private readonly FlashVars _flashVars;
 
 		public FinishLevelModel(IUIManager uiManager, ISocialManager socialManager)
 		{
@@ -50,7 +51,11 @@ namespace Kitchen
 
 		public void Share()
 		{
-			_socManager.wallPost(Game.instance.getText("GAME_TITLE"), null);
+			_socManager.socialNetwork.wallPost(new WallPostData()
+			{
+				link = _flashVars.getVar(FlashVars.STAT_URL).ToString(),
+				linkDescription = Game.instance.getText("GAME_TITLE")
+			}, success => { });
 		}
 
 		public void close()

@@ -14,9 +14,9 @@ namespace Kitchen.Tests.Jobs
 		{
 			using (var game = new GameRun())
 			{
-				var script = new[] { "wait 8", "click closeButton", "wait 1", "click _playButton", "wait 5" }
+				var script = new[] { "wait 8", "click closeButton", "wait 1", "click _logInButton", "wait 3", "click _playButton", "wait 5" }
 					.Concat(serve).Concat(serve).Concat(serve)
-					.Concat(new[] { "wait 0.5", "screen", "wait 5", "screen", "click closeButton", "wait 1", "screen", "click nextButton", "wait 5", "screen",
+					.Concat(new[] { "wait 0.5", "screen", "wait 5", "screen", "click closeButton", "wait 1", "screen", "click shareButton", "wait 1", "click nextButton", "wait 5", "screen",
 						"click buttonPlay", "wait 3", "screen" });
 				var output = game.run(script.ToArray());
 				var screens = output.Split("---- screen ----");
@@ -33,6 +33,8 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("RateUSView", screens[2]);
 				Assert.DoesNotContain("RateUSView", screens[3]);
 				Assert.Contains("FinishLevelView", screens[3]);
+				// Share (the player logged in to Facebook) posts the game's link.
+				Assert.Contains("FB :: feed share http://127.0.0.1:8765/stat/", output);
 				// Next opens the second level's start popup, whose Play starts location 1.
 				Assert.DoesNotContain("FinishLevelView", screens[4]);
 				Assert.Contains("StartLevelView", screens[4]);
