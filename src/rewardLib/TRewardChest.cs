@@ -43,6 +43,7 @@ namespace rewardLib {
             timer.start();
 
             app.ILibrary library = _container.Resolve<app.ILibrary>();
+            _chestClip = library.createMovieClip("RewardChest").GetComponent<TRewardChestView>();
 
             if (_addGuest == ChestGuestType || _addGuest == ChestTimeType) { }
             else if (_addGuest == ChestGoldType) {

@@ -21,6 +21,8 @@ namespace Kitchen.Tests
 			Assert.Equal(3, level.getStarsByGold(6));
 			Assert.Equal(3, level.getMoneyAmountByStar(3));
 			Assert.Equal(new[] { 1, 3 }, level.Dishes[0].Recipe);
+			// A scroll guest's chest gives one of these gold quantities (TRewardChest parses them).
+			Assert.All(data<GameXmlWrapper>()["scroll"].attrAsString("rewards").Split(','), r => int.Parse(r));
 		}
 
 		[Fact]

@@ -11,6 +11,10 @@ namespace Kitchen.Tests.Jobs
 			using (var game = new GameRun())
 			{
 				// The first level: its guests want dish 10001, ingredient 1 grilled on 5001 with ingredient 3, on plate 5003.
+				// Its first guest is made a special one who brings a scroll (a reward chest of gold).
+				game.run("wait 8");
+				var xml = System.IO.Path.Combine(game.dataFolder, "data", "cache", "cache", "game.xml");
+				System.IO.File.WriteAllText(xml, new System.Text.RegularExpressions.Regex("<man ").Replace(System.IO.File.ReadAllText(xml), "<man addScroll=\"true\" ", 1));
 				var output = game.run("wait 8", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen",
 					"click ingredient1", "wait 4", "click ingredient3", "click grillSlot0", "wait 0.5", "screen",
 					"click plateSlot0", "wait 0.5", "screen", "wait 5", "screen");
@@ -23,6 +27,7 @@ namespace Kitchen.Tests.Jobs
 				// The served guest leaves happy (its clip's happy_end event), the plate is empty and the level's gold has grown.
 				Assert.Contains("happy", screens[3]);
 				Assert.Contains("PicRewardInf(Clone)", screens[3]);
+				Assert.Contains("RewardChest(Clone)", screens[3]);
 				Assert.DoesNotContain("onPlate1", screens[3]);
 				Assert.Contains("levelGoldText \"2\"", screens[3]);
 				Assert.DoesNotContain("happy", screens[4]);
