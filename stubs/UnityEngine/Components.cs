@@ -60,6 +60,7 @@ namespace UnityEngine
 		{
 			_state = stateName;
 			_stateStart = Time.time;
+			if (isActiveAndEnabled) played(stateName);
 		}
 
 		public void StopPlayback() { }
@@ -71,15 +72,18 @@ namespace UnityEngine
 		// No clips are played here: the current state counts as finished.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { _name = _state, _time = 1f };
 
-		// The events of the clip the prefab's animator plays, "Function(text)" each (set by a recipe's "values").
+		// The events of the clip the prefab's animator plays, "Function(text)" each (set by a recipe's "values"); "state:Function(text)"
+		// is an event of the clip of that state.
 		public string[] events;
 
-		// Its object shown, the clip counts as played at once: its events reach the handlers on the object and above it.
-		internal void played()
+		// Its object shown (or the state played), the clip counts as played at once: its events reach the handlers on the object and above it.
+		internal void played(string state = null)
 		{
 			foreach (string e in events ?? new string[0])
 			{
-				string[] call = e.TrimEnd(')').Split('(');
+				int colon = e.IndexOf(':');
+				if ((colon < 0 ? null : e.Substring(0, colon)) != state) continue;
+				string[] call = e.Substring(colon + 1).TrimEnd(')').Split('(');
 				gameObject.SendMessageUpwards(call[0], call.Length > 1 ? call[1] : null, SendMessageOptions.DontRequireReceiver);
 			}
 		}

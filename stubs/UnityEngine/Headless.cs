@@ -314,6 +314,7 @@ namespace UnityEngine
 			foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) handled |= send(() => h.OnPointerDown(data));
 			foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) handled |= send(() => h.OnPointerUp(data));
 			foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>()) handled |= send(() => h.OnPointerClick(data));
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) handled |= mb.callMessage("OnMouseDown") | mb.callMessage("OnMouseUp");
 			return handled;
 		}
 

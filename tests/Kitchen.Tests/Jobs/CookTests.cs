@@ -17,7 +17,7 @@ namespace Kitchen.Tests.Jobs
 				System.IO.File.WriteAllText(xml, new System.Text.RegularExpressions.Regex("<man ").Replace(System.IO.File.ReadAllText(xml), "<man addScroll=\"true\" ", 1));
 				var output = game.run("wait 8", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen",
 					"click ingredient1", "wait 4", "click ingredient3", "click grillSlot0", "wait 0.5", "screen",
-					"click plateSlot0", "wait 0.5", "screen", "wait 5", "screen");
+					"click plateSlot0", "wait 0.5", "screen", "wait 5", "screen", "click RewardChest(Clone)", "wait 1", "screen");
 				var screens = output.Split("---- screen ----");
 				Assert.Contains("START KITCHEN: mapId=0, locationId = 0", output);
 				Assert.Contains("levelGoldText \"0\"", screens[1]);
@@ -31,6 +31,9 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("onPlate1", screens[3]);
 				Assert.Contains("levelGoldText \"2\"", screens[3]);
 				Assert.DoesNotContain("happy", screens[4]);
+				// The chest, tapped before its ten seconds are up, opens and is gone.
+				Assert.Contains("RewardChest(Clone)", screens[4]);
+				Assert.DoesNotContain("RewardChest(Clone)", screens[5]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
