@@ -117,7 +117,7 @@ namespace Kitchen.Tests.Jobs
 					"click closeButton", "wait 5", "screen", "click MoneyButton", "wait 3", "screen");
 				var pointed = screenOf(output);
 				Assert.Contains("TutorialView", pointed);
-				Assert.Contains("TooltipText \"Your restaurant has earned income. Tap to collect it!\"", pointed);
+				Assert.Contains("tooltip1Text \"Your restaurant has earned income. Tap to collect it!\"", pointed);
 				Assert.DoesNotContain("TutorialView", screenOf(output, 1));
 				Assert.Contains("STEP = 5041", output);
 				Assert.DoesNotContain("Exception", output);
