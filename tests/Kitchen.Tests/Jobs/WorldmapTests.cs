@@ -119,5 +119,40 @@ namespace Kitchen.Tests.Jobs
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
+
+		[Fact]
+		public void aPlayerWhoFinishedBuildingOneOpensBuildingTwoByItsPostAndPlaysItsFirstLevel()
+		{
+			using (var game = new GameRun())
+			{
+				// Ten levels won with three stars; building 1 was opened by its post (the places of the player's first unlock).
+				game.editSave(save =>
+				{
+					save["p"]["c"] = 10;
+					save["p"]["m"] = GameRun.levelsWon(10);
+					save["u"]["ul"] = JArray.Parse("[{'15':['1','1','1']}]");
+				});
+				var output = game.run("wait 10", "click _keysButton", "wait 1", "screen", "click keysButton", "wait 2",
+					"click _mapBuildingsContainers2/mapBuilding(Clone)/_playButtons/PlayButton", "wait 5", "screen",
+					"click Door(Clone)1/_touchArea", "wait 2", "click buttonPlay", "wait 5", "screen");
+				var screens = output.Split("---- screen ----");
+				// Building 1's five levels give five keys; building 2's post costs four.
+				Assert.Contains("StopBlockpostView", screens[1]);
+				Assert.Contains("_keysText \"5\"", screens[1]);
+				Assert.Contains("_priceText \"4\"", screens[1]);
+				// Building 2's location map holds levels 11 to 15; the first plays.
+				Assert.Contains("MainMenuView", screens[2]);
+				for (int level = 11; level <= 15; level++)
+				{
+					Assert.Contains("_levelNumber \"" + level + "\"", screens[2]);
+				}
+				Assert.Contains("START KITCHEN: mapId=2, locationId = 10", output);
+				Assert.Contains("MainGameView", screens[3]);
+				Assert.DoesNotContain("Exception", output);
+				// Building 2 stays open at the next start: three buildings to play.
+				var again = game.run("wait 10", "screen");
+				Assert.Equal(3, again.Split("PlayButton [Button]").Length - 1);
+			}
+		}
 	}
 }
