@@ -172,6 +172,7 @@ namespace app {
             container.Resolve<ILocalServer>().init(container);
 
             container.Resolve<IResourcesAccruingController>();
+            container.Resolve<ITFriends>();
 			Social.SocialManager.OnLogin += onLoginHandler;
 			Social.SocialManager.OnLoginError += onLoginErrorHandler;
 			Social.SocialManager.OnLogout += onLogoutHandler;

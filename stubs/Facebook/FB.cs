@@ -1,5 +1,5 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): a local login whose user and friends come from facebook.json beside
-// the assembly; graph calls are answered from that file, app requests and shares succeed; nothing is sent anywhere.
+// Stand-in for the Facebook SDK (Facebook.Unity): a local login whose user and friends come from facebook.json in the
+// game's data folder when there is one (so another player can sign in on this machine), else beside the assembly; graph calls are answered from that file, app requests and shares succeed; nothing is sent anywhere.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,7 +80,12 @@ namespace Facebook.Unity
 
 		public static void Init(Action onInitComplete, Action<bool> onHideUnity)
 		{
-			_setting = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.json")));
+			string file = Path.Combine(Application._dataFolder, "facebook.json");
+			if (!File.Exists(file))
+			{
+				file = Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.json");
+			}
+			_setting = JObject.Parse(File.ReadAllText(file));
 			string savedUser = PlayerPrefs.GetString(SAVED_USER_KEY, "");
 			if (savedUser != "")
 			{

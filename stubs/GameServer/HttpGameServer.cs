@@ -100,9 +100,41 @@ namespace GameServer
 						["init"] = new JObject { ["ACTIVE_CLIENT_VERSION"] = activeClientVersion(), ["URL_FOR_LOGGING"] = _base + "/mo/lo", ["URL_FOR_INSTALLS_DATA_RECEIVE"] = _base + "/mo/in", ["USER_REWARD"] = reward() }
 					};
 				case "/mo/p":
-					var flashvars = JObject.Parse(File.ReadAllText(Path.Combine(_resources, "Config", "flashvars", "flashvars.json")));
+					// A signed-in player ("uid", the social id) plays as itself: its own id, a new session, its own auth block.
+					var flashvars = readFlashvars();
+					_state["session_" + form["uid"]] = ((int?)_state["session_" + form["uid"]] ?? 0) + 1;
 					flashvars["init"]["ACTIVE_CLIENT_VERSION"] = activeClientVersion();
-					return new JObject { ["init"] = flashvars["init"], ["auth"] = flashvars["auth"] ?? new JObject() };
+					flashvars["init"]["USER_ID"] = form["uid"];
+					flashvars["init"]["SOCIAL_USER_ID"] = form["uid"];
+					flashvars["init"]["SESSION"] = _state["session_" + form["uid"]];
+					return new JObject { ["init"] = flashvars["init"], ["auth"] = auth(form["uid"]) };
+				case "/f/p":
+					// The progress ("p" of the saved progress: m, c, bm) of each asked friend ("d", ids by commas) who played here.
+					var friends = new JObject();
+					foreach (var id in form["d"].Split(',', StringSplitOptions.RemoveEmptyEntries))
+						if (_state["progress_" + id] != null)
+							friends[id] = _state["progress_" + id]["d"]["p"];
+					return friends;
+				case "/g/s":
+					// Gifts sent ("g", [{"i": friend, "t": type}]): each joins the friend's gifts with the sender and a key to take it by.
+					foreach (var gift in JArray.Parse(form["g"]))
+					{
+						_state["giftKeys"] = ((int?)_state["giftKeys"] ?? 0) + 1;
+						((JArray)auth((string)gift["i"])["g"]["g"]).Add(new JObject { ["i"] = form["uid"], ["t"] = gift["t"], ["k"] = _state["giftKeys"].ToString() });
+					}
+					return new JObject();
+				case "/p/s":
+					// A request for energy to a friend ("i"): the sender joins the friend's energy askers.
+					((JArray)auth(form["i"])["ap"]["rl"]).Add(new JObject { ["i"] = form["uid"] });
+					return new JObject();
+				case "/u/s":
+					// A request for help with an unlock to a friend ("i"): the sender joins the friend's unlock askers.
+					((JArray)auth(form["i"])["ur"]["u"]).Add(new JObject { ["i"] = form["uid"] });
+					return new JObject();
+				case "/i/s":
+					// A request for a premium item ("i") to a friend ("f"): the sender and the item join the friend's premium askers.
+					((JArray)auth(form["f"])["a"]["a"]).Add(new JObject { ["i"] = form["uid"], ["p"] = form["i"] });
+					return new JObject();
 				case "/mo/in":
 					Console.WriteLine("[GameServer] install reported: " + (form.TryGetValue("data", out var install) ? install : ""));
 					return new JObject();
@@ -178,6 +210,27 @@ namespace GameServer
 				_state[key] = new JArray(System.Xml.Linq.XDocument.Load(Path.Combine(_resources, "defaultConfig", "quests.xml")).Root.Elements("quest")
 					.Select(q => new JObject { ["qid"] = (int)q.Attribute("id"), ["t"] = (string)q.Attribute("type"), ["c"] = 0, ["s"] = 1, ["l"] = "" }));
 			return (JArray)_state[key];
+		}
+
+		private JObject readFlashvars()
+		{
+			return JObject.Parse(File.ReadAllText(Path.Combine(_resources, "Config", "flashvars", "flashvars.json")));
+		}
+
+		// What a player is sent at its log-in (/mo/p "auth", merged into its saved profile by the game): the flashvars' auth
+		// block, then what friends sent it: "g" {"g": gifts}, "ur" {"u": unlock askers}, "ap" energy {"rl": askers},
+		// "a" premium items {"a": askers}; each friend is {"i": uid}.
+		private JObject auth(string uid)
+		{
+			var key = "auth_" + uid;
+			if (_state[key] == null)
+			{
+				var auth = (JObject)readFlashvars()["auth"];
+				auth["g"] = new JObject { ["g"] = new JArray() };
+				auth["ur"] = new JObject { ["u"] = new JArray() };
+				_state[key] = auth;
+			}
+			return (JObject)_state[key];
 		}
 
 		// A player's part of the state: "buildings" {building: {element: level}}, "claims" {building: last income claim}.

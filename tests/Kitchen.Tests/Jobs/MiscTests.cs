@@ -1,4 +1,5 @@
 using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Kitchen.Tests.Jobs
@@ -19,6 +20,12 @@ namespace Kitchen.Tests.Jobs
 		{
 			using (var game = new GameRun())
 			{
+				// The first device's player is at level 3 with 900 gold; the second device's is a new one (level 0, 520 gold).
+				game.editSave(save =>
+				{
+					save["u"]["g"] = 900;
+					save["p"]["c"] = 3;
+				});
 				var login = new[] { "wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 3" };
 				var first = game.run(login);
 				Assert.Contains("[ PROGRESS SYNC SUCCESS ]", first);
@@ -26,10 +33,15 @@ namespace Kitchen.Tests.Jobs
 
 				var output = game.run(login[0], login[1], login[2], login[3], login[4], "screen", "click localButton", "wait 2", "screen");
 				var merge = screenOf(output);
-				Assert.Contains("MergePopupView", merge);
-				Assert.Contains("_onlineMergeItem", merge);
-				Assert.Contains("_goldCounText \"520\"", merge);
+				var online = merge.IndexOf("_onlineMergeItem");
+				Assert.Contains("_goldCounText \"520\"", merge.Substring(0, online));
+				Assert.Contains("_goldCounText \"900\"", merge.Substring(online));
+				Assert.Contains("_levelText \"3\"", merge.Substring(online));
 				Assert.DoesNotContain("MergePopupView", screenOf(output, 1));
+				// The local progress is kept: the server now holds it for the account.
+				var saved = JObject.Parse(File.ReadAllText(Path.Combine(game.dataFolder, "data", "server", "server.json")))["progress_100000000000001"]["d"];
+				Assert.Equal(520, (int)saved["u"]["g"]);
+				Assert.Equal(0, (int)saved["p"]["c"]);
 				Assert.Contains("\"p\":\"did\"", output);
 				Assert.DoesNotContain("Exception", first + output);
 			}

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -22,6 +23,26 @@ namespace Kitchen.Tests.Jobs
 		private static string[] screens(string output)
 		{
 			return output.Split("---- screen ----");
+		}
+
+		private static JObject server(GameRun game)
+		{
+			return JObject.Parse(File.ReadAllText(Path.Combine(game.dataFolder, "data", "server", "server.json")));
+		}
+
+		// The player's two Facebook friends who play (stubs/Facebook/facebook.json) saved their progress on the server: each
+		// won the first five levels, with 9 and 7 gold.
+		private static void friendsPlayed(GameRun game)
+		{
+			JObject state = server(game);
+			foreach (var (uid, gold) in new[] { ("100000000000002", 9), ("100000000000003", 7) })
+			{
+				var levels = GameRun.levelsWon(5);
+				foreach (var level in levels)
+					level["g"] = gold;
+				state["progress_" + uid] = new JObject { ["r"] = 1, ["d"] = new JObject { ["p"] = new JObject { ["m"] = levels, ["c"] = 5, ["bm"] = new JArray() } } };
+			}
+			File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), state.ToString());
 		}
 
 		[Fact]
@@ -72,6 +93,49 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void theStartPopupListsTheFriendsScoresAndAChallengeSendsTheFriendAGift()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				friendsPlayed(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5", "click _playButton", "wait 5",
+					"click receiveButton", "wait 3", "click PlayButton", "wait 5", "click _touchArea", "wait 2", "screen", "click challengeButton", "wait 3", "screen");
+				var screen = screens(output);
+				Assert.Contains("earnCountText \"9\"", screen[1]);
+				Assert.Contains("earnCountText \"7\"", screen[1]);
+				Assert.Contains("challengeButton [Button]", screen[1]);
+				Assert.DoesNotContain("StartLevelView", screen[2]);
+				// The challenged friend (one picked at random) is sent an app request and, on the server, the gift.
+				string friend = Regex.Match(output, "FB :: app request \\d+ \".*\" to (\\d+)").Groups[1].Value;
+				Assert.Equal("100000000000001", (string)server(game)["auth_" + friend]["g"]["g"][0]["i"]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void inALevelTheMissingBoosterIsAskedOfTwoFriends()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5", "click _playButton", "wait 5",
+					"click receiveButton", "wait 3", "click PlayButton", "wait 5", "click _touchArea", "wait 2", "click buttonPlay", "wait 12",
+					"click heartBlastButton", "wait 1", "click askButton", "wait 1", "screen", "click askButton", "wait 2", "screen");
+				var screen = screens(output);
+				Assert.Contains("100000000000002 [Toggle on]", screen[1]);
+				Assert.Contains("nameText \"Alex Pepper\"", screen[1]);
+				Assert.Contains("nameText \"Maria Salt\"", screen[1]);
+				Assert.DoesNotContain("TAllFriendsListView", screen[2]);
+				Assert.Contains("MainGameView", screen[2]);
+				// Each friend asked holds the request for the heart-blast booster (30203) on the server.
+				foreach (string friend in new[] { "100000000000002", "100000000000003" })
+					Assert.Equal("{\"i\":\"100000000000001\",\"p\":\"30203\"}", server(game)["auth_" + friend]["a"]["a"][0].ToString(Newtonsoft.Json.Formatting.None));
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
 		public void thePlayerLogsOutOfFacebookAndInAgainThenInvitesFriends()
 		{
 			using (var game = new GameRun())
@@ -80,16 +144,21 @@ namespace Kitchen.Tests.Jobs
 				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
 					"click _btSettings", "wait 1", "screen", "click _disconnectButton", "wait 3", "screen",
 					"click closeButton", "wait 1", "click _connectButton", "wait 5", "screen", "click closeButton", "wait 1",
-					"click _energyPanel", "wait 1", "click askButton", "wait 1", "screen", "click inviteButton", "wait 2", "screen");
+					"click _energyPanel", "wait 1", "click askButton", "wait 1", "screen", "click askButton", "wait 2", "click closeButton", "wait 1",
+					"click PlayButton", "wait 5", "click _touchArea", "wait 2", "click inviteButton", "wait 2", "screen");
 				var screen = screens(output);
 				Assert.Contains("_disconnectButton [Button]", screen[1]);
 				Assert.Contains("FBLogOutView", screen[2]);
 				Assert.Contains("_connectButton [Button]", screen[2]);
 				Assert.DoesNotContain("FBLogOutView", screen[3]);
 				Assert.Contains("_disconnectButton [Button]", screen[3]);
-				// The player has no friends in the game yet: asking for energy offers to invite the Facebook ones.
-				Assert.Contains("FbInviteFriendsWindowView", screen[4]);
-				Assert.DoesNotContain("FbInviteFriendsWindowView", screen[5]);
+				// Logged in again, the player's friends who play are known again: asking for energy lists them, and asks both.
+				Assert.Contains("nameText \"Alex Pepper\"", screen[4]);
+				Assert.Contains("nameText \"Maria Salt\"", screen[4]);
+				foreach (string friend in new[] { "100000000000002", "100000000000003" })
+					Assert.Equal("100000000000001", (string)server(game)["auth_" + friend]["ap"]["rl"][0]["i"]);
+				// The start popup invites the Facebook friends who do not play yet.
+				Assert.Contains("StartLevelView", screen[5]);
 				Assert.Contains("[GameServer] friends invited: 100000000000004,100000000000005", output);
 				Assert.DoesNotContain("Exception", output);
 			}
