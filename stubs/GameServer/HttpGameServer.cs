@@ -118,10 +118,7 @@ namespace GameServer
 				case "/g/s":
 					// Gifts sent ("g", [{"i": friend, "t": type}]): each joins the friend's gifts with the sender and a key to take it by.
 					foreach (var gift in JArray.Parse(form["g"]))
-					{
-						_state["giftKeys"] = ((int?)_state["giftKeys"] ?? 0) + 1;
-						((JArray)auth((string)gift["i"])["g"]["g"]).Add(new JObject { ["i"] = form["uid"], ["t"] = gift["t"], ["k"] = _state["giftKeys"].ToString() });
-					}
+						((JArray)auth((string)gift["i"])["g"]["g"]).Add(new JObject { ["i"] = form["uid"], ["t"] = gift["t"], ["k"] = giftKey() });
 					return new JObject();
 				case "/p/s":
 					// A request for energy to a friend ("i"): the sender joins the friend's energy askers.
@@ -134,6 +131,39 @@ namespace GameServer
 				case "/i/s":
 					// A request for a premium item ("i") to a friend ("f"): the sender and the item join the friend's premium askers.
 					((JArray)auth(form["f"])["a"]["a"]).Add(new JObject { ["i"] = form["uid"], ["p"] = form["i"] });
+					return new JObject();
+				case "/g/r":
+					// A gift taken ("k" its key); "s" True gives its sender one back ("1" energy as "0", "7" gold as "2").
+					var taken = take(auth(form["uid"])["g"]["g"], "k", form["k"]);
+					if (taken == null)
+						return new JObject { ["errorCode"] = 2 };
+					if (bool.Parse(form["s"]))
+						((JArray)auth((string)taken["i"])["g"]["g"]).Add(new JObject { ["i"] = form["uid"], ["t"] = (string)taken["t"] == "7" ? 2 : 0, ["k"] = giftKey() });
+					return new JObject();
+				case "/p/r":
+					// A friend's request for energy ("i") answered: "a" True sends the energy (the player joins the friend's helpers).
+					return answer(auth(form["uid"])["ap"]["rl"], form, bool.Parse(form["a"]), auth(form["i"])["ap"]["sh"]);
+				case "/p/k":
+					// The energy a friend ("i") sent, taken.
+					return answer(auth(form["uid"])["ap"]["sh"], form, false, null);
+				case "/u/r":
+					// A friend's request for help with an unlock ("i") answered: "a" True helps (the player joins the friend's helpers).
+					return answer(auth(form["uid"])["ur"]["u"], form, bool.Parse(form["a"]), auth(form["i"])["u"]["ua"]);
+				case "/u/t":
+					// The help with an unlock of a friend ("i"), taken.
+					return answer(auth(form["uid"])["u"]["ua"], form, false, null);
+				case "/i/r":
+					// A friend's request for a premium item ("i") answered: "a" 1 gives it (one more given, "a"."d").
+					var given = answer(auth(form["uid"])["a"]["a"], form, form["a"] == "1", auth(form["i"])["a"]["b"]);
+					if (form["a"] == "1" && given["errorCode"] == null)
+						auth(form["uid"])["a"]["d"] = (int)auth(form["uid"])["a"]["d"] + 1;
+					return given;
+				case "/i/k":
+					// The premium item a friend ("i") gave, taken.
+					return answer(auth(form["uid"])["a"]["b"], form, false, null);
+				case "/p/i":
+				case "/i/i":
+					// The energy or premium items friends gave have been shown.
 					return new JObject();
 				case "/mo/in":
 					Console.WriteLine("[GameServer] install reported: " + (form.TryGetValue("data", out var install) ? install : ""));
@@ -218,8 +248,9 @@ namespace GameServer
 		}
 
 		// What a player is sent at its log-in (/mo/p "auth", merged into its saved profile by the game): the flashvars' auth
-		// block, then what friends sent it: "g" {"g": gifts}, "ur" {"u": unlock askers}, "ap" energy {"rl": askers},
-		// "a" premium items {"a": askers}; each friend is {"i": uid}.
+		// block, then what friends sent it: "g" {"g": gifts}, "ur" {"u": unlock askers}, "u" {"ua": unlock helpers},
+		// "ap" energy {"rl": askers, "sh": helpers}, "a" premium items {"a": askers, "b": helpers, "d": given}; each friend
+		// is {"i": uid} (with "p" the premium item).
 		private JObject auth(string uid)
 		{
 			var key = "auth_" + uid;
@@ -228,9 +259,39 @@ namespace GameServer
 				var auth = (JObject)readFlashvars()["auth"];
 				auth["g"] = new JObject { ["g"] = new JArray() };
 				auth["ur"] = new JObject { ["u"] = new JArray() };
+				auth["u"] = new JObject { ["ua"] = new JArray() };
 				_state[key] = auth;
 			}
 			return (JObject)_state[key];
+		}
+
+		// A new gift's key: the count of gifts sent so far ("giftKeys").
+		private string giftKey()
+		{
+			_state["giftKeys"] = ((int?)_state["giftKeys"] ?? 0) + 1;
+			return _state["giftKeys"].ToString();
+		}
+
+		// Takes out of a list of the auth block its first entry whose field is the value (null when none is).
+		private static JToken take(JToken list, string field, string value)
+		{
+			var entry = list.FirstOrDefault(e => (string)e[field] == value);
+			entry?.Remove();
+			return entry;
+		}
+
+		// A friend's entry ("i") taken out of the player's list; given, it joins the friend's list with the player (and its item).
+		private JToken answer(JToken list, Dictionary<string, string> form, bool given, JToken friendList)
+		{
+			var entry = take(list, "i", form["i"]);
+			if (entry == null)
+				return new JObject { ["errorCode"] = 2 };
+			if (given)
+			{
+				entry["i"] = form["uid"];
+				((JArray)friendList).Add(entry);
+			}
+			return new JObject();
 		}
 
 		// A player's part of the state: "buildings" {building: {element: level}}, "claims" {building: last income claim}.

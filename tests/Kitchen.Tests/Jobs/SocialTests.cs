@@ -136,6 +136,39 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void aFriendsGiftIsTakenFromTheInboxAndItsEnergyKept()
+		{
+			using (var game = new GameRun())
+			{
+				// A player with 30 energy (50 at most), to whom the friend Alex sent a challenge's energy gift.
+				game.editSave(save =>
+				{
+					save["p"]["c"] = 5;
+					save["u"]["e"] = 30;
+					save["u"]["et"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				});
+				JObject state = server(game);
+				state["auth_100000000000001"] = JObject.Parse("{'g': {'g': [{'i': '100000000000002', 't': 1, 'k': '1'}]}}");
+				File.WriteAllText(Path.Combine(game.dataFolder, "data", "server", "server.json"), state.ToString());
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5", "click _playButton", "wait 5",
+					"click receiveButton", "wait 3", "screen", "click _greenButton", "wait 2", "screen");
+				var next = game.run("wait 10", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen");
+				var screen = screens(output);
+				Assert.Contains("_userNameText \"Alex Pepper\"", screen[1]);
+				Assert.Contains("_giftNameText \"Energy\"", screen[1]);
+				Assert.Contains("_messagesCountText \"1\"", screen[1]);
+				// Taken (and one given back to Alex), the gift adds a friend's energy (10) and leaves the inbox, also at the next start.
+				Assert.Contains("_energyCountText \"40/50\"", screen[2]);
+				Assert.DoesNotContain("_userNameText", screen[2]);
+				Assert.Contains("_messagesCountText \"0\"", screen[2]);
+				Assert.Contains("_energyCountText \"40/50\"", screens(next)[1]);
+				Assert.DoesNotContain("MessageWindowView", screens(next)[1]);
+				Assert.Equal(0, (int)server(game)["auth_100000000000002"]["g"]["g"][0]["t"]);
+				Assert.DoesNotContain("Exception", output + next);
+			}
+		}
+
+		[Fact]
 		public void thePlayerLogsOutOfFacebookAndInAgainThenInvitesFriends()
 		{
 			using (var game = new GameRun())
