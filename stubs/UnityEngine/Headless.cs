@@ -318,6 +318,19 @@ namespace UnityEngine
 			return handled;
 		}
 
+		/// <summary>A long tap: pointer down on the active object so named, frames for the seconds held, pointer up (no click); false if none.</summary>
+		public static bool hold(string name, float seconds)
+		{
+			GameObject go = find(name).Where(tappable).LastOrDefault();
+			if (go == null) return false;
+			var data = new PointerEventData(EventSystem.current) { pointerPress = go, position = go.transform.position };
+			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
+			foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) send(() => h.OnPointerDown(data));
+			run(seconds);
+			foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) send(() => h.OnPointerUp(data));
+			return true;
+		}
+
 		private static IEnumerable<GameObject> find(string path)
 		{
 			string[] names = path.Split('/');
