@@ -171,13 +171,7 @@ namespace Kitchen
                     if (last[key][i].ToString() == "0")
                     {
                         last[key][i] = friendId;
-                        var unlocks = new JsonData();
-                        unlocks.SetJsonType(JsonType.Array);
-                        foreach (JsonData unlock in _user.unlocks)
-                        {
-                            unlocks.Add(unlock);
-                        }
-                        LocalServer.instance.user.setUnlockLevels(unlocks);
+                        LocalServer.instance.user.setUnlockLevels(externalLib.Json.ToObject(externalLib.Json.ToJson(_user.unlocks)));
                         return;
                     }
                 }

@@ -93,13 +93,7 @@ namespace Kitchen
                         last[key][i] = "1";
                     }
                 }
-                JsonData unlocks = new JsonData();
-                unlocks.SetJsonType(JsonType.Array);
-                foreach (JsonData unlock in _user.unlocks)
-                {
-                    unlocks.Add(unlock);
-                }
-                LocalServer.instance.user.setUnlockLevels(unlocks);
+                LocalServer.instance.user.setUnlockLevels(externalLib.Json.ToObject(externalLib.Json.ToJson(_user.unlocks)));
                 _user.openUnlock();
                 _mapNavigator.maps[_buildingId].show();
                 _unlocksAll.updateUnlocks(_user.maxOpenLevelId);
