@@ -13,6 +13,7 @@ namespace Kitchen
 		private void Awake()
 		{
 			instance = this;
+			gameObject.SetActive(false);
 		}
 
 		public void initialize(ILanguageSource languageSource)

@@ -335,9 +335,10 @@ namespace Server
 			int currentBlock = getBlockPost();
 			int nextBlock = currentBlock+1;
 
-			int levelFrom = XmlDataAdapter.attrAsInt(XmlDataAdapter.findChild(LocalServer.instance.gameXML["posts"], delegate(XmlNode x) {
+			XmlNode nextPost = XmlDataAdapter.findChild(LocalServer.instance.gameXML["posts"], delegate(XmlNode x) {
 				return XmlDataAdapter.attrAsInt(x, "id") == nextBlock;
-			}), "level", false);
+			});
+			int levelFrom = nextPost == null ? -1 : XmlDataAdapter.attrAsInt(nextPost, "level", false);
 		} 
 
 		public override void setPassLevelStars(int starsCount)

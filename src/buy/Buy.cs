@@ -82,7 +82,7 @@ namespace buy
 
         private IEnumerator processAskItem(ItemData needItemData, System.Action success, System.Action canceled)
         {
-            if (Game.instance.user.appFriends.Count > 0)
+            if (Game.instance.user.appFriends != null && Game.instance.user.appFriends.Count > 0)
             {
                 _uiManager.showWindow(typeof(TAllFriendsListWindow), -1, (sender, result) =>
                 {
@@ -97,7 +97,7 @@ namespace buy
             }
             else
             {
-                _uiManager.showWindow(typeof(FbInviteFriendsWindow));
+                _uiManager.showWindow(typeof(FbInviteFriendsWindow), -1, (sender, result) => canceled?.Invoke());
             }
             yield return null;
         }

@@ -72,7 +72,7 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
-		public void aPlayerUpgradesTheGrillInTheShopAndIsSentToTheBankForTheJuicer()
+		public void aPlayerUpgradesTheGrillInTheShopAndIsSentToTheBankForTheTeaMaker()
 		{
 			using (var game = new GameRun())
 			{
@@ -83,7 +83,9 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("_goldCountText \"220\"", shop);
 				Assert.Contains("_level \"1/2\"", shop);
 				Assert.Contains("_price \"800 + 2\"", shop);
-				Assert.Contains("_name \"Juicer\"", shop);
+				Assert.Contains("_name \"Tea maker\"", shop);
+				Assert.Contains("_name \"Toaster\"", shop);
+				Assert.DoesNotContain("ITEMS_PROD_ID", shop);
 				Assert.Contains("BankView", shop);
 				Assert.Contains("MainMenuView", lastScreen(output));
 				Assert.DoesNotContain("ShopView", lastScreen(output));
@@ -103,6 +105,8 @@ namespace Kitchen.Tests.Jobs
 				File.WriteAllText(Path.Combine(cache, "actions.xml"), File.ReadAllText(Path.Combine(cache, "actions.xml")).Replace("status=\"0\"", "status=\"1\""));
 				var output = game.run("wait 10", "screen", "click closeButton", "click closeButton", "click _logInButton", "wait 3", "click _playButton", "wait 3",
 					"click closeButton", "wait 3", "screen", "click buyButton", "wait 3", "screen");
+				// Before the log-in the top panel has no N-pay icon; logged in with the offer, it has.
+				Assert.DoesNotContain("bankNPayIcon", output.Split("---- screen ----")[1]);
 				var bank = output.Substring(output.IndexOf("---- screen ----"));
 				Assert.Contains("BankView", bank);
 				Assert.Contains("bonus \"+5000\"", bank);

@@ -136,6 +136,24 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void inALevelAPlayerNeverLoggedInIsOfferedToInviteFriendsAndTheLevelGoesOn()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				var output = game.run("wait 10", "click closeButton", "wait 1", "click _playButton", "wait 5", "click PlayButton", "wait 5",
+					"click closeButton", "wait 2", "click PlayButton", "wait 5", "click _touchArea", "wait 2", "click buttonPlay", "wait 12",
+					"click heartBlastButton", "wait 1", "click askButton", "wait 1", "screen", "click closeButton", "wait 200", "screen");
+				var screen = screens(output);
+				Assert.Contains("FbInviteFriendsWindowView", screen[1]);
+				// Closed, the invite window hands the level back: its guests run out of patience and it ends.
+				Assert.DoesNotContain("FbInviteFriendsWindowView", screen[2]);
+				Assert.Contains("LocationLoseView", screen[2]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
 		public void aFriendsGiftIsTakenFromTheInboxAndItsEnergyKept()
 		{
 			using (var game = new GameRun())
@@ -206,8 +224,8 @@ namespace Kitchen.Tests.Jobs
 				var output = game.run("wait 10", "click closeButton", "wait 1", "click _logInButton", "wait 5",
 					"click _btSettings", "wait 1", "click languageButton", "wait 1", "screen", "click ru", "wait 1",
 					"screen", "click closeButton", "wait 1", "click _playButton", "wait 5", "screen", "click closeButton", "wait 1",
-					"click _btSettings", "wait 1", "click languageButton", "wait 1", "click en", "wait 1", "click closeButton", "wait 1",
-					"click PlayButton", "wait 5", "click _btShop", "wait 5", "screen");
+					"click PlayButton", "wait 5", "click _btShop", "wait 5", "screen", "click _btSettings", "wait 1", "click languageButton", "wait 1",
+					"click en", "wait 1", "click closeButton", "wait 1", "click _btBack", "wait 5", "click _btShop", "wait 5", "screen");
 				var screen = screens(output);
 				Assert.Contains("LangsWindowView", screen[1]);
 				// Each language item shows (and takes taps on) only its own flag.
@@ -215,7 +233,11 @@ namespace Kitchen.Tests.Jobs
 				Assert.Equal(2, screen[1].Split(" ru [Button]").Length);
 				Assert.DoesNotContain("LangsWindowView", screen[2]);
 				Assert.Contains("_titleText \"День 7\"", screen[3]);
-				Assert.Contains("_name \"Bun\"", screen[4]);
+				// The shop names each item and device in the language chosen.
+				Assert.Contains("_name \"Сосиска\"", screen[4]);
+				Assert.Contains("_name \"Овощерезка\"", screen[4]);
+				Assert.DoesNotContain("ITEMS_PROD_ID", screen[4]);
+				Assert.Contains("_name \"Sausage\"", screen[5]);
 				Assert.Equal("en", (string)JObject.Parse(File.ReadAllText(Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json")))["language"]);
 				Assert.DoesNotContain("Exception", output);
 			}

@@ -7,7 +7,7 @@ namespace Kitchen.Tests.Jobs
 	[Collection("game runs")]
 	public class WinTests
 	{
-		// A new player's first level is the kitchen tutorial (t1): a burger (patty grilled on 5001, bun, plate 5003), then a
+		// A new player's first level is the kitchen tutorial (t1): a burger (meat grilled on 5001, bun, plate 5003), then a
 		// salad from the shredder 5006; each tooltip waits for its action. The third guest's burger wins the level.
 		[Fact]
 		public void aNewPlayerFollowsTheTutorialToWinTheFirstLevelWithThreeStarsAndNextOffersTheSecond()
@@ -22,7 +22,7 @@ namespace Kitchen.Tests.Jobs
 					"wait 5", "screen", "click closeButton", "wait 1", "screen", "click shareButton", "wait 1", "click background", "wait 1", "screen",
 					"click nextButton", "wait 5", "screen", "click buttonPlay", "wait 3", "screen");
 				var screens = output.Split("---- screen ----");
-				string[] tips = { "Tap the patty to put it on the grill", "Tap it to put it on the plate", "tap the bun",
+				string[] tips = { "Tap the meat to put it on the grill", "Tap it to put it on the plate", "tap the bun",
 					"Tap the plate to serve the guest", "Tap the shredder" };
 				Assert.Contains(tips[0], screens[1]);
 				Assert.Contains(tips[0], screens[2]);
@@ -32,7 +32,7 @@ namespace Kitchen.Tests.Jobs
 				}
 				Assert.DoesNotContain("TutorialView", screens[7]);
 				Assert.Contains("levelGoldText \"4\"", screens[7]);
-				// A patty and a salad make no dish: held down, the plate goes to the trash.
+				// Meat and a salad make no dish: held down, the plate goes to the trash.
 				Assert.Contains("onPlate4", screens[8]);
 				Assert.DoesNotContain("onPlate", screens[9]);
 				// Three guests paid 2 gold each: 6 reaches star3 of location 0; the level-complete popup plays over the kitchen.
@@ -58,7 +58,7 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("Tap Play", screens[14]);
 				Assert.Contains("START KITCHEN: mapId=0, locationId = 1", output);
 				Assert.Contains("MainGameView", screens[15]);
-				Assert.Contains("the toaster", screens[15]);
+				Assert.Contains("the toaster! Tap the sausage", screens[15]);
 				Assert.DoesNotContain("Exception", output);
 				// The first steps are done in the saved game, so they do not come back.
 				var prefs = JObject.Parse(File.ReadAllText(Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json")));

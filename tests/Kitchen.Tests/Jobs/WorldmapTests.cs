@@ -154,5 +154,37 @@ namespace Kitchen.Tests.Jobs
 				Assert.Equal(3, again.Split("PlayButton [Button]").Length - 1);
 			}
 		}
+
+		[Fact]
+		public void aPlayerWhoOpenedEveryPostPlaysTheLastBuildingAndTheFirst()
+		{
+			using (var game = new GameRun())
+			{
+				// Seventy levels won; posts 0-13 open buildings 1-14 (the last post, 13, is the player's block post).
+				game.editSave(save =>
+				{
+					save["p"]["c"] = 70;
+					save["p"]["b"] = 13;
+					save["p"]["m"] = GameRun.levelsWon(70);
+					var unlocks = new JArray();
+					for (int i = 0; i < 14; i++)
+						unlocks.Add(JObject.Parse("{'15':['1','1','1']}"));
+					save["u"]["ul"] = unlocks;
+				});
+				var output = game.run("wait 10", "screen", "click _mapBuildingsContainers14/mapBuilding(Clone)/_playButtons/PlayButton", "wait 5",
+					"click Door(Clone)1/_touchArea", "wait 2", "click buttonPlay", "wait 8", "screen", "click pauseButton", "wait 1", "click gotoMapButton",
+					"wait 10", "click _btWorld", "wait 5", "click _mapBuildingsContainers0/mapBuilding(Clone)/_playButtons/PlayButton", "wait 5",
+					"click Door(Clone)1/_touchArea", "wait 2", "click buttonPlay", "wait 8", "screen");
+				var screens = output.Split("---- screen ----");
+				// Every building plays and no post stands past the last one.
+				Assert.Equal(15, screens[1].Split("PlayButton [Button]").Length - 1);
+				Assert.DoesNotContain("_keysButton", screens[1]);
+				Assert.Contains("START KITCHEN: mapId=14, locationId = 70", output);
+				Assert.Contains("guest(Clone)", screens[2]);
+				Assert.Contains("START KITCHEN: mapId=0, locationId = 0", output);
+				Assert.Contains("guest(Clone)", screens[3]);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
 	}
 }
