@@ -98,6 +98,7 @@ public class CompleteDishView : MonoBehaviour
     // If we add new ingridient then check for dish complete.
     void CheckForDishComplete()
     {
+        _currentDishId = -1;
         for (int i = 0; i < _recipes.Count; i++)
         {
             var data = _recipes[i].Recipe;
