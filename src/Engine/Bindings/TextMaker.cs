@@ -36,7 +36,7 @@ namespace Engine.Bindings
         private static string getObjectValue(TextBindigDesc desc, object sourceObject)
         {
             var value = BindingHelper.getData(sourceObject, desc.valuePropertyName[0]);
-            return value as string ?? value.ToString();
+            return value as string ?? (value != null ? value.ToString() : string.Empty);
         }
 
         private static string createFormattedText(TextBindigDesc desc, ILocalization localization, object sourceObject)
