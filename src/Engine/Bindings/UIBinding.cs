@@ -53,6 +53,12 @@ namespace Engine.Bindings
 
         public void refresh()
         {
+            if (_isSubscribed)
+            {
+                _isSubscribed = false;
+                ((IObservable) _sourceObject).OnChanged -= OnChanged;
+            }
+
             findSourceObject();
             applyBinding();
 
