@@ -30,6 +30,7 @@ namespace Engine
 
             if (textAsset == null) {
                 _log.logErrorFormat("resource not found: path={0}", path);
+                return null;
             }
             
             string text = textAsset.text;
@@ -45,6 +46,7 @@ namespace Engine
 
             if (textAsset == null) {
                 _log.logErrorFormat("resource not found: path={0}", path);
+                return null;
             }
             
             string text = textAsset.text;
