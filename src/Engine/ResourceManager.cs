@@ -154,14 +154,14 @@ namespace Engine
             if (bundle != null) {
                 return _resourceLoader.loadAsync(_bundlePathPrefix + path, bundle, (AsyncProcess res) => {
                     if (res.result != null) {
-                        _loadedResources.Add(path, res.result);
+                        _loadedResources[path] = res.result;
                     }
                 });
             }
             
             return _resourceLoader.loadAsync(path, (AsyncProcess res) => {
                 if (res.result != null) {
-                    _loadedResources.Add(path, res.result);
+                    _loadedResources[path] = res.result;
                 }
             });
         }
@@ -179,7 +179,7 @@ namespace Engine
                     res.result = ReflectionHelper.getPropertyFromObject(res.result, type);
                     
                     if (res.result != null) {
-                        _loadedResources.Add(url, res.result);
+                        _loadedResources[url] = res.result;
                     }
                 }
                 else {
