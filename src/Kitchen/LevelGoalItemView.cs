@@ -69,7 +69,7 @@ namespace Kitchen
                 containerImage.gameObject.SetActive(false);
                 descriptionText.text = "" + _localization["LVL_GOALS_GUEST"] + guestAmount + guestText;
             }
-            else if (requiredDish > 1)
+            else if (requiredDish > 0)
             {
                 var dishText = requiredDish > 1 ? _localization["LVL_GOALS_DISH_2"] : _localization["LVL_GOALS_DISH_1"];
                 dishText = requiredDish > 4 ? _localization["LVL_GOALS_DISH_N"] : dishText;
