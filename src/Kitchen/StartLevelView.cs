@@ -277,11 +277,11 @@ namespace Kitchen
             _presenter.connectPressed();
         }
 
-        private void TweenScroll(GameObject scrollContent, float newY, float newX = 0f)
+        private void TweenScroll(GameObject scrollContent, float newY, float newX = float.NaN)
         {
 
             var oldPos = (Vector2)scrollContent.transform.localPosition;
-            var newPos = newX == 0f ? new Vector2(oldPos.x, newY) : new Vector2(newX, oldPos.y);
+            var newPos = float.IsNaN(newX) ? new Vector2(oldPos.x, newY) : new Vector2(newX, oldPos.y);
             _scrollTween = scrollContent.gameObject.Tween("MoveScroll", oldPos, newPos, 1f,
                 TweenScaleFunctions.QuadraticEaseOut,
                 t =>
