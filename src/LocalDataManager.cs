@@ -265,6 +265,10 @@ public static class LocalDataManager
 				{
 					localResponce["response"][parentId][childId] = output;
 				}
+				else if(localResponce["response"].hasOwnProperty(parentId))
+				{
+					localResponce["response"][parentId][childId] = output;
+				}
 				else
 				{
 					JsonData data = new JsonData();
