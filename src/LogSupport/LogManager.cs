@@ -142,7 +142,7 @@ namespace LogSupport
             long time = _time.getTimer() - _startTick;
             var messageHeader = string.Format("{3}{0}({1}), {2}ms:", _messagesWritten, type, time, lastMessageDividerMarker);
 
-            if (type == LogType.Exception)
+            if (type == LogType.Log)
             {
                 stacktrace = "";
             }
