@@ -93,6 +93,7 @@ namespace Models
       {
         OpeningItem item = openedInfo[i];
         _serverFacade.saveOpenedInterface(null, null, item.id);
+        _info.Remove(item);
       }
     }
   }
