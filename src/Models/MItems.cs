@@ -58,7 +58,7 @@ namespace Models
       {
         MItem newItem = newItems[i];
         MItem item = find(newItem.code);
-        if (item != null && item.code == newItem.code)
+        if (item != null && item.code == newItem.code && items.Contains(item))
         {
           item.count += newItem.count;
           item.upgrade = newItem.upgrade;
