@@ -71,7 +71,7 @@ namespace Models
     {
       for (int i = 0; i < map.Count; ++i)
       {
-        findLocation(i, map[i]);
+        findLocation(map[i].Id, map[i]);
       }
     }
 
