@@ -22,6 +22,9 @@ public class NestedPrefab : MonoBehaviour
 			return;
 		}
 		instance = Instantiate(prefab, transform);
+		if(!Application.isPlaying) {
+			instance.hideFlags = HideFlags.DontSave;
+		}
 		instance.transform.localPosition = Vector3.zero;
 
 		instanceUpdated();

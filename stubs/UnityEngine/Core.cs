@@ -49,6 +49,7 @@ namespace UnityEngine
 	public enum ApplicationSandboxType { Unknown, NotSandboxed, Sandboxed, SandboxBroken }
 	public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum HideFlags { None, DontSave }
 
 	public static class Application
 	{
@@ -95,6 +96,8 @@ namespace UnityEngine
 		public static string dataPath => folder("data");
 
 		public static RuntimePlatform platform => RuntimePlatform.LinuxEditor;
+		// The host always runs the game, never an editor scene.
+		public static bool isPlaying => true;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static ApplicationSandboxType sandboxType => ApplicationSandboxType.NotSandboxed;

@@ -13,6 +13,8 @@ namespace UnityEngine
 		private string _name = "";
 
 		public virtual string name { get => _name; set => _name = value; }
+		// Nothing is saved with a scene here: the flags are only kept.
+		public HideFlags hideFlags { get; set; }
 
 		public static bool operator ==(Object a, Object b)
 		{
