@@ -1069,7 +1069,10 @@ namespace Net {
 			{
 				url 	     = _serverUrl + "/l/l",
 
-				data         = defaultUrlVariables(),
+				data         = 
+					Utils.addKeyValues(defaultUrlVariables(), 
+						"d", data
+					),
 					
 				onComplete 	 = completeHandler,
 				onError 	 = errorHandler
