@@ -233,7 +233,7 @@ namespace Server
 
         private static void updateVQ(JsonData progressJsonData, JsonData responseData, string key, string iNkey)
         {
-            if (!progressJsonData[key].IsArray)
+            if (!progressJsonData[key][iNkey].IsArray)
             {
                 if (!JsonDataAdapter.hasOwnProperty(responseData, key) ||
                     (responseData[key][iNkey].IsArray && responseData[key][iNkey].Count == 0))
@@ -242,31 +242,32 @@ namespace Server
                     responseData[key][iNkey].SetJsonType(JsonType.Object);
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key], "g"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "g"))
                 {
-                    responseData[key][iNkey]["g"] = progressJsonData[key]["g"];
+                    responseData[key][iNkey]["g"] = progressJsonData[key][iNkey]["g"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key], "w"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "w"))
                 {
-                    responseData[key][iNkey]["w"] = progressJsonData[key]["w"];
+                    responseData[key][iNkey]["w"] = progressJsonData[key][iNkey]["w"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key], "st"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "st"))
                 {
-                    responseData[key][iNkey]["st"] = progressJsonData[key]["st"];
+                    responseData[key][iNkey]["st"] = progressJsonData[key][iNkey]["st"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key], "s"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "s"))
                 {
-                    responseData[key][iNkey]["s"] = progressJsonData[key]["s"];
+                    responseData[key][iNkey]["s"] = progressJsonData[key][iNkey]["s"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key], "i"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "i"))
                 {
-                    if (JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["i"], "h"))
+                    if (JsonDataAdapter.hasOwnProperty(responseData[key][iNkey], "i") &&
+                        JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["i"], "h"))
                     {
-                        responseData[key][iNkey]["i"]["h"] = progressJsonData[key]["i"];
+                        responseData[key][iNkey]["i"]["h"] = progressJsonData[key][iNkey]["i"];
                     }
                     else
                     {
@@ -276,15 +277,16 @@ namespace Server
                             responseData[key][iNkey]["i"]["m"] = 3;
                         }
 
-                        responseData[key][iNkey]["i"]["h"] = progressJsonData[key]["i"];
+                        responseData[key][iNkey]["i"]["h"] = progressJsonData[key][iNkey]["i"];
                     }
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key], "l"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "l"))
                 {
-                    if (JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["l"], "h"))
+                    if (JsonDataAdapter.hasOwnProperty(responseData[key][iNkey], "l") &&
+                        JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["l"], "h"))
                     {
-                        JsonData[] ordersArray = JsonDataAdapter.toArray(progressJsonData[key]["l"]);
+                        JsonData[] ordersArray = JsonDataAdapter.toArray(progressJsonData[key][iNkey]["l"]);
                         responseData[key][iNkey]["l"]["h"] = ordersArray.Length;
                     }
                     else
