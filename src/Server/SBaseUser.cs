@@ -628,7 +628,7 @@ namespace Server
             object info;
             if (!LocalServer.instance.properties.TryGetValue("u_tr", out info))
             {
-				LocalServer.instance.properties["u_tr"] = userObject[KEY_TOURNAMENT_RESOURCE] != null ? userObject[KEY_TOURNAMENT_RESOURCE] : (JsonData)0;
+				LocalServer.instance.properties["u_tr"] = JsonDataAdapter.hasOwnProperty(userObject, KEY_TOURNAMENT_RESOURCE) && userObject[KEY_TOURNAMENT_RESOURCE] != null ? userObject[KEY_TOURNAMENT_RESOURCE] : (JsonData)0;
             }
             return int.Parse(LocalServer.instance.properties["u_tr"].ToString());
         }
