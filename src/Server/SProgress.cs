@@ -679,7 +679,15 @@ namespace Server
 			else
 			{
 				setPassLevelStars(calculateStartsCount(currentLevel, gold));
-				isLevelPassed = _getPassedLevelKey(XmlDataAdapter.attrAsInt(currentLevel, "id"));
+				isLevelPassed = -1;
+				for (int i = 0; i < levels.Count; i++)
+				{
+					if (int.Parse(levels[i]["i"].ToString()) == XmlDataAdapter.attrAsInt(currentLevel, "id"))
+					{
+						isLevelPassed = i;
+						break;
+					}
+				}
 				if (isLevelPassed != -1)
 				{
 					int prevStars 	= (int) levels[isLevelPassed]["s"];
@@ -902,6 +910,13 @@ namespace Server
 				else 
 				{
 					levels.Add(makeNewHelpData(id, status));
+				}
+				foreach (JsonData stored in convertedLocations)
+				{
+					if ((int) stored["i"] != id)
+					{
+						levels.Add(stored);
+					}
 				}
 				setChiefHelp(levels);
 				return true;
