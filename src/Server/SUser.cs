@@ -122,7 +122,7 @@ namespace Server
             }
             else
             {
-                energy_time += (power * ENERGY_RESTORE_TIME);
+                energy_time += ((power / 10) * ENERGY_RESTORE_TIME);
             }
             setEnergy(energy);
             setEnergyTime(energy_time);

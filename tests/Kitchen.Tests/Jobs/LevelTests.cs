@@ -1,3 +1,4 @@
+using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -77,6 +78,30 @@ namespace Kitchen.Tests.Jobs
 				var after = screens[5].Substring(screens[5].LastIndexOf("BoosterItemView(Clone)"));
 				Assert.Contains("BG_OFF", after);
 				Assert.Contains("countText \"1\"", after);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
+		public void startingALevelFirstAddsTheEnergyRestoredSinceItWasLastCountedAndKeepsWhenThatWas()
+		{
+			using (var game = new GameRun())
+			{
+				// 20 energy of 50, last counted 50 minutes ago: two restores of 10 (one each 20 minutes) are due.
+				long counted = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3000;
+				game.editSave(save =>
+				{
+					save["p"]["c"] = 5;
+					save["p"]["m"] = GameRun.levelsWon(5);
+					save["u"]["e"] = 20;
+					save["u"]["et"] = counted;
+				});
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click Door(Clone)2/_touchArea", "wait 2", "click buttonPlay", "wait 5");
+				var prefs = JObject.Parse(File.ReadAllText(Path.Combine(game.dataFolder, "data", "persistent", "playerprefs.json")));
+				var user = JObject.Parse((string)prefs["AI_KEY"])["response"]["u"];
+				// 20 and 20 restored, less the level's 5; the next restore counts from the second, 40 minutes on.
+				Assert.Equal(35, (int)user["e"]);
+				Assert.Equal(counted + 2 * 1200, (long)user["et"]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
