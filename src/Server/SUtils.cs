@@ -27,7 +27,7 @@ namespace Server
 
 			for (int i = 0; i < itemsIds.Length; i++) {
 				for (int j = 0; j < tList.Count; j++) {
-					if (tList [j].IndexOf (itemsIds [i]) != -1) {
+					if (tList [j].StartsWith ("\"" + itemsIds [i] + "\":")) {
 						tList.RemoveAt (j);
 					}
 				}
@@ -43,7 +43,9 @@ namespace Server
 
 			result = result.Replace (",}", "}");
 
-			items = Json.ToObject (result);
+			for (int i = 0; i < itemsIds.Length; i++) {
+				((System.Collections.IDictionary) items).Remove (itemsIds [i]);
+			}
 		}
 
 		/// <summary>
