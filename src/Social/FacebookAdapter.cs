@@ -241,7 +241,10 @@ namespace Social
 				
 				processAppRequestResult(result, "INVITE", (rId, toIds) =>
 				{
-					
+					if (null != callback)
+					{
+						callback(!string.IsNullOrEmpty(rId));
+					}
 				});
 			});
 		}
