@@ -40,13 +40,15 @@ public class TFoodName : MonoBehaviour
 
     public void show()
     {
-        remove();
         _cachedKitchenCurrentFood = TKitchen.instance.currentFood;
+        if(_cachedKitchenCurrentFood != null && _lastFood == _cachedKitchenCurrentFood)
+            return;
+        remove();
         if (_cachedKitchenCurrentFood == null)
+        {
+            _lastFood = null;
             return;
-
-        if(_lastFood == _cachedKitchenCurrentFood)
-            return;
+        }
         _receipeName.text = name = _localization["ITEMS_PROD_ID_" + _cachedKitchenCurrentFood.Id];
         _receipeName.transform.parent.gameObject.SetActive(true);
         _receipeResultImage.gameObject.SetActive(true);
