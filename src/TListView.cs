@@ -82,7 +82,7 @@ public class TListView : MonoBehaviour
         {
             if (value == null)
             {
-                _dataProvider.Clear();
+                _dataProvider = new List<FriendListData>();
             }
             else
             {
