@@ -259,8 +259,8 @@ namespace app {
 		void updateLoginTime() {
 			if(PlayerPrefsModifyHelper.HasKey("lastLoginTime")) {
 				string lastLoginTime = PlayerPrefsModifyHelper.GetString("lastLoginTime", "");
-				var currentTime = DateTime.Now.Date.Day;
-				var lastLoginUnixTime = Utils.UnixTimeStampToDateTime(int.Parse(lastLoginTime)).Date.Day;
+				var currentTime = DateTime.Now.Date;
+				var lastLoginUnixTime = Utils.UnixTimeStampToDateTime(int.Parse(lastLoginTime)).Date;
 				if(currentTime > lastLoginUnixTime) {
 					user.updateTask(TaskType.daysCombo, 1, true);
 				}
@@ -356,7 +356,7 @@ namespace app {
                 _flashVars.setVar(FlashVars.USER_ID, new_user);
                 mapNavigator.reset();
                 _uiManager.closeAll(null);
-                _questsManager.QuestsManagerReset(false);
+                (_questsManager ?? (_questsManager = _container.Resolve<IQuestsManager>())).QuestsManagerReset(false);
                 _sceneManager.loadScene("app", LoadSceneMode.Single);
             } else {
                 OnlineChecker.checkOnline(() => {
