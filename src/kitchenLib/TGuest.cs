@@ -401,8 +401,8 @@ namespace kitchenLib
 
         private GuestView getRandomClientView(List<int> guests)
         {
-            int id = guests[UnityEngine.Random.Range(0, guests.Count - 1)];
-            if (TKitchen.guestsNow.Find(x => x.GuestViewID == id) != null)
+            int id = guests[UnityEngine.Random.Range(0, guests.Count)];
+            if (TKitchen.guestsNow.Find(x => x.GuestViewID == id) != null && guests.Exists(g => TKitchen.guestsNow.Find(x => x.GuestViewID == g) == null))
             {
                 return getRandomClientView(guests);
             }
@@ -460,7 +460,8 @@ namespace kitchenLib
 
             TKitchen.guestsNow.Remove(this);
 
-            placesMask[place] = null;
+            if (place > 0)
+                placesMask[place] = null;
 
             if (TKitchen.instance != null)
             {
@@ -1626,10 +1627,10 @@ namespace kitchenLib
             utils.UnityAdapter.visible(guest.needResipies.color[1], true);
             guest.needResipies.hp_mc_toGray();
 
-            stop(showHPTime);
-            hpTime--;
-            hpTime = hpTime < 0 ? 0 : hpTime;
-            showHPTime();
+            guest.stop(guest.showHPTime);
+            guest.hpTime--;
+            guest.hpTime = guest.hpTime < 0 ? 0 : guest.hpTime;
+            guest.showHPTime();
         }
 
         /// <summary>
