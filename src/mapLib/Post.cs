@@ -31,6 +31,7 @@ namespace mapLib
             if (_id < xmlPostCount && _xml != null)
             {
                 int postOpenLevel = int.Parse(_xml.Attributes["level"].Value);
+                isActived = userLevel >= postOpenLevel;
             }
             else
             {
