@@ -56,13 +56,13 @@ namespace mapLib
             get
             {
                 if (_posts == null) return null;
-                return _posts.Find(x => x.isActived);
+                return _posts.Find(x => x != null && x.isActived);
             }
         }
 
         public Post GetPost(int postId)
         {
-            return _posts.Find(p => p.Id == postId);
+            return _posts.Find(p => p != null && p.Id == postId);
         }
 
         public void addPost(int postId, int mapId)
@@ -77,6 +77,10 @@ namespace mapLib
             }
 
             Post post = new Post(postId, getPostXml(postId), _log);
+            while (_posts.Count <= postId)
+            {
+                _posts.Add(null);
+            }
             _posts[postId] = post;
 
             updatePosts(_user.level);
