@@ -82,7 +82,8 @@ namespace mapLib
 		private void OnEnable()
 		{
 			TBuildingNavigation buildingNavigator = _buildingNavigator;
-			buildingNavigator.OnChanged = (Action<string, object, object>)Delegate.Combine(buildingNavigator.OnChanged, new Action<string, object, object>(setAvatarsInfo));
+			buildingNavigator.OnChanged = (Action<string, object, object>)Delegate.Combine(Delegate.Remove(buildingNavigator.OnChanged, new Action<string, object, object>(setAvatarsInfo)), new Action<string, object, object>(setAvatarsInfo));
+			SocialManager.OnLogout -= onLogout;
 			SocialManager.OnLogout += onLogout;
 			initAvatarsAndPointers();
 			drawDashedLine();
@@ -96,7 +97,7 @@ namespace mapLib
 				if (avatars[i] != null)
 				{
 					TBuildingAvatarView avatar = avatars[i];
-					avatar.OnChanged = (Action<string, object, object>)Delegate.Combine(avatar.OnChanged, new Action<string, object, object>(onAvatarClick));
+					avatar.OnChanged = (Action<string, object, object>)Delegate.Combine(Delegate.Remove(avatar.OnChanged, new Action<string, object, object>(onAvatarClick)), new Action<string, object, object>(onAvatarClick));
 					avatars[i].gameObject.SetActive(false);
 				}
 				if (pointers[i] != null)
@@ -135,6 +136,7 @@ namespace mapLib
 			}
 			touchFloorListener = touchZone.transform.GetComponent<ClickReciever>();
 			touchFloorListener.objectToPass = this;
+			touchFloorListener.onClick.RemoveListener(OnDownUpZoneHandler);
 			touchFloorListener.onClick.AddListener(OnDownUpZoneHandler);
 			RectTransform iconRect = touchZone.transform.Find("icon").gameObject.transform.GetComponent<RectTransform>();
 			_floorInterval = RectTransformUtils.GetHeight(iconRect) / (float)_buildingNavigator.floorsCount;
