@@ -175,7 +175,7 @@ namespace mapLib
 				isStairsVisible = maxLevel < _user.level;
 			}
 			int openLevel = Mathf.Min(app.Game.instance.user.level, app.Game.instance.user.unlockBlockLevel);
-			_canMoveInFloor = maxLevel < openLevel && minLevel <= openLevel;
+			_canMoveInFloor = minLevel <= openLevel;
 		}
 
 		public Vector3 getOpenedDoorPosition()
