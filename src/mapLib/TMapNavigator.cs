@@ -272,6 +272,7 @@ namespace mapLib
 
         private void show(int page)
         {
+            _currentPage = page;
             app.Game.instance.OnChanged.safeCall("MAP_NAVIGATOR_SHOW_PAGE", page, null);
         }
 
@@ -369,8 +370,8 @@ namespace mapLib
                     if (this.maps[i].playerZone.getLastFloorId() != -1)
                     {
                         playerFloorId = this.maps[i].playerZone.getLastFloorId();
+                        floorsFrom = maps.findChild(x => x.attrAsInt("id") == i).attrAsInt("floorsFrom");
                     }
-                    floorsFrom = maps.findChild(x => x.attrAsInt("id") == i).attrAsInt("floorsFrom");
                 }              
                   
             }
