@@ -317,6 +317,11 @@ namespace mapLib
                         _newY = upFloor.floorYPos;
                         _nextMoveType = NextMoveType.STAIR_OUT_UP_FLOOR;
                     }
+                    else
+                    {
+                        _newY = _currentFloor.floorYPos + _currentFloor.floorHeight;
+                        _nextMoveType = NextMoveType.STAIR_OUT_UP_FLOOR;
+                    }
 
                     break;
                 }

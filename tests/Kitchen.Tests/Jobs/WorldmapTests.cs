@@ -121,6 +121,24 @@ namespace Kitchen.Tests.Jobs
 		}
 
 		[Fact]
+		public void onAFinishedBuildingsTopFloorTheEscalatorLeadsToTheNextBuilding()
+		{
+			using (var game = new GameRun())
+			{
+				makeReturningPlayer(game);
+				// Building 0 has one floor, its five levels won: its escalator climbs out to building 1, levels 6 to 10.
+				var output = game.run("wait 10", "click PlayButton", "wait 5", "click _escalator/_touchArea", "wait 10", "screen");
+				var screen = output.Substring(output.LastIndexOf("---- screen ----"));
+				for (int level = 6; level <= 10; level++)
+				{
+					Assert.Contains("_levelNumber \"" + level + "\"", screen);
+				}
+				Assert.DoesNotContain("_levelNumber \"5\"", screen);
+				Assert.DoesNotContain("Exception", output);
+			}
+		}
+
+		[Fact]
 		public void aPlayerWhoFinishedBuildingOneOpensBuildingTwoByItsPostAndPlaysItsFirstLevel()
 		{
 			using (var game = new GameRun())
