@@ -120,11 +120,11 @@ namespace mapLib
 						.Replace("idLevel", idLevel.ToString());
 			JsonData serverResultJSON = JsonMapper.ToObject(serverResult);
 
-			if ((Game.instance.user.unlocks != null && value == Game.instance.user.unlocks.Length
+			if ((Game.instance.user.unlocks == null || value >= Game.instance.user.unlocks.Length
 				    ? null
 				    : Game.instance.user.unlocks[value]) == null)
 			{
-				List<JsonData> unlocks = Game.instance.user.unlocks.ToList();
+				List<JsonData> unlocks = Game.instance.user.unlocks?.ToList() ?? new List<JsonData>();
 				unlocks.Add(serverResultJSON);
 				Game.instance.user.unlocks = unlocks.ToArray();
 			}
