@@ -12,7 +12,7 @@ namespace shop
             for (int i = 0; i < mLocations.ChildNodes.Count; i++)
             {
                 var location = mLocations.ChildNodes[i];
-                if (userLevel >= location.attrAsInt("locationsfrom ")
+                if (userLevel >= location.attrAsInt("locationsfrom")
                     && userLevel <= location.attrAsInt("locationsto"))
                     return location.attrAsInt("id");
             }
