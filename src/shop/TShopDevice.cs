@@ -30,16 +30,18 @@ namespace shop {
             _id = id;
             this.type = type;
 
-            clip = clipKitchen.findDevice(id) as ItemDeviceView;
-            clip.gameObject.SetActive(true);
+            clip = clipKitchen != null ? clipKitchen.findDevice(id) as ItemDeviceView : null;
 
             if (clip != null) {
+                clip.gameObject.SetActive(true);
                 clip.Connect(this);
             }
         }
 
         public override void free() {
-            clip.gameObject.SetActive(false);
+            if (clip != null) {
+                clip.gameObject.SetActive(false);
+            }
 
             if (_upgradeClip != null) {
                 UnityEngine.Object.Destroy(_upgradeClip.gameObject);
