@@ -169,7 +169,7 @@ namespace sound
                     InitSound(isNotStopableSound, audioSource, soundAudioClip, soundName, repeatCount, volume);
                     return;
                 }
-                var playingSoundName = GetPlayingSoundName(soundAudioClip);
+                var playingSoundName = GetPlayingSoundName(audioSource.clip);
                 if (!_notStopableSounds.Contains(playingSoundName) && playingSoundName == soundName)
                 {
                     if (_repeatableCoroutines.ContainsKey(soundName))
@@ -212,7 +212,7 @@ namespace sound
             var coroutine = StartCoroutine(PlaySoundCertainTimes(repeatCount, audioSource));
             if (repeatCount > 1)
             {
-                _repeatableCoroutines.Add(soundName, coroutine);
+                _repeatableCoroutines[soundName] = coroutine;
             }
         }
 
