@@ -2357,7 +2357,7 @@ namespace tutorialLib
 				}
 			}, StepsType.Dynamic);
 			addStep("", 3, id => {
-				if (CheckStep(id) && TKitchen.instance != null && TKitchen.instance.BurnedItem.CurrentState == CookingState.Cooked) {
+				if (CheckStep(id) && TKitchen.instance != null && TKitchen.instance.BurnedItem != null && TKitchen.instance.BurnedItem.CurrentState == CookingState.Cooked) {
 					TKitchen.instance.paused = Game.instance.paused = false;
 					SetStep(id, new StepData());
 					Next();
@@ -2596,7 +2596,7 @@ namespace tutorialLib
 				}
 			}, StepsType.Dynamic);
 			addStep("", 5012, id => {
-				if (CheckStep(id) && _uiManager.openCount == 1) {
+				if (CheckStep(id) && _uiManager.openCount == 1 && IsWindowReady(typeof(UpgradeBuildingWindow))) {
 					var buildingUpgradeView = ((BuildingUpgradeView)_uiManager.findWindow(typeof(UpgradeBuildingWindow)).view);
 					if (buildingUpgradeView != null && buildingUpgradeView.IsUpgradePopupActive == false) {
 						SetStep(id, new StepData());
