@@ -38,7 +38,7 @@ namespace utils.Animations
 			}
 			
 
-			_matUI = material;
+			_matUI = base.material;
 
 			if (_spr != null)
 			{
