@@ -70,7 +70,7 @@ namespace utils
 			}
 			if (data.IsInt || data.IsLong || data.IsDouble)
 			{
-				return (double)data;
+				return data.IsInt ? (int)data : data.IsLong ? (long)data : (double)data;
 			}
 			if (data.IsBoolean)
 			{
