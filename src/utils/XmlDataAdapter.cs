@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -111,7 +112,7 @@ namespace utils
 			var attr = node.Attributes[attrName];
 			if (attr == null)
 				return 0f;
-			if (float.TryParse (attr.Value, out var res))
+			if (float.TryParse (attr.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var res))
 				return res;
 			return 0f;
 		}
@@ -120,7 +121,7 @@ namespace utils
 			var attr = node.Attributes[attrName];
 			if (attr == null)
 				return 0f;
-			if (double.TryParse (attr.Value, out double res))
+			if (double.TryParse (attr.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double res))
 				return res;
 			return 0f;
 		}
@@ -165,7 +166,7 @@ namespace utils
             var xdoc = new XmlDocument();
             xdoc.XmlResolver = null;
             xdoc.LoadXml(text);
-            return xdoc.ChildNodes[0];
+            return xdoc.DocumentElement;
         }
 
 		public static void AppendExternalChild(this XmlNode node, XmlNode nodeToAdd) {
