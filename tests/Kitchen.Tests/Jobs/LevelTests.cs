@@ -101,7 +101,7 @@ namespace Kitchen.Tests.Jobs
 				var user = JObject.Parse((string)prefs["AI_KEY"])["response"]["u"];
 				// 20 and 20 restored, less the level's 5; the next restore counts from the second, 40 minutes on.
 				Assert.Equal(35, (int)user["e"]);
-				Assert.Equal(counted + 2 * 1200, (long)user["et"]);
+				Assert.Equal(counted + 2 * Server.SBaseUser.ENERGY_RESTORE_TIME, (long)user["et"]);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
