@@ -20,29 +20,6 @@ namespace Server
 		/// <param name="items">Items JSON mix.</param>
 		/// <param name="itemsIds">Items identifiers.</param>
 		public static void unset(JsonData items, string[] itemsIds){
-			string data = items.ToJson();
-
-			string[] querys = data.Substring (1, data.Length - 2).Split (new char[]{ ',' });
-			List<string> tList = Enumerable.ToList(querys);
-
-			for (int i = 0; i < itemsIds.Length; i++) {
-				for (int j = 0; j < tList.Count; j++) {
-					if (tList [j].StartsWith ("\"" + itemsIds [i] + "\":")) {
-						tList.RemoveAt (j);
-					}
-				}
-			}
-
-			querys = tList.ToArray ();
-
-			string result = "{";
-			for (int i = 0; i < querys.Length; i++) {
-				result = result + querys [i] + ",";
-			}
-			result += "}";
-
-			result = result.Replace (",}", "}");
-
 			for (int i = 0; i < itemsIds.Length; i++) {
 				((System.Collections.IDictionary) items).Remove (itemsIds [i]);
 			}
