@@ -142,7 +142,7 @@ namespace UnityEngine
 			JObject recipe = JObject.Parse(File.ReadAllText(file));
 			GameObject go = newObject(Path.GetFileName(path), null);
 			go._isAsset = true;
-			var path2 = new HashSet<Type>();
+			var typePath = new HashSet<Type>();
 			var added = new List<Component>();
 			foreach (string typeName in recipe["components"]?.Values<string>() ?? new string[0])
 			{
@@ -151,7 +151,7 @@ namespace UnityEngine
 				else
 				{
 					added.Add(go.AddComponent(t));
-					path2.Add(t);
+					typePath.Add(t);
 				}
 			}
 			// Keys name a field of the recipe's components ("field") or of a named child's ("child/field").
@@ -159,7 +159,7 @@ namespace UnityEngine
 			foreach (var pair in recipe["prefabs"] as JObject ?? new JObject())
 				if (!pair.Key.Contains('/'))
 					foreach (var (c, f) in fields(go, added, pair.Key)) f.SetValue(c, prefab(pair.Value, f.FieldType));
-			foreach (Component c in added) fill(c, path2);
+			foreach (Component c in added) fill(c, typePath);
 			// "arrays": {"field": n} gives a serialized array (or List, which Unity serializes alike) field n blank placeholders.
 			foreach (var pair in recipe["arrays"] as JObject ?? new JObject())
 				foreach (var (c, f) in fields(go, added, pair.Key).Where(x => x.f.FieldType.IsArray || x.f.FieldType.IsGenericType && x.f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
@@ -175,7 +175,7 @@ namespace UnityEngine
 						}
 						GameObject holder = et == typeof(GameObject) ? newObject(f.Name + i, c.transform) : placeholder(c.gameObject, f.Name + i, et);
 						items.SetValue(et == typeof(GameObject) ? holder : (object)holder.GetComponent(et), i);
-						if (et != typeof(GameObject)) fill(holder.GetComponent(et), path2);
+						if (et != typeof(GameObject)) fill(holder.GetComponent(et), typePath);
 					}
 					f.SetValue(c, f.FieldType.IsArray ? items : Activator.CreateInstance(f.FieldType, items));
 				}
@@ -184,7 +184,7 @@ namespace UnityEngine
 			{
 				string[] parts = pair.Key.Split('/');
 				GameObject child = newObject(parts[parts.Length - 1], parts.Length == 1 ? go.transform : go.GetComponentsInChildren<Transform>(true).First(t => t.name == parts[0]));
-				foreach (string typeName in pair.Value.Values<string>()) fill(child.AddComponent(findType(typeName)), path2);
+				foreach (string typeName in pair.Value.Values<string>()) fill(child.AddComponent(findType(typeName)), typePath);
 			}
 			// "names": {"child": "name"} renames a placeholder child, as the prefab named it.
 			foreach (var pair in recipe["names"] as JObject ?? new JObject())
@@ -197,7 +197,7 @@ namespace UnityEngine
 			{
 				GameObject child = go.GetComponentsInChildren<Transform>(true).First(t => t.name == pair.Key).gameObject;
 				foreach (string typeName in pair.Value.Values<string>())
-					fill(child.AddComponent(findType(typeName)), path2);
+					fill(child.AddComponent(findType(typeName)), typePath);
 			}
 			// "values": {"field": v} sets serialized fields; where an engine object is due (also inside lists and the game's
 			// serializable classes), "@name" points at the recipe's object so named (the component of the type it carries).
