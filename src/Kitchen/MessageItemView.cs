@@ -334,13 +334,10 @@ namespace Kitchen
 
         private void addPremium(object o)
         {
-            Models.MItem Ork = app.Game.instance.user.items.find(System.Convert.ToInt32(_model.item));
-            MItem mItem = Ork;
-            int count = mItem.count;
-            mItem.count = count + 1;
+            MItem item = app.Game.instance.user.items.find(System.Convert.ToInt32(_model.item));
+            item.count += 1;
             var items = new Server.SItem();
-            count = Ork.code;
-            items.addItem(count.ToString(), Ork.count, false);
+            items.addItem(item.code.ToString(), item.count, false);
             _model.giveHandler(this, true);
         }
 
