@@ -362,7 +362,7 @@ namespace Kitchen
         {
             if (app.Game.instance.user.energy < app.Game.instance.user.maxEnergy)
             {
-                var energy = JsonDataAdapter.toInt(app.Game.instance.user.energySets["soft"]["30998"]["count"]);
+                var energy = JsonDataAdapter.toInt(app.Game.instance.user.energySets["soft"][ItemIds.ASK_ENERGY]["count"]);
                 app.Game.instance.user.energy += energy;
                 app.Game.instance.user.energy = app.Game.instance.user.energy > app.Game.instance.user.maxEnergy ? app.Game.instance.user.maxEnergy : app.Game.instance.user.energy;
                 Server.LocalServer.instance.user.addEnergy(energy);

@@ -11,7 +11,7 @@ namespace Kitchen
         private IPauseView _view;
 
         // The in-game boosters the pause panel offers, in its order (heart blast, extra tips).
-        private static readonly int[] BOOSTERS = { 30203, 30204 };
+        private static readonly int[] BOOSTERS = { ItemIds.HEART_BLAST, ItemIds.EXTRA_TIPS };
 
         public void init(IWindowModel model, IWindowView view)
         {
