@@ -221,7 +221,6 @@ namespace Kitchen
             get { return _startData; }
             set
             {
-                var prevValue = _startData;
                 _startData = value;
             }
         }

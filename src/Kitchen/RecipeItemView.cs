@@ -61,7 +61,6 @@ namespace Kitchen
                 _itemImageKey = XmlDataAdapter.attrAsString(xmlData, "pic");
             }
 
-            var itemId = XmlDataAdapter.attrAsString(xmlData, "id");
             _isNew = XmlDataAdapter.attrAsInt(xmlData, "openAt") == app.Game.instance.user.level;
         }
 
