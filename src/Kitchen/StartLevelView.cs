@@ -308,8 +308,8 @@ namespace Kitchen
 		    };
 
 			bItemData.item.count += 1;
-			var block = new SItem();
-			block.updateItemQty(tutorialBooster.ToString (), 1);
+			var serverItems = new SItem();
+			serverItems.updateItemQty(tutorialBooster.ToString (), 1);
 
             booster.updateItemCount();
 

@@ -18,7 +18,7 @@ namespace Kitchen
             _view = (StartScreenView) view;
         }
 
-        private void ModelChanged(string action, object data, object obj2)
+        private void ModelChanged(string action, object data, object newValue)
         {
             switch (action)
             {

@@ -99,8 +99,8 @@ namespace Kitchen
 
         public void FocusOnBuild(int buildingId)
         {
-            Vector2 buildingOnContentPos = _scrollRect.transform.InverseTransformPoint(_content.position);
-            float contentPositionToNullInContentSpace = buildingOnContentPos.x;
+            Vector2 contentPos = _scrollRect.transform.InverseTransformPoint(_content.position);
+            float contentPositionToNullInContentSpace = contentPos.x;
 
             Vector2 buildingPosOnContent = _scrollRect.transform.InverseTransformPoint(_mapBuildingsContainers[buildingId].transform.position);
             float buildingPositionToNullInContentSpace = buildingPosOnContent.x;
