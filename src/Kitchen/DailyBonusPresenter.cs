@@ -18,9 +18,9 @@ namespace Kitchen
             _model.OnChanged += OnChanged;
         }
 
-        private void OnChanged(string fineldname, object dayData, object newVal)
+        private void OnChanged(string field, object dayData, object newVal)
         {
-            switch (fineldname)
+            switch (field)
             {
                 case DailyBonusModel.InitDailyBonus:
                     view.InitDayItems(newVal as System.Collections.Generic.List<DailyBonusItemData>, dayData as LitJson.JsonData);

@@ -19,9 +19,9 @@ namespace Kitchen
             _model.OnChanged += OnChanged;
         }
 
-        private void OnChanged(string fineldname, object oldVal, object newVal)
+        private void OnChanged(string field, object oldVal, object newVal)
         {
-            switch (fineldname)
+            switch (field)
             {
                 case DailyRandomBonusModel.InitRandomBonus:
                     view.SetRewardView((RandomBonusItemData)oldVal);

@@ -331,9 +331,9 @@ namespace Kitchen
         {
             if (!_friendTopScrollButton.enabled) return;
 
-            float rewardLocation = _friendsScrollContent.transform.localPosition.y - _friendItemHeight;
+            float targetY = _friendsScrollContent.transform.localPosition.y - _friendItemHeight;
 
-            TweenScroll(_friendsScrollContent, rewardLocation);
+            TweenScroll(_friendsScrollContent, targetY);
             _friendTopScrollButton.enabled = false;
         }
 
@@ -341,8 +341,8 @@ namespace Kitchen
         {
             if (!_friendDownScrollButton.enabled) return;
 
-            float rewardLocation = _friendsScrollContent.transform.localPosition.y + _friendItemHeight;
-            TweenScroll(_friendsScrollContent, rewardLocation);
+            float targetY = _friendsScrollContent.transform.localPosition.y + _friendItemHeight;
+            TweenScroll(_friendsScrollContent, targetY);
             _friendDownScrollButton.enabled = false;
         }
 

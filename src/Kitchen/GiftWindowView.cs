@@ -74,9 +74,9 @@ namespace Kitchen
             setPanelStatus(_presenter.isFbConnected);
         }
 
-        private void OnFriendsChange(string arg1, object o, object arg3)
+        private void OnFriendsChange(string field, object oldValue, object newValue)
         {
-            if (arg1 == "friendsUpdated" && (bool) o)
+            if (field == "friendsUpdated" && (bool) oldValue)
             {
                 updateFriends();
             }

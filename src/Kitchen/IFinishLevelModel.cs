@@ -14,7 +14,7 @@ namespace Kitchen
         void setLevelData(StartKitchenData startKitchenData, KitchenResult kitchenRes);
         void endLevelCheck();
         void fbLogin(System.Action<bool> callback);
-        void challengeFriend(string model);
+        void challengeFriend(string uid);
 
         bool isFbConnected { get; }
         int level { get; }

@@ -18,7 +18,7 @@ namespace Kitchen
 
         void buyPremiumFood(XmlNode model);
 
-        void challengeFriend(string model);
+        void challengeFriend(string uid);
 
         void close();
 

@@ -17,7 +17,7 @@ namespace Kitchen
 
         void buyPremiumFoodPressed(XmlNode model);
 
-        void challengeFriendPressed(string model);
+        void challengeFriendPressed(string uid);
 
         void closePressed();
 

@@ -27,16 +27,16 @@ namespace Kitchen
             }
         }
 
-        public void updateView(string type, string id, int index, string title)
+        public void updateView(string langId, string id, int index, string title)
         {
         
             for (var i = 0; i < flags.Length; i++)
             {
-                if (type.Contains(flags[i].name))
+                if (langId.Contains(flags[i].name))
                 {
                     flags[i].enabled = true;
-                    _lang = type;
-                    Debug.Log("lang >> " + type + " type " + flags[i].name+"  index " + index);
+                    _lang = langId;
+                    Debug.Log("lang >> " + langId + " type " + flags[i].name+"  index " + index);
                 }
                 else
                 {

@@ -43,11 +43,11 @@ namespace Kitchen
         {
             GameObject itemView; 
             
-            foreach (var itemStr in _presenter.model.langs())
+            foreach (var langNode in _presenter.model.langs())
             {
                 // add dynamic component
                 var view = _container.Resolve<LangItemView>();
-                view.updateView(itemStr.Attributes["id"].Value, null, 0, _presenter.model.getTitle(itemStr.Attributes["id"].Value));
+                view.updateView(langNode.Attributes["id"].Value, null, 0, _presenter.model.getTitle(langNode.Attributes["id"].Value));
                 itemView = view.gameObject;
                 view.OnLangClicked += (langId) =>
                 {
