@@ -312,7 +312,7 @@ namespace Kitchen
 
                 _questsManager.UpdateQuest(new QuestUpdateData() { QuestName = QuestName.superbacks, QuestCount = _currentDayItem.dayItemCount });
             }
-            else if (_currentDayItem.dayItemId == "30999")
+            else if (_currentDayItem.dayItemId == ItemIds.ENERGY)
             {
                 rewardType = RewardAnimationType.Energy;
                 Game.instance.user.energy += _currentDayItem.dayItemCount;

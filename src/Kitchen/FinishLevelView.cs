@@ -228,7 +228,7 @@ namespace Kitchen
             _friendsPanelBottomMaxPos = _friendsPanelTopMaxPos -
                                         _friendItemHeight * (_friendsScrollContent.transform.childCount - MAX_VISIBLE_FRIEND);
 
-            if (_friendsScrollContent.transform.childCount > 3)
+            if (_friendsScrollContent.transform.childCount > MAX_VISIBLE_FRIEND)
             {
                 CheckFriendsButtonsForVisibility();
 
