@@ -99,8 +99,8 @@ namespace Kitchen
             if (daData != null)
             {
                 daData.SetJsonType(JsonType.Object);
-                daData["d"] = (JsonData)_currentDayId;
-                daData["drt"] = (JsonData)Utilities.TotalSeconds(DateTime.UtcNow);
+                daData["d"] = _currentDayId;
+                daData["drt"] = Utilities.TotalSeconds(DateTime.UtcNow);
 
                 LocalDataManager.asyncDataUpdate("", "da", new Dictionary<string, object>() { { "da", daData } });
             }
