@@ -81,8 +81,8 @@ namespace mapLib
 
 		private void OnEnable()
 		{
-			TBuildingNavigation buildingNavigator = _buildingNavigator;
-			buildingNavigator.OnChanged = (Action<string, object, object>)Delegate.Combine(Delegate.Remove(buildingNavigator.OnChanged, new Action<string, object, object>(setAvatarsInfo)), new Action<string, object, object>(setAvatarsInfo));
+			_buildingNavigator.OnChanged -= setAvatarsInfo;
+			_buildingNavigator.OnChanged += setAvatarsInfo;
 			SocialManager.OnLogout -= onLogout;
 			SocialManager.OnLogout += onLogout;
 			initAvatarsAndPointers();
@@ -96,8 +96,8 @@ namespace mapLib
 			{
 				if (avatars[i] != null)
 				{
-					TBuildingAvatarView avatar = avatars[i];
-					avatar.OnChanged = (Action<string, object, object>)Delegate.Combine(Delegate.Remove(avatar.OnChanged, new Action<string, object, object>(onAvatarClick)), new Action<string, object, object>(onAvatarClick));
+					avatars[i].OnChanged -= onAvatarClick;
+					avatars[i].OnChanged += onAvatarClick;
 					avatars[i].gameObject.SetActive(false);
 				}
 				if (pointers[i] != null)
@@ -203,7 +203,7 @@ namespace mapLib
 				new Vector3(0f, 0f, 0f)
 			};
 			dashedLineGO = new GameObject();
-			dashedLineGO.transform.SetParent(base.gameObject.transform);
+			dashedLineGO.transform.SetParent(gameObject.transform);
 			dashedLineGO.transform.localScale = new Vector3(100f, 100f);
 			dashedLineGO.name = "dottedLine";
 			dashedLineGO.transform.localPosition = Vector3.zero;
@@ -321,7 +321,7 @@ namespace mapLib
 			}
 		}
 
-		private void onAvatarClick(string fiend, object floorId, object arg3)
+		private void onAvatarClick(string field, object floorId, object arg3)
 		{
 			if ((bool)arg3)
 			{
@@ -346,7 +346,7 @@ namespace mapLib
 			int index = 0;
 			foreach (TBuildingAvatarView avatar in avatars)
 			{
-				avatar.OnChanged = (Action<string, object, object>)Delegate.Remove(avatar.OnChanged, new Action<string, object, object>(onAvatarClick));
+				avatar.OnChanged -= onAvatarClick;
 				avatar.gameObject.SetActive(false);
 				pointers[index].SetActive(false);
 				index++;
@@ -355,11 +355,10 @@ namespace mapLib
 
 		private void OnDestroy()
 		{
-			TBuildingNavigation buildingNavigator = _buildingNavigator;
-			buildingNavigator.OnChanged = (Action<string, object, object>)Delegate.Remove(buildingNavigator.OnChanged, new Action<string, object, object>(setAvatarsInfo));
+			_buildingNavigator.OnChanged -= setAvatarsInfo;
 			foreach (TBuildingAvatarView avatar in avatars)
 			{
-				avatar.OnChanged = (Action<string, object, object>)Delegate.Remove(avatar.OnChanged, new Action<string, object, object>(onAvatarClick));
+				avatar.OnChanged -= onAvatarClick;
 			}
 			SocialManager.OnLogout -= onLogout;
 		}
