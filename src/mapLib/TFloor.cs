@@ -92,9 +92,9 @@ namespace mapLib
 			}
 			set
 			{
-				Vector2 pointerPosition = _pointerPosition;
+				Vector2 oldValue = _pointerPosition;
 				_pointerPosition = value;
-				WindowModelHelper.safeCall(OnChanged, "OnChagePointerPosition", pointerPosition, _pointerPosition);
+				WindowModelHelper.safeCall(OnChanged, "OnChagePointerPosition", oldValue, _pointerPosition);
 			}
 		}
 
@@ -106,9 +106,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool isActive = _isActive;
+				bool oldValue = _isActive;
 				_isActive = value;
-				WindowModelHelper.safeCall(OnChanged, "isActive", isActive, _isActive);
+				WindowModelHelper.safeCall(OnChanged, "isActive", oldValue, _isActive);
 			}
 		}
 
@@ -120,9 +120,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool isStairsVisible = _isStairsVisible;
+				bool oldValue = _isStairsVisible;
 				_isStairsVisible = value;
-				WindowModelHelper.safeCall(OnChanged, "isStairsVisible", isStairsVisible, _isStairsVisible);
+				WindowModelHelper.safeCall(OnChanged, "isStairsVisible", oldValue, _isStairsVisible);
 			}
 		}
 

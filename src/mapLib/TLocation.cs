@@ -141,9 +141,9 @@ namespace mapLib
 			}
 			set
 			{
-				int doorState = _doorState;
+				int oldValue = _doorState;
 				_doorState = value;
-				WindowModelHelper.safeCall(OnChanged, "doorState", doorState, _doorState);
+				WindowModelHelper.safeCall(OnChanged, "doorState", oldValue, _doorState);
 			}
 		}
 
@@ -155,9 +155,9 @@ namespace mapLib
 			}
 			set
 			{
-				DoorType doorType = _doorType;
+				DoorType oldValue = _doorType;
 				_doorType = value;
-				WindowModelHelper.safeCall(OnChanged, "doorType", doorType, _doorType);
+				WindowModelHelper.safeCall(OnChanged, "doorType", oldValue, _doorType);
 			}
 		}
 
@@ -169,9 +169,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool visible = _visible;
+				bool oldValue = _visible;
 				_visible = value;
-				WindowModelHelper.safeCall(OnChanged, "visible", visible, _visible);
+				WindowModelHelper.safeCall(OnChanged, "visible", oldValue, _visible);
 			}
 		}
 
@@ -183,9 +183,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool lockVisible = _lockVisible;
+				bool oldValue = _lockVisible;
 				_lockVisible = value;
-				WindowModelHelper.safeCall(OnChanged, "lockVisible", lockVisible, _lockVisible);
+				WindowModelHelper.safeCall(OnChanged, "lockVisible", oldValue, _lockVisible);
 			}
 		}
 
@@ -197,9 +197,9 @@ namespace mapLib
 			}
 			set
 			{
-				string levelNumber = _levelNumber;
+				string oldValue = _levelNumber;
 				_levelNumber = value;
-				WindowModelHelper.safeCall(OnChanged, "levelNumber", levelNumber, _levelNumber);
+				WindowModelHelper.safeCall(OnChanged, "levelNumber", oldValue, _levelNumber);
 			}
 		}
 
@@ -211,9 +211,9 @@ namespace mapLib
 			}
 			set
 			{
-				int levelDifficulty = _levelDifficulty;
+				int oldValue = _levelDifficulty;
 				_levelDifficulty = value;
-				WindowModelHelper.safeCall(OnChanged, "levelDifficulty", levelDifficulty, _levelDifficulty);
+				WindowModelHelper.safeCall(OnChanged, "levelDifficulty", oldValue, _levelDifficulty);
 			}
 		}
 
@@ -225,9 +225,9 @@ namespace mapLib
 			}
 			set
 			{
-				int starsGoal = _starsGoal;
+				int oldValue = _starsGoal;
 				_starsGoal = value;
-				WindowModelHelper.safeCall(OnChanged, "starsGoal", starsGoal, _starsGoal);
+				WindowModelHelper.safeCall(OnChanged, "starsGoal", oldValue, _starsGoal);
 			}
 		}
 
@@ -239,9 +239,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool timerVisible = _timerVisible;
+				bool oldValue = _timerVisible;
 				_timerVisible = value;
-				WindowModelHelper.safeCall(OnChanged, "timerVisible", timerVisible, _timerVisible);
+				WindowModelHelper.safeCall(OnChanged, "timerVisible", oldValue, _timerVisible);
 			}
 		}
 
@@ -253,9 +253,9 @@ namespace mapLib
 			}
 			set
 			{
-				string timerText = _timerText;
+				string oldValue = _timerText;
 				_timerText = value;
-				WindowModelHelper.safeCall(OnChanged, "timerText", timerText, _timerText);
+				WindowModelHelper.safeCall(OnChanged, "timerText", oldValue, _timerText);
 			}
 		}
 
@@ -267,9 +267,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool starsVisible = _starsVisible;
+				bool oldValue = _starsVisible;
 				_starsVisible = value;
-				WindowModelHelper.safeCall(OnChanged, "starsVisible", starsVisible, _starsVisible);
+				WindowModelHelper.safeCall(OnChanged, "starsVisible", oldValue, _starsVisible);
 			}
 		}
 
@@ -281,9 +281,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool win = _win0;
+				bool oldValue = _win0;
 				_win0 = value;
-				WindowModelHelper.safeCall(OnChanged, "win0", win, _win0);
+				WindowModelHelper.safeCall(OnChanged, "win0", oldValue, _win0);
 			}
 		}
 
@@ -295,9 +295,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool win = _win1;
+				bool oldValue = _win1;
 				_win1 = value;
-				WindowModelHelper.safeCall(OnChanged, "win1", win, _win1);
+				WindowModelHelper.safeCall(OnChanged, "win1", oldValue, _win1);
 			}
 		}
 
@@ -309,9 +309,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool win = _win2;
+				bool oldValue = _win2;
 				_win2 = value;
-				WindowModelHelper.safeCall(OnChanged, "win2", win, _win2);
+				WindowModelHelper.safeCall(OnChanged, "win2", oldValue, _win2);
 			}
 		}
 
@@ -323,9 +323,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool star = _star0;
+				bool oldValue = _star0;
 				_star0 = value;
-				WindowModelHelper.safeCall(OnChanged, "star0", star, _star0);
+				WindowModelHelper.safeCall(OnChanged, "star0", oldValue, _star0);
 			}
 		}
 
@@ -337,9 +337,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool star = _star1;
+				bool oldValue = _star1;
 				_star1 = value;
-				WindowModelHelper.safeCall(OnChanged, "star1", star, _star1);
+				WindowModelHelper.safeCall(OnChanged, "star1", oldValue, _star1);
 			}
 		}
 
@@ -351,9 +351,9 @@ namespace mapLib
 			}
 			set
 			{
-				bool star = _star2;
+				bool oldValue = _star2;
 				_star2 = value;
-				WindowModelHelper.safeCall(OnChanged, "star2", star, _star2);
+				WindowModelHelper.safeCall(OnChanged, "star2", oldValue, _star2);
 			}
 		}
 
@@ -417,12 +417,12 @@ namespace mapLib
 			_isLocked = (isBonusLevel ? (data == null) : (id > Mathf.Min(_user.level, _user.unlockBlockLevel)));
 			if (!_isLocked && (id == _user.level || isBonusLevel))
 			{
-				doorState = 2;
+				doorState = OPEN_STATE;
 				starsVisible = false;
 			}
 			else
 			{
-				doorState = 1;
+				doorState = CLOSED_STATE;
 				starsVisible = true;
 			}
 			lockVisible = _isLocked;
