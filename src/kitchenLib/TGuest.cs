@@ -188,7 +188,7 @@ namespace kitchenLib
 
             if (_specialGuest.isMonster)
             {
-                _clientClip = _library.createMovieClip("Client" + 11).GetComponent<GuestView>();
+                _clientClip = _library.createMovieClip("Client" + utils.ItemIds.MONSTER_GUEST).GetComponent<GuestView>();
                 guestOneHeartTimeout = utils.XmlDataAdapter.attrAsInt(_specialGuest.guestXML, "timeout");
             }
             else if (_specialGuest.isUnknown)
@@ -204,7 +204,7 @@ namespace kitchenLib
                 GuestViewID = utils.XmlDataAdapter.attrAsInt(_xml, "pic");
                 guestOneHeartTimeout = utils.XmlDataAdapter.attrAsFloat(_xml, "timeout");
 
-                if (changeViewId && GuestViewID != 11)
+                if (changeViewId && GuestViewID != utils.ItemIds.MONSTER_GUEST)
                 {
                     _clientClip = getRandomClientView(TKitchen.instance.AvailableGuestID);
                 }
@@ -218,8 +218,8 @@ namespace kitchenLib
 
             gotoAnimation(5);
 
-            GameObject a = new GameObject("client");
-            _clientContainer = a.AddComponent<RectTransform>();
+            GameObject clientObject = new GameObject("client");
+            _clientContainer = clientObject.AddComponent<RectTransform>();
             utils.UnityAdapter.addChild(_clientContainer, _clientClip.transform);
             init(_clientContainer, onPress);
 
@@ -1073,17 +1073,17 @@ namespace kitchenLib
             int pulsTime = hpTime > 0 ? 5 - (hpTime - 1) : 5 - hpTime;
             if (pulsTime < 0) pulsTime = 0;
 
-            int newHpSumm = TKitchen.instance.hpCount;
+            int previousHpCount = TKitchen.instance.hpCount;
             TKitchen.instance.hpCount += pulsTime;
 
             if (TKitchen.instance.hpCount >= TKitchen.instance.maxHpCount)
             {
                 TKitchen.instance.hpCount = TKitchen.instance.maxHpCount;
 
-                if (newHpSumm < TKitchen.instance.maxHpCount)
+                if (previousHpCount < TKitchen.instance.maxHpCount)
                     TKitchen.instance.hpMax(this);
             }
-            else if (utils.XmlDataAdapter.attrAsInt(_xml, "pic") == 6 &&
+            else if (utils.XmlDataAdapter.attrAsInt(_xml, "pic") == utils.ItemIds.MAGICIAN_GUEST &&
                 !_specialGuest.isUnknown && !_specialGuest.isMonster)
             {
                 TKitchen.instance.hpMaxMagician(pulsTime, this);
@@ -1286,14 +1286,14 @@ namespace kitchenLib
             };
 
             var guestPoses = utils.XmlDataAdapter.getChildrenOfType(TKitchen.instance.locXML["mans"], "man");
-            for (int id = 0; id < TKitchen.instance.monsterAt.Count; id++)
+            for (int monsterIndex = 0; monsterIndex < TKitchen.instance.monsterAt.Count; monsterIndex++)
             {
-                if (_id == TKitchen.instance.monsterAt[id])
+                if (_id == TKitchen.instance.monsterAt[monsterIndex])
                 {
                     retVal.isMonster = true;
-                    retVal.monsterIndex = id;
+                    retVal.monsterIndex = monsterIndex;
 
-                    retVal.guestXML = guestPoses[id];
+                    retVal.guestXML = guestPoses[monsterIndex];
                     break;
                 }
             }
@@ -1386,22 +1386,22 @@ namespace kitchenLib
 
         private IEnumerator simpleTween(float from, float to, float duration, Action<float> progress, Action completed = null)
         {
-            float startTime = 0f;
+            float elapsed = 0f;
 
-            while (startTime < duration)
+            while (elapsed < duration)
             {
                 yield return null;
 
                 if (!_pause)
                 {
-                    startTime += UnityEngine.Time.deltaTime;
+                    elapsed += UnityEngine.Time.deltaTime;
 
-                    if (startTime > duration)
+                    if (elapsed > duration)
                     {
-                        startTime = duration;
+                        elapsed = duration;
                     }
 
-                    float t = startTime / duration;
+                    float t = elapsed / duration;
 
                     float tempValue = Mathf.Lerp(from, to, t);
                     progress(tempValue);
@@ -1755,7 +1755,7 @@ namespace kitchenLib
         private void checkGuestsSound(string soundName)
         {
             int guestID = utils.XmlDataAdapter.attrAsInt(_xml, "pic");
-            guestID = _specialGuest.isMonster ? 11 : guestID;
+            guestID = _specialGuest.isMonster ? utils.ItemIds.MONSTER_GUEST : guestID;
             guestID = _specialGuest.isUnknown ? utils.XmlDataAdapter.attrAsInt(_specialGuest.guestXML, "pic") : guestID;
 
             for (int i = 0; i < _xmlClientSound.Count; i++)

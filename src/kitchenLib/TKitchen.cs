@@ -171,7 +171,7 @@ namespace kitchenLib
             }
             if (lovedYou)
             {
-                list.Add(30203);
+                list.Add(ItemIds.HEART_BLAST);
             }
             return list;
         }
@@ -192,7 +192,7 @@ namespace kitchenLib
             TKitchen.guestsNow.Clear();
             paused = true;
             locXML = this.loc.location.xml.Clone();
-            googleAnalyticsSend();
+            initPatientGuestsMode();
             devtodevAnalyticsSend();
             for (int i = 0; i < devices.Count; i++)
             {
@@ -225,28 +225,28 @@ namespace kitchenLib
             {
                 if (CheckIngridientNeed(prodIds[i]))
                 {
-                    int idim = (int)prodIds[i];
-                    MItem m = _user.items.find(idim);
-                    TItem _item = newTItem(m.code, KitchenView, pressItem);
-                    _itemsList.Add(_item);
+                    int prodId = prodIds[i];
+                    MItem mItem = _user.items.find(prodId);
+                    TItem item = newTItem(mItem.code, KitchenView, pressItem);
+                    _itemsList.Add(item);
                 }
             }
 			List<string> items_list = getItemsList(_itemsList);
-			List<int> list2 = new List<int>(techIds.Count);
+			List<int> addedTechIds = new List<int>(techIds.Count);
 			List<TItem> devicesList = new List<TItem>();
             for (int i = 0; i < techIds.Count; i++)
             {
                 if (CheckDeviceNeed(techIds[i]))
                 {
-                    int idim2 = (int)techIds[i];
-                    if (!list2.Contains(idim2))
+                    int techId = techIds[i];
+                    if (!addedTechIds.Contains(techId))
                     {
-                        list2.Add(idim2);
-                        MItem m2 = _user.items.find(idim2);
+                        addedTechIds.Add(techId);
+                        MItem mItem = _user.items.find(techId);
                         TItem item = newTItemDevice();
                         _itemsList.Add(item);
                         devicesList.Add(item);
-                        item.init(m2.code, KitchenView, new Action<object>(pressItem));
+                        item.init(mItem.code, KitchenView, pressItem);
                         if (lastItemDev == null || lastItemDev.itemId != 20001)
                         {
                             lastItemDev = item as TItemDevice;
@@ -304,9 +304,9 @@ namespace kitchenLib
             int[] goldForStars = loc.location.getGoldForStars();
             for (int j = 0; j < goldForStars.Length; j++)
             {
-                float num2 = (float)goldForStars[j] / (float)loc.location.goldForStar3;
-                float num3 = Vector3.Lerp(KitchenView.progressMarkersStartPoint.position, KitchenView.progressMarkersEndPoint.position, num2).x;
-                KitchenView.starPoints[j].position = new Vector3(num3, KitchenView.starPoints[j].position.y);
+                float starFraction = (float)goldForStars[j] / (float)loc.location.goldForStar3;
+                float markerX = Vector3.Lerp(KitchenView.progressMarkersStartPoint.position, KitchenView.progressMarkersEndPoint.position, starFraction).x;
+                KitchenView.starPoints[j].position = new Vector3(markerX, KitchenView.starPoints[j].position.y);
             }
             int starsForComplete = loc.StarsToWin();
 			KitchenView.starMarkers[starsForComplete > 0 ? starsForComplete - 1 : 0].SetActive(true);
@@ -459,9 +459,9 @@ namespace kitchenLib
             {
                 return;
             }
-            foreach (TItem current2 in _itemsList)
+            foreach (TItem kitchenItem in _itemsList)
             {
-                TItemDevice item = current2 as TItemDevice;
+                TItemDevice item = kitchenItem as TItemDevice;
                 if (item != null && item.itemType == type)
                 {
                     return;
@@ -473,9 +473,9 @@ namespace kitchenLib
         {
             if (_itemsList != null)
             {
-                foreach (TItem current2 in _itemsList)
+                foreach (TItem kitchenItem in _itemsList)
                 {
-                    TItemDevice item = current2 as TItemDevice;
+                    TItemDevice item = kitchenItem as TItemDevice;
                     if (item != null && item.itemType == type)
                     {
                         return item.busy;
@@ -521,14 +521,14 @@ namespace kitchenLib
             TGuest.rewardChests.Clear();
             TGuest.gloomMode = false;
             TGuest.showUnknownRecipe = false;
-            int num = (TGuest.placesMask != null) ? TGuest.placesMask.Length : 0;
+            int placesCount = (TGuest.placesMask != null) ? TGuest.placesMask.Length : 0;
             i = 0;
-            while (i < num)
+            while (i < placesCount)
             {
-                TGuest TGuest = TGuest.placesMask[i];
-                if (TGuest != null)
+                TGuest guest = TGuest.placesMask[i];
+                if (guest != null)
                 {
-                    TGuest.free(null);
+                    guest.free(null);
                     TGuest.placesMask[i] = null;
                 }
                 i++;
@@ -596,28 +596,28 @@ namespace kitchenLib
             stat.StatisticsManagerBriviRio.BuyStat expendedResource;
             if (loc.isBonusLevel)
             {
-                int oce = loc.location.xml.attrAsInt("money");
-                if (oce != 0)
+                int moneyPrice = loc.location.xml.attrAsInt("money");
+                if (moneyPrice != 0)
                 {
-                    _user.money -= oce;
+                    _user.money -= moneyPrice;
                     expendedResource = new stat.StatisticsManagerBriviRio.BuyStat
                     {
                         currency = "soft", 
                         type = "money", 
-                        amount = oce
+                        amount = moneyPrice
                     };
                 }
                 else
                 {
-                    int oce2 = this.loc.location.xml.attrAsInt("gold");
-                    if (oce2 != 0)
+                    int goldPrice = this.loc.location.xml.attrAsInt("gold");
+                    if (goldPrice != 0)
                     {
-                        _user.gold -= oce2;
+                        _user.gold -= goldPrice;
                         expendedResource = new stat.StatisticsManagerBriviRio.BuyStat
                         {
                             currency = "soft", 
                             type = "gold", 
-                            amount = oce2
+                            amount = goldPrice
                         };
                     }
                     else
@@ -625,10 +625,10 @@ namespace kitchenLib
                         expendedResource = new stat.StatisticsManagerBriviRio.BuyStat();
                     }
                 }
-                int oce3 = loc.location.xml.attrAsInt("energy");
-                if (oce3 != 0)
+                int energyPrice = loc.location.xml.attrAsInt("energy");
+                if (energyPrice != 0)
                 {
-                    _user.energy -= oce3;
+                    _user.energy -= energyPrice;
                     expendedResource = new stat.StatisticsManagerBriviRio.BuyStat
                     {
                         currency = "life", 
@@ -699,11 +699,11 @@ namespace kitchenLib
                 burnDishes = 0
             };
             gold = 0;
-            TGuest.onComplete = new Action(locationComplete);
+            TGuest.onComplete = locationComplete;
             TGuest.resetGuestsCounter();
             TGuest.mansXML = (locXML["mans"].attrAsInt("count") > 4 ? _gameXML["mans_5"].Clone() : _gameXML["mans"].Clone());
             TGuest.clearPlacesMask();
-            TGuest.showGuestsList(KitchenView, shuffleXML(locXML["mans"]), new Action<object>(pressItem), false, "TKitchen.start", _container);
+            TGuest.showGuestsList(KitchenView, shuffleXML(locXML["mans"]), pressItem, false, "TKitchen.start", _container);
             paused = false;
             if (TTimeCounter.win != null)
             {
@@ -866,8 +866,7 @@ namespace kitchenLib
 
         public void onSaveDataAndCheckAnimation(object data)
         {
-            LitJson.JsonData lso = (LitJson.JsonData)data;
-            _locCompleteServerObject = lso;
+            _locCompleteServerObject = (LitJson.JsonData)data;
             if (!_levelComplete)
                 this.onMapEndData();
             else
@@ -980,16 +979,16 @@ namespace kitchenLib
         Dictionary<string, int> addLevelReward()
         {
             var awards = new Dictionary<string, int>();
-            int num = loc.location.getStarsByGold(gold);
+            int stars = loc.location.getStarsByGold(gold);
             if (_oldCountGold == 0)
             {
-                awards["30900"] = num;
+                awards[ItemIds.STARS] = stars;
             }
-            else if (num - _oldCountGold > 0)
+            else if (stars - _oldCountGold > 0)
             {
-                awards["30900"] = num - _oldCountGold;
+                awards[ItemIds.STARS] = stars - _oldCountGold;
             }
-            awards["money"] = num;
+            awards["money"] = stars;
             return awards;
         }
 
@@ -1074,12 +1073,12 @@ namespace kitchenLib
             {
                 return;
             }
-            int num = mansCount / alien;
-            int num2 = 0;
-            for (int i = 0; i < num; i++)
+            int monstersCount = mansCount / alien;
+            int monsterPosition = 0;
+            for (int i = 0; i < monstersCount; i++)
             {
-                num2 += alien;
-                monsterAt.Add(num2);
+                monsterPosition += alien;
+                monsterAt.Add(monsterPosition);
             }
         }
 
@@ -1094,25 +1093,25 @@ namespace kitchenLib
 				int id = listBonuses[i].attrAsInt("id");
 				switch (id)
 				{
-				case 30201:
+				case ItemIds.EXTRA_TIME:
 					{
 						int time = listBonuses[i].attrAsInt("time");
 						UseExtraTimeBooster(time);
 					}
 					break;
-				case 30207:
+				case ItemIds.EXTRA_CLIENTS:
 					{
 						int amount = listBonuses[i].attrAsInt("amount");
 						UseExtraClientsBooster(amount);
 					}
 					break;
-				case 30202:
+				case ItemIds.FAST_FOOD:
 					{
 						float factor = listBonuses[i].attrAsFloat("cookingFactor");
 						UseFastFoodBooster(factor);
 					}
 					break;
-				case 30206:
+				case ItemIds.PATIENT_GUESTS:
 					{
 						UsePatientGuestBooster();
 					}
@@ -1141,13 +1140,13 @@ namespace kitchenLib
             }
         }
 
-        private void googleAnalyticsSend()
+        private void initPatientGuestsMode()
 		{
 			for (var i = 0; i < listBonuses.Length; i++)
 			{
 				switch (listBonuses[i].attrAsInt("id"))
 				{
-					case 30206: patientGuestsMode = true; break;
+					case ItemIds.PATIENT_GUESTS: patientGuestsMode = true; break;
 					default: break;
 				}
 			}
@@ -1218,8 +1217,8 @@ namespace kitchenLib
                 return xml;
             }
             List<XmlNode> list = xml.getChildrenOfType("man");
-            List<XmlNode> childrenOfType = xml.getChildrenOfType("monster");
-            List<XmlNode> childrenOfType2 = xml.getChildrenOfType("unknown");
+            List<XmlNode> monsters = xml.getChildrenOfType("monster");
+            List<XmlNode> unknowns = xml.getChildrenOfType("unknown");
 			while(xml.ChildNodes.Count> 0)
 			{
 				xml.RemoveChild(xml.ChildNodes[0]);
@@ -1239,13 +1238,13 @@ namespace kitchenLib
                 xml.AppendChild(list[index]);
                 list.RemoveAt(index);
             }
-            for (int j = 0; j < childrenOfType.Count; j++)
+            for (int j = 0; j < monsters.Count; j++)
             {
-                xml.AppendChild(childrenOfType[j]);
+                xml.AppendChild(monsters[j]);
             }
-            for (int k = 0; k < childrenOfType2.Count; k++)
+            for (int k = 0; k < unknowns.Count; k++)
             {
-                xml.AppendChild(childrenOfType2[k]);
+                xml.AppendChild(unknowns[k]);
             }
             return xml;
         }
@@ -1256,8 +1255,8 @@ namespace kitchenLib
             TTimeCounter.win.time = 30;
             TTimeCounter.win.finished = false;
             TTimeCounter.win.start();
-            new Server.SItem().useItem(30201);
-            app.Game.instance.user.items.find(30201).count--;
+            new Server.SItem().useItem(ItemIds.EXTRA_TIME);
+            app.Game.instance.user.items.find(ItemIds.EXTRA_TIME).count--;
             if (!IngameQuestUpdateDatas.ContainsKey(QuestName.boosterAddSeconds))
             {
                 IngameQuestUpdateDatas.Add(
@@ -1270,7 +1269,7 @@ namespace kitchenLib
             }
             if (mansCount == 3)
             {
-                TGuest.showGuestsList(KitchenView, locXML["mans"], new Action<object>(pressItem), true, "TKitchen.additoonalClients second", _container,  true);
+                TGuest.showGuestsList(KitchenView, locXML["mans"], pressItem, true, "TKitchen.additoonalClients second", _container,  true);
             }
         }
 
@@ -1292,7 +1291,7 @@ namespace kitchenLib
 
         public void UseExtraTimeBooster(int time)
         {
-            XmlNode xmlNode = _gameXML.getBoosterItem(30201);
+            XmlNode xmlNode = _gameXML.getBoosterItem(ItemIds.EXTRA_TIME);
             MItem mItem = app.Game.instance.user.items.find(xmlNode.attrAsInt("id"));
             UpdateBonusesList(mItem.boosterXml);
             if (_uiManager.findWindow(typeof(PauseWindow)) == null)
@@ -1315,7 +1314,7 @@ namespace kitchenLib
 
         public void UseExtraClientsBooster(int clients)
         {
-            XmlNode xmlNode = _gameXML.getBoosterItem(30207);
+            XmlNode xmlNode = _gameXML.getBoosterItem(ItemIds.EXTRA_CLIENTS);
             MItem mItem = app.Game.instance.user.items.find(xmlNode.attrAsInt("id"));
             UpdateBonusesList(mItem.boosterXml);
             this.xmlClientCount += clients;
@@ -1336,7 +1335,7 @@ namespace kitchenLib
 
         public void UseFastFoodBooster(float factor)
         {
-            XmlNode xmlNode = _gameXML.getBoosterItem(30202);
+            XmlNode xmlNode = _gameXML.getBoosterItem(ItemIds.FAST_FOOD);
             MItem mItem = app.Game.instance.user.items.find(xmlNode.attrAsInt("id"));
             UpdateBonusesList(mItem.boosterXml);
             if (!IngameQuestUpdateDatas.ContainsKey(QuestName.boosterFastDish))
@@ -1355,7 +1354,7 @@ namespace kitchenLib
 
         public void UsePatientGuestBooster()
         {
-            XmlNode xmlNode = _gameXML.getBoosterItem(30206);
+            XmlNode xmlNode = _gameXML.getBoosterItem(ItemIds.PATIENT_GUESTS);
             MItem mItem = app.Game.instance.user.items.find(xmlNode.attrAsInt("id"));
             UpdateBonusesList(mItem.boosterXml);
             patientGuestsMode = true;
@@ -1363,10 +1362,10 @@ namespace kitchenLib
             {
                 for (int i = 0; i < TGuest.placesMask.Length; i++)
                 {
-                    TGuest TGuest = TGuest.placesMask[i];
-                    if (TGuest != null)
+                    TGuest guest = TGuest.placesMask[i];
+                    if (guest != null)
                     {
-                        TGuest.SetPatientsClientStatus();
+                        guest.SetPatientsClientStatus();
                     }
                 } 
             }
@@ -1385,7 +1384,7 @@ namespace kitchenLib
 
         public void UseExtraTipsBooster()
         {
-            XmlNode xmlNode = _gameXML.getBoosterItem(30204);
+            XmlNode xmlNode = _gameXML.getBoosterItem(ItemIds.EXTRA_TIPS);
             var mItem = app.Game.instance.user.items.find(xmlNode.attrAsInt("id"));
             UpdateBonusesList(mItem.boosterXml);
             _tipsTimer = _timersManager.createTimer(1000, xmlNode.attrAsInt("time"));
@@ -1412,8 +1411,8 @@ namespace kitchenLib
 
         public void additionalClients()
         {
-            new Server.SItem().useItem(30207);
-            app.Game.instance.user.items.find(30207).count--;
+            new Server.SItem().useItem(ItemIds.EXTRA_CLIENTS);
+            app.Game.instance.user.items.find(ItemIds.EXTRA_CLIENTS).count--;
             xmlClientCount += 3;
             mansCount = 3;
             monsterAt = new List<int>();
@@ -1429,14 +1428,14 @@ namespace kitchenLib
             }
             if (possibleToLose <= 0)
             {
-                TGuest.showGuestsList(KitchenView, locXML["mans"], new Action<object>(pressItem), true, "TKitchen.additoonalClients first", _container, true);
+                TGuest.showGuestsList(KitchenView, locXML["mans"], pressItem, true, "TKitchen.additoonalClients first", _container, true);
                 return;
             }
             bool anyClientsLost = visitorsLost < possibleToLose;
             possibleToLose += 3;
             if (anyClientsLost)
             {
-               TGuest.showGuestsList(KitchenView, locXML["mans"], new Action<object>(pressItem), true, "TKitchen.additoonalClients second", _container,  true);
+               TGuest.showGuestsList(KitchenView, locXML["mans"], pressItem, true, "TKitchen.additoonalClients second", _container,  true);
             }
         }
 
@@ -1451,10 +1450,10 @@ namespace kitchenLib
             _loveModeActivationCounter++;
             for (int i = 0; i < TGuest.placesMask.Length; i++)
             {
-                TGuest TGuest = TGuest.placesMask[i];
-                if (TGuest != null && TGuest != hpGuest && TGuest.activeClient)
+                TGuest guest = TGuest.placesMask[i];
+                if (guest != null && guest != hpGuest && guest.activeClient)
                 {
-                    TGuest.loveYou();
+                    guest.loveYou();
                 }
             }
             _heartsProgress = 1f;
@@ -1478,19 +1477,19 @@ namespace kitchenLib
         {
             lovedYou = false;
             hpCount = 0;
-            int num = (TGuest.placesMask != null) ? TGuest.placesMask.Length : 0;
-            for (int i = 0; i < num; i++)
+            int placesCount = (TGuest.placesMask != null) ? TGuest.placesMask.Length : 0;
+            for (int i = 0; i < placesCount; i++)
             {
-                TGuest TGuest = TGuest.placesMask[i];
-                if (TGuest != null && TGuest.activeClient)
+                TGuest guest = TGuest.placesMask[i];
+                if (guest != null && guest.activeClient)
                 {
-                    if (TGuest.getRecipeState > 0)
+                    if (guest.getRecipeState > 0)
                     {
-                        TGuest.resetLovedMode();
+                        guest.resetLovedMode();
                     }
                     else
                     {
-                        TGuest.showRecepies(Engine.Time.TimerEvent.TIMER);
+                        guest.showRecepies(Engine.Time.TimerEvent.TIMER);
                     }
                 }
             }
@@ -1500,11 +1499,11 @@ namespace kitchenLib
         {
             for (int i = 0; i < TGuest.placesMask.Length; i++)
             {
-                TGuest TGuest = TGuest.placesMask[i];
-                if (TGuest != null)
+                TGuest guest = TGuest.placesMask[i];
+                if (guest != null)
                 {
-                    TGuest.magicianHeartsRecovery(5);
-                    TGuest.resetMagicianHearts();
+                    guest.magicianHeartsRecovery(5);
+                    guest.resetMagicianHearts();
                 }
             }
         }
@@ -1531,10 +1530,10 @@ namespace kitchenLib
             magicianHearts = ((magicianHp > 3) ? 0 : magicianHearts);
             for (int i = 0; i < TGuest.placesMask.Length; i++)
             {
-                TGuest TGuest = TGuest.placesMask[i];
-                if (TGuest != null && TGuest != hpGuest && TGuest.activeClient)
+                TGuest guest = TGuest.placesMask[i];
+                if (guest != null && guest != hpGuest && guest.activeClient)
                 {
-                    TGuest.magicianHeartsRecovery(magicianHearts);
+                    guest.magicianHeartsRecovery(magicianHearts);
                 }
             }
 
@@ -1549,16 +1548,16 @@ namespace kitchenLib
             lovedYou = false;
             for (int i = 0; i < TGuest.placesMask.Length; i++)
             {
-                TGuest TGuest = TGuest.placesMask[i];
-                if (TGuest != null && TGuest.activeClient)
+                TGuest guest = TGuest.placesMask[i];
+                if (guest != null && guest.activeClient)
                 {
-                    if (TGuest.getRecipeState > 0)
+                    if (guest.getRecipeState > 0)
                     {
-                        TGuest.resetMagicianHearts();
+                        guest.resetMagicianHearts();
                     }
                     else
                     {
-                        TGuest.showRecepies(Engine.Time.TimerEvent.TIMER);
+                        guest.showRecepies(Engine.Time.TimerEvent.TIMER);
                     }
                 }
             }

@@ -111,7 +111,7 @@ namespace kitchenLib
 			item1 = null;
 			item2 = null;
 			item3 = null;
-			MItem item = _user.items.find(20057);
+			MItem item = _user.items.find(ItemIds.THREE_ITEM_CARRY);
 			enable3ItemCarry = item.count > 0;
 			
 			_heroClip.connect(this);
@@ -344,12 +344,12 @@ namespace kitchenLib
 			}
 			item.select = false;
 			if (item is TItemDevice) {
-				TItem item1 = this.item1;
-				TItem item2 = this.item2;
-				TItem item3 = this.item3;
+				TItem prevItem1 = this.item1;
+				TItem prevItem2 = this.item2;
+				TItem prevItem3 = this.item3;
 				TItemDevice device = (TItemDevice) item;
 
-				if(device.selectItem == null && device.itemId == 20000)
+				if(device.selectItem == null && device.itemId == ItemIds.TRASH_BIN)
 				{
 					return;
 				}
@@ -373,30 +373,30 @@ namespace kitchenLib
 					}
 				}
 
-				if (item1 == this.item1 && item2 == this.item2 && item2 == this.item2 &&
-				    item1 != this.item1 && enable3ItemCarry) { // случай, когда лежит 1 и 2 и та что лежала в 1 ставиться в 3
-					item3 = this.item1;
-					this.item1 = this.item2 != null ? this.item2 : item3;
-					this.item2 = this.item3 != null ? this.item3 : item3;
-					this.item3 = this.item3 != null ? item3 : null;
+				if (prevItem1 == this.item1 && prevItem2 == this.item2 && prevItem2 == this.item2 &&
+				    prevItem1 != this.item1 && enable3ItemCarry) { // случай, когда лежит 1 и 2 и та что лежала в 1 ставиться в 3
+					prevItem3 = this.item1;
+					this.item1 = this.item2 != null ? this.item2 : prevItem3;
+					this.item2 = this.item3 != null ? this.item3 : prevItem3;
+					this.item3 = this.item3 != null ? prevItem3 : null;
 				}
 			}
 			else if (item is TItem) {
-				TItem item1 = (TItem) item;
+				TItem pickedItem = (TItem) item;
 				if (this.item1 == null) {
-					this.item1 = item1.clone();
+					this.item1 = pickedItem.clone();
 				}
 				else if (!enable3ItemCarry) {
 					if (this.item2 == null) {
-						this.item2 = item1.clone();
+						this.item2 = pickedItem.clone();
 					}
 				}
 				else {
 					if (this.item2 == null) {
-						this.item2 = item1.clone();
+						this.item2 = pickedItem.clone();
 					}
 					else if (this.item3 == null) {
-						this.item3 = item1.clone();
+						this.item3 = pickedItem.clone();
 					}
 				}
 			}
