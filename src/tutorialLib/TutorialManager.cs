@@ -147,11 +147,10 @@ namespace tutorialLib
 			}
 		}
 		private void Destroy() {
-			Game a = Game.instance;
-			a.OnChanged -= OnGameDataChange;
+			Game.instance.OnChanged -= OnGameDataChange;
 		}
 
-		private void SendAnalEvent(int stepId)
+		private void SendAnalyticsEvent(int stepId)
 		{
 			var param = new CustomEventParams();
 			param.AddParam("Step_id", stepId);
@@ -256,7 +255,7 @@ namespace tutorialLib
             if (_mainTutorialSteps.Contains(_currentStep))
                 Analytics.Tutorial(_currentStep);
             else
-			    SendAnalEvent(_currentStep);
+			    SendAnalyticsEvent(_currentStep);
 
 			if (_activeCheckPoint.ContainsKey(_currentStep)) {
 				string checkpoint = _activeCheckPoint[_currentStep][0].ToString();
@@ -1177,8 +1176,8 @@ namespace tutorialLib
 			addStep("t42", 820,id => {
 				if (CheckStep(id) && TKitchen.instance != null && _uiManager.openCount == 1) {
 					TKitchen.instance.paused = Game.instance.paused = true;
-					var siropСabinet = TKitchen.instance.KitchenView.GetItem(53);
-					SetStep(id, new StepData(TutorialClickTypes.NoneClick, siropСabinet.gameObject));
+					var syrupCabinet = TKitchen.instance.KitchenView.GetItem(53);
+					SetStep(id, new StepData(TutorialClickTypes.NoneClick, syrupCabinet.gameObject));
 				}
 			}, StepsType.Static, false);
 			addStep("t42", 821,id => {
@@ -2329,8 +2328,8 @@ namespace tutorialLib
 		}
 #endregion
 #region Dynamic Steps Init
-		private void addStep(string key, int step, Action<int> action, StepsType type, bool isTutorialAnalEvent = false) {
-            if (isTutorialAnalEvent)
+		private void addStep(string key, int step, Action<int> action, StepsType type, bool isTutorialAnalyticsEvent = false) {
+            if (isTutorialAnalyticsEvent)
                 _mainTutorialSteps.Add(step);
 
             if (type == StepsType.Static) {
@@ -2381,7 +2380,7 @@ namespace tutorialLib
 				if (CheckStep(id) && TKitchen.instance == null && Game.instance.user.maxOpenLevelId == 6 && CurrentLevel == 6 && _uiManager.openCount == 2) {
 					if(!IsWindowReady(typeof(StartLevelWindow)))
 						return;
-					var booster = ((StartLevelView)_uiManager.findWindow(typeof(StartLevelWindow)).view).SetTutorialBooster(30202);
+					var booster = ((StartLevelView)_uiManager.findWindow(typeof(StartLevelWindow)).view).SetTutorialBooster(ItemIds.FAST_FOOD);
 					SetStep(id, new StepData(TutorialClickTypes.OnPointerClick, booster));
 					Next();
 				}
@@ -2390,7 +2389,7 @@ namespace tutorialLib
 				if (CheckStep(id) && TKitchen.instance == null && Game.instance.user.maxOpenLevelId == 6 && CurrentLevel == 6
 				    && _uiManager.openCount == 2 && IsWindowReady(typeof(StartLevelWindow))) {
 					var startLevelWindowView = ((StartLevelView)_uiManager.findWindow(typeof(StartLevelWindow)).view);
-					if(!startLevelWindowView.IsBoosterSelected(30202))
+					if(!startLevelWindowView.IsBoosterSelected(ItemIds.FAST_FOOD))
 						return;
 					SetStep(id, new StepData(TutorialClickTypes.OnPointerClick, startLevelWindowView.buttonPlay.gameObject));
 					Next();
@@ -2639,8 +2638,8 @@ namespace tutorialLib
 				if (CheckStep(id) && _uiManager.openCount == 1 && IsWindowReady(typeof(UpgradeBuildingWindow))) {
 					var buildingUpgradeView = ((BuildingUpgradeView)_uiManager.findWindow(typeof(UpgradeBuildingWindow)).view);
 					if (buildingUpgradeView != null && buildingUpgradeView.InfoPanelOpened && buildingUpgradeView.InfoPanelMove == false) {
-						RectTransform levelBtLeftnRectTransform = buildingUpgradeView.UpgradeObjectByType(BuildingUpgradeView.BuildingUpgradeTutorialHelpType.LevelBtn).transform as RectTransform;
-						SetStep(id, new StepData(TutorialClickTypes.OnPointerClick, buildingUpgradeView.UpgradeObjectByType(BuildingUpgradeView.BuildingUpgradeTutorialHelpType.InfoPanel), false, null, levelBtLeftnRectTransform));
+						RectTransform levelBtnRectTransform = buildingUpgradeView.UpgradeObjectByType(BuildingUpgradeView.BuildingUpgradeTutorialHelpType.LevelBtn).transform as RectTransform;
+						SetStep(id, new StepData(TutorialClickTypes.OnPointerClick, buildingUpgradeView.UpgradeObjectByType(BuildingUpgradeView.BuildingUpgradeTutorialHelpType.InfoPanel), false, null, levelBtnRectTransform));
 						Next();
 					}
 				}
