@@ -37,7 +37,7 @@ namespace Engine
         /// </summary>
         public static string getFormatedDuration(long seconds, string separator)
         {
-            long[] values = { seconds / (365 * 86400), seconds / 86400 % 365, seconds / 3600 % 24, seconds / 60 % 60, seconds % 60 };
+            long[] values = { seconds / (365 * Utils.Day), seconds / Utils.Day % 365, seconds / 3600 % 24, seconds / 60 % 60, seconds % 60 };
             string[] units = { _years, _days, _hours, _minutes, _seconds };
 
             int first = 0;

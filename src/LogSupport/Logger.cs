@@ -84,8 +84,7 @@ namespace LogSupport
                 {
                     continue;
                 }
-                var ol = isOlderThan(fileName, days);
-                if (ol)
+                if (isOlderThan(fileName, days))
                 {
                     var fullPath = Path.Combine(getLogsFolder(), fileName);
                     deleteLog(fullPath);

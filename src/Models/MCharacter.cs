@@ -46,7 +46,7 @@ namespace Models
       energy = XmlDataAdapter.attrAsInt(xml, "energy");
       if (energy > 0)
       {
-        rewardItems["30999"] = energy;
+        rewardItems[ItemIds.ENERGY] = energy;
       }
       unlim = XmlDataAdapter.attrAsInt(xml, "unlim");
       if (unlim > 0)

@@ -70,7 +70,6 @@ namespace Models
         levelDifficulty = XmlDataAdapter.attrAsInt(xml, "difficulty");
 
 
-      // FORK-29847
       isLevelHard = XmlDataAdapter.hasOwnProperty(xml, "hard") && XmlDataAdapter.attrAsInt(xml, "hard") == 1;
 
       if (!_isBonusLevel)

@@ -810,7 +810,7 @@ namespace Models
         {
             for (int i = 0; i < _progressChest.Count; i++)
             {
-                JsonData value = (JsonData)_progressChest[i];
+                JsonData value = _progressChest[i];
                 if ((int)value["i"] == id && (int)value["s"] == 2)
                 {
                     return true;
@@ -823,7 +823,7 @@ namespace Models
         {
             for (int i = 0; i < _progressChest.Count; i++)
             {
-                JsonData value = (JsonData)_progressChest[i];
+                JsonData value = _progressChest[i];
                 if ((int)value["i"] == id)
                 {
                     value["s"] = 2;
@@ -1274,7 +1274,7 @@ namespace Models
 
                 if (JsonDataAdapter.hasOwnProperty(progress, "ce"))
                 {
-                    if (progress["ce"] != null) //hotfix #63137
+                    if (progress["ce"] != null)
                         _progressChest = new List<JsonData>(JsonDataAdapter.toArray(progress["ce"]));
                 }
 
@@ -1589,7 +1589,7 @@ namespace Models
 
         private bool CheckTaskProgress(Task taskToCheck)
         {
-            return taskToCheck.progress >= taskToCheck.need && taskToCheck.currentLevel < 3;
+            return taskToCheck.progress >= taskToCheck.need && taskToCheck.currentLevel < Task.MAX_LEVEL;
         }
 
         public void updateTask(TaskType type, int progress, bool add = false)
@@ -1637,7 +1637,7 @@ namespace Models
 
         public void updateTask(Task task, int progress)
         {
-            task.progress = task.currentLevel >= 3 ? task.need : progress;
+            task.progress = task.currentLevel >= Task.MAX_LEVEL ? task.need : progress;
 
             task.lastUpdateTime = Engine.Utils.unixTime();
 
@@ -1735,8 +1735,6 @@ namespace Models
 
         public string updateTasksJson()
         {
-            string data;
-
             if (tasks == null)
             {
                 return "";
@@ -1755,8 +1753,7 @@ namespace Models
                     { "ml", currentTask.completedMapLevels }
                 });
             }
-            data = Json.ToJson(taskData, false, false);
-            return data;
+            return Json.ToJson(taskData, false, false);
         }
 
         public void updateLevel(MLocation location, int currentLevelGold, int currentLevelStars, int currentWinCount, int attemptsCount, bool isGold)

@@ -205,12 +205,12 @@ namespace mapLib
     {
         public static void initBonusLevel(XmlNode mapXML, System.Action<int> onBonusLevel)
         {
-            int _bonusLevelFrom = mapXML.attrAsInt("bonusLevelFrom");
-            if (_bonusLevelFrom == -1)
+            int bonusLevelFrom = mapXML.attrAsInt("bonusLevelFrom");
+            if (bonusLevelFrom == -1)
                 return;
-            int _bonusLevelTo = mapXML.attrAsInt("bonusLevelTo");
+            int bonusLevelTo = mapXML.attrAsInt("bonusLevelTo");
 
-            for (int i = _bonusLevelFrom; i <= _bonusLevelTo; i++)
+            for (int i = bonusLevelFrom; i <= bonusLevelTo; i++)
             {
                 onBonusLevel(i);
             }

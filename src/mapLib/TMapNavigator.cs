@@ -190,11 +190,11 @@ namespace mapLib
 
         private void initFloors()
         {
-            XmlNode maps = _gameXml["maps"];
+            XmlNode mapsXml = _gameXml["maps"];
             _floorsMapIds.Clear();
                 for (int i = 0; i < pageCount; i++)
                 {
-                    XmlNode map = maps.findChild(x => x.attrAsInt("id") == i);
+                    XmlNode map = mapsXml.findChild(x => x.attrAsInt("id") == i);
                     int floorsFrom = map.attrAsInt("floorsFrom");
                     int floorsTo = map.attrAsInt("floorsTo");
                     for (int floor = floorsFrom; floor <= floorsTo; floor++)
@@ -362,7 +362,7 @@ namespace mapLib
             int playerFloorId = 0;
             int floorsFrom = 0;
             
-            XmlNode maps = _gameXml["maps"];
+            XmlNode mapsXml = _gameXml["maps"];
             for (int i = 0; i < this.maps.Count; i++)
             {
                 if (this.maps[i] != null)
@@ -370,7 +370,7 @@ namespace mapLib
                     if (this.maps[i].playerZone.getLastFloorId() != -1)
                     {
                         playerFloorId = this.maps[i].playerZone.getLastFloorId();
-                        floorsFrom = maps.findChild(x => x.attrAsInt("id") == i).attrAsInt("floorsFrom");
+                        floorsFrom = mapsXml.findChild(x => x.attrAsInt("id") == i).attrAsInt("floorsFrom");
                     }
                 }              
                   

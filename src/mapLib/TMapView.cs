@@ -121,13 +121,13 @@ namespace mapLib
             
             InitChiefHelpCharacters();
             
-            int screenID = app.Game.instance.user.lastPlayedLevelId;
+            int lastPlayedLevelId = app.Game.instance.user.lastPlayedLevelId;
             int newFloor = 0;
-            if (screenID != -1)
+            if (lastPlayedLevelId != -1)
             {
                 //ID locs
-                newFloor = _map.playerZone.getFloorIndexByLevel(screenID);
-                _map.playerZone.setStartPlayerPosition(_map.playerZone.getLocationById(screenID));
+                newFloor = _map.playerZone.getFloorIndexByLevel(lastPlayedLevelId);
+                _map.playerZone.setStartPlayerPosition(_map.playerZone.getLocationById(lastPlayedLevelId));
                 app.Game.instance.user.lastPlayedLevelId = -1;
             }
             else

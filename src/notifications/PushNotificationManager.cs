@@ -14,7 +14,7 @@ namespace notifications {
 
         private readonly ILocalization _localization;
 
-        private int DAY_IN_SECONDS = 24 * 60 * 60;
+        private int DAY_IN_SECONDS = Engine.Utils.Day;
         private int IMMEDIATELY = 1;
 
         private int[] notificationsIds = {DAILY_INCOME_ID, DAILY_BONUS_ID, PRODUCTS_RESTORED_ID};
@@ -53,15 +53,15 @@ namespace notifications {
             send(getMessageById(PushNotification.PRODUCTS_RESTORED_NID), PushNotification.PRODUCTS_RESTORED_NID, seconds);
         }
 
-        void send(string message, int id, int timeMs) {
-            UnityEngine.Debug.LogFormat("[{0}] send push | id={1}, time={2}, msg={3}", GetType().Name, id, timeMs, message);
+        void send(string message, int id, int delaySeconds) {
+            UnityEngine.Debug.LogFormat("[{0}] send push | id={1}, time={2}, msg={3}", GetType().Name, id, delaySeconds, message);
             
             string title = getTitle();
             string bigTxt = getMessageById(id);
             UnityEngine.Color32 color = new UnityEngine.Color32(255, 255, 255, 255);
             color.a = 0;
 
-            NotificationController.SendNotification(id, timeMs * 1000, title, bigTxt, color, true, true, true, "notify_icon_big", null, "default");
+            NotificationController.SendNotification(id, delaySeconds * 1000, title, bigTxt, color, true, true, true, "notify_icon_big", null, "default");
         }
 
         string getTitle() {
@@ -72,11 +72,11 @@ namespace notifications {
             return _localization["GAME_TITLE"];
         }
 
-        string getMessageById(int days) {
+        string getMessageById(int notificationId) {
             int maxVariants = 1;
             string txt = "";
 
-            switch (days) {
+            switch (notificationId) {
                 case PushNotification.DAILY_INCOME_NID:
                     txt = string.Format("PUSH_DAILY_INCOME_DESC_{0}", maxVariants);
                     break;

@@ -24,18 +24,18 @@ namespace rewardLib {
         private readonly IRandom _random;
 
         private int _quantity;
-        private string _addGuest = ChestGuestType;
+        private string _chestType = ChestGuestType;
 
         private TRewardChestView _chestClip;
         private Timer timer;
 
         private static string[] scrollRewards;
 
-        public TRewardChest(int value, string addGuest, DiContainer container) {
+        public TRewardChest(int value, string chestType, DiContainer container) {
             _container = container;
             _random = _container.Resolve<IRandom>();
             _quantity = value;
-            _addGuest = addGuest;
+            _chestType = chestType;
 
             ITimersManager manager = container.Resolve<ITimersManager>();
             timer = manager.createTimer(1000, TIMER_DURATION);
@@ -45,8 +45,8 @@ namespace rewardLib {
             app.ILibrary library = _container.Resolve<app.ILibrary>();
             _chestClip = library.createMovieClip("RewardChest").GetComponent<TRewardChestView>();
 
-            if (_addGuest == ChestGuestType || _addGuest == ChestTimeType) { }
-            else if (_addGuest == ChestGoldType) {
+            if (_chestType == ChestGuestType || _chestType == ChestTimeType) { }
+            else if (_chestType == ChestGoldType) {
                 if (scrollRewards == null) {
                     scrollRewards = app.Game.instance.gameXML["scroll"].attrAsString("rewards").Split(',');
                 }
@@ -110,7 +110,7 @@ namespace rewardLib {
         private void finish() {
             _chestClip.stop();
 
-            switch (_addGuest) {
+            switch (_chestType) {
                 case ChestGuestType:
                     for (int i = 0; i < _quantity; i++) {
                         newGuest();
@@ -141,15 +141,15 @@ namespace rewardLib {
                 TKitchen.instance.monsterAt.Add(kitchenLib.TGuest.count + randomIndex);
             }
             else if (man.Name == "unknown") {
-                XmlNode xmlMonster = mansXML.findChild(x => x.Name == "unknown").Clone();
-                mansXML.AppendChild(xmlMonster);
+                XmlNode xmlUnknown = mansXML.findChild(x => x.Name == "unknown").Clone();
+                mansXML.AppendChild(xmlUnknown);
                 randomIndex = _random.Range(0, mansXML.attrAsInt("count")) + 1;
                 TKitchen.instance.unknownAt.Add(kitchenLib.TGuest.count + randomIndex);
             }
 
             randomIndex = _random.Range(0, TKitchen.instance.xmlClientCount - 1);
-            XmlNode XMLNode = mansXML.getChildrenOfType("man")[randomIndex].Clone();
-            mansXML.AppendChild(XMLNode);
+            XmlNode newMan = mansXML.getChildrenOfType("man")[randomIndex].Clone();
+            mansXML.AppendChild(newMan);
             TKitchen.instance.xmlClientCount++;
             TKitchen.instance.mansCount++;
         }

@@ -85,7 +85,7 @@ namespace shop {
                 }
             }
 
-            MItem item1 = _user.items.find(20057);
+            MItem item1 = _user.items.find(ItemIds.THREE_ITEM_CARRY);
 
             if (item1.count <= 0) {
                 int levelStart = item1.xml.LevelStart;
@@ -155,7 +155,7 @@ namespace shop {
 
         private void updateShop(int itemId) {
             MItem item = _user.items.find(itemId);
-            if (item.code == 20057) return;
+            if (item.code == ItemIds.THREE_ITEM_CARRY) return;
             if (item.isDouble) {
                 _currentShopItem = newTShopDevice(item.code, item.type, items, clip, pressItem);
                 saveItem(_currentShopItem);
@@ -208,7 +208,7 @@ namespace shop {
         }
 
         public void buySaleItem(int id) {
-            MItem _dataItem = _user.items.find(id);
+            MItem dataItem = _user.items.find(id);
             bool isAvailable = false;
 
             for (int i = 0; i < _itemsList.Count; i++) {
@@ -222,7 +222,7 @@ namespace shop {
                 itemsLib.TItem item = _itemsList[i];
                 if (item != null) {
                     TShopDevice shopDevice = item as TShopDevice;
-                    if (shopDevice.type == _dataItem.type) {
+                    if (shopDevice.type == dataItem.type) {
                         _currentShopItem = shopDevice;
                         break;
                     }

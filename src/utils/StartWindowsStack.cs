@@ -96,14 +96,14 @@ namespace utils
 					yield return null;
 			}
 			
-			int _gotoLevelId = 0;
+			int gotoLevelId = 0;
 			if (_user.countMessages > 0)
 			{
 				finished = false;
 				_uiManager.showWindow(typeof (MessageWindow), 
 			                    -1, 
 			                    (sender, result) => {
-			                                        _gotoLevelId = (int)result;
+			                                        gotoLevelId = (int)result;
 						finished = true;
 				}).setData(new object[] { true });
 				while (!finished)
@@ -125,13 +125,13 @@ namespace utils
 
 			yield return _coroutineHost.StartCoroutine(processActions());
 
-			if (_gotoLevelId > 0)
+			if (gotoLevelId > 0)
 			{
 				_user.openUnlock();
 
 				if (AdditionalInfo.currentKitchenPath != AdditionalInfo.liteKitchenPath && AdditionalInfo.currentClientsPath != AdditionalInfo.liteClientsPath)
 				{
-					TMap.startLevel = _gotoLevelId;
+					TMap.startLevel = gotoLevelId;
 				}
 
 				if(_unlocksAll.activedUnlock!=null)
