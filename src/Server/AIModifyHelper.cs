@@ -12,19 +12,18 @@ namespace Server
     {
         public static string modify(JsonData progressData, string aiBody, bool zeroPack = false)
         {
-            JsonData initData = progressData;
             JsonData aiResponseData = Json.ToObject(aiBody);
             JsonData aiData = aiResponseData["response"];
             Debug.Log("\n---------------------AI MODIFICATION START----------------------");
-            ICollection key = ((IDictionary)initData).Keys;
+            ICollection blockKeys = ((IDictionary)progressData).Keys;
 
             if (zeroPack)
             {
-                checkEndedOffers(initData, aiData);
+                checkEndedOffers(progressData, aiData);
             }
-            foreach (string onBlockKey in key)
+            foreach (string onBlockKey in blockKeys)
             {
-                JsonData keyData = initData[onBlockKey];
+                JsonData keyData = progressData[onBlockKey];
                 if (onBlockKey == "u" || onBlockKey == "p")
                 {
                     foreach (string subKey in ((IDictionary)keyData).Keys)
@@ -34,9 +33,9 @@ namespace Server
                         {
                             if (subKey == "dl")
                             {
-                                if (JsonDataAdapter.hasOwnProperty(initData[onBlockKey][subKey], "e"))
+                                if (JsonDataAdapter.hasOwnProperty(progressData[onBlockKey][subKey], "e"))
                                 {
-                                    int isDailyRewardAvalible = int.Parse(initData[onBlockKey][subKey]["e"].ToString());
+                                    int isDailyRewardAvalible = int.Parse(progressData[onBlockKey][subKey]["e"].ToString());
                                     if (JsonDataAdapter.hasOwnProperty(aiData[onBlockKey][subKey], "s"))
                                     {
                                         aiData[onBlockKey][subKey]["s"] = isDailyRewardAvalible == 1;
@@ -46,20 +45,20 @@ namespace Server
                             }
                             else if (subKey == "ap")
                             {
-                                aiData[subKey] = initData[onBlockKey][subKey];
+                                aiData[subKey] = progressData[onBlockKey][subKey];
                             }
                             else if (subKey == "vq")
                             {
-                                updateVQ(initData, aiData, onBlockKey, subKey);
+                                updateVQ(progressData, aiData, onBlockKey, subKey);
                             }
                             else
                             {
-                                aiData[onBlockKey][subKey] = initData[onBlockKey][subKey];
+                                aiData[onBlockKey][subKey] = progressData[onBlockKey][subKey];
                             }
                         }
                         else if (subKey == "vq")
                         {
-                            updateVQCopy(initData, aiData, onBlockKey, subKey);
+                            updateVQCopy(progressData, aiData, onBlockKey, subKey);
                         }
                         else
                         {
@@ -98,7 +97,7 @@ namespace Server
                     {
                         if (onBlockKey == "t")
                         {
-                            if ((initData[onBlockKey][onBlockKey].IsString && ((string)initData[onBlockKey][onBlockKey]) == "") || (initData[onBlockKey][onBlockKey].IsObject && initData[onBlockKey][onBlockKey].Count == 0))
+                            if ((progressData[onBlockKey][onBlockKey].IsString && ((string)progressData[onBlockKey][onBlockKey]) == "") || (progressData[onBlockKey][onBlockKey].IsObject && progressData[onBlockKey][onBlockKey].Count == 0))
                             {
                                 JsonData emptyTData = new JsonData();
                                 emptyTData.SetJsonType(JsonType.Object);
@@ -106,29 +105,29 @@ namespace Server
                             }
                             else
                             {
-                                aiData[onBlockKey] = initData[onBlockKey][onBlockKey];
+                                aiData[onBlockKey] = progressData[onBlockKey][onBlockKey];
                             }
                         }
                         else if (onBlockKey == "g")
                         {
-                            aiData[onBlockKey] = initData[onBlockKey][onBlockKey];
+                            aiData[onBlockKey] = progressData[onBlockKey][onBlockKey];
                         }
                         else if (onBlockKey == "ur" || onBlockKey == "pr")
                         {
-                            if (initData[onBlockKey].Count > 0)
-                                aiData[onBlockKey] = initData[onBlockKey]["u"];
+                            if (progressData[onBlockKey].Count > 0)
+                                aiData[onBlockKey] = progressData[onBlockKey]["u"];
                         }
                         else if (onBlockKey == "i")
                         {
-                            aiData[onBlockKey] = initData[onBlockKey]["i"];
-                            if (JsonDataAdapter.hasOwnProperty(initData[onBlockKey], "e"))
+                            aiData[onBlockKey] = progressData[onBlockKey]["i"];
+                            if (JsonDataAdapter.hasOwnProperty(progressData[onBlockKey], "e"))
                             {
-                                aiData["oi"] = initData[onBlockKey]["e"];
+                                aiData["oi"] = progressData[onBlockKey]["e"];
                             }
                         }
                         else
                         {
-                            aiData[onBlockKey] = initData[onBlockKey];
+                            aiData[onBlockKey] = progressData[onBlockKey];
                         }
                     }
                     else
@@ -155,149 +154,149 @@ namespace Server
             }
         }
 
-        private static void updateVQCopy(JsonData progressJsonData, JsonData responseData, string key, string iNkey)
+        private static void updateVQCopy(JsonData progressJsonData, JsonData responseData, string key, string innerKey)
         {
-            if (!progressJsonData[key][iNkey].IsArray)
+            if (!progressJsonData[key][innerKey].IsArray)
             {
-                if (!JsonDataAdapter.hasOwnProperty(responseData, iNkey) ||
-                    (responseData[iNkey].IsArray && responseData[iNkey].Count == 0))
+                if (!JsonDataAdapter.hasOwnProperty(responseData, innerKey) ||
+                    (responseData[innerKey].IsArray && responseData[innerKey].Count == 0))
                 {
-                    responseData[iNkey] = new JsonData();
-                    responseData[iNkey].SetJsonType(JsonType.Object);
+                    responseData[innerKey] = new JsonData();
+                    responseData[innerKey].SetJsonType(JsonType.Object);
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "g"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "g"))
                 {
-                    responseData[iNkey]["g"] = progressJsonData[key][iNkey]["g"];
+                    responseData[innerKey]["g"] = progressJsonData[key][innerKey]["g"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "w"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "w"))
                 {
-                    responseData[iNkey]["w"] = progressJsonData[key][iNkey]["w"];
+                    responseData[innerKey]["w"] = progressJsonData[key][innerKey]["w"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "st"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "st"))
                 {
-                    responseData[iNkey]["st"] = progressJsonData[key][iNkey]["st"];
+                    responseData[innerKey]["st"] = progressJsonData[key][innerKey]["st"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "s"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "s"))
                 {
-                    responseData[iNkey]["s"] = progressJsonData[key][iNkey]["s"];
+                    responseData[innerKey]["s"] = progressJsonData[key][innerKey]["s"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "i"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "i"))
                 {
-                    if (JsonDataAdapter.hasOwnProperty(responseData[iNkey], "i"))
+                    if (JsonDataAdapter.hasOwnProperty(responseData[innerKey], "i"))
                     {
-                        if (JsonDataAdapter.hasOwnProperty(responseData[iNkey]["i"], "h"))
+                        if (JsonDataAdapter.hasOwnProperty(responseData[innerKey]["i"], "h"))
                         {
-                            responseData[iNkey]["i"]["h"] = progressJsonData[key][iNkey]["i"];
+                            responseData[innerKey]["i"]["h"] = progressJsonData[key][innerKey]["i"];
                         }
                     }
                     else
                     {
-                        responseData[iNkey]["i"] = new JsonData();
-                        if (!JsonDataAdapter.hasOwnProperty(responseData[iNkey]["i"], "m"))
+                        responseData[innerKey]["i"] = new JsonData();
+                        if (!JsonDataAdapter.hasOwnProperty(responseData[innerKey]["i"], "m"))
                         {
-                            responseData[iNkey]["i"]["m"] = 3;
+                            responseData[innerKey]["i"]["m"] = SViralQuestLocation.MAX_NEED_FRIENDS;
                         }
 
-                        responseData[iNkey]["i"]["h"] = progressJsonData[key][iNkey]["i"];
+                        responseData[innerKey]["i"]["h"] = progressJsonData[key][innerKey]["i"];
                     }
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "l"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "l"))
                 {
-                    if (JsonDataAdapter.hasOwnProperty(responseData[iNkey], "l"))
+                    if (JsonDataAdapter.hasOwnProperty(responseData[innerKey], "l"))
                     {
-                        if (JsonDataAdapter.hasOwnProperty(responseData[iNkey]["l"], "h"))
+                        if (JsonDataAdapter.hasOwnProperty(responseData[innerKey]["l"], "h"))
                         {
-                            JsonData[] ordersArray = JsonDataAdapter.toArray(progressJsonData[key][iNkey]["l"]);
-                            responseData[iNkey]["l"]["h"] = ordersArray.Length;
+                            JsonData[] ordersArray = JsonDataAdapter.toArray(progressJsonData[key][innerKey]["l"]);
+                            responseData[innerKey]["l"]["h"] = ordersArray.Length;
                         }
                     }
                     else
                     {
-                        responseData[iNkey]["l"] = new JsonData();
-                        if (!JsonDataAdapter.hasOwnProperty(responseData[iNkey]["l"], "m"))
+                        responseData[innerKey]["l"] = new JsonData();
+                        if (!JsonDataAdapter.hasOwnProperty(responseData[innerKey]["l"], "m"))
                         {
-                            responseData[iNkey]["l"]["m"] = 15;
+                            responseData[innerKey]["l"]["m"] = SViralQuestLocation.MAX_NEED_LEVELS;
                         }
 
-                        responseData[iNkey]["l"]["h"] = 0;
+                        responseData[innerKey]["l"]["h"] = 0;
                     }
                 }
             }
         }
 
-        private static void updateVQ(JsonData progressJsonData, JsonData responseData, string key, string iNkey)
+        private static void updateVQ(JsonData progressJsonData, JsonData responseData, string key, string innerKey)
         {
-            if (!progressJsonData[key][iNkey].IsArray)
+            if (!progressJsonData[key][innerKey].IsArray)
             {
                 if (!JsonDataAdapter.hasOwnProperty(responseData, key) ||
-                    (responseData[key][iNkey].IsArray && responseData[key][iNkey].Count == 0))
+                    (responseData[key][innerKey].IsArray && responseData[key][innerKey].Count == 0))
                 {
-                    responseData[key][iNkey] = new JsonData();
-                    responseData[key][iNkey].SetJsonType(JsonType.Object);
+                    responseData[key][innerKey] = new JsonData();
+                    responseData[key][innerKey].SetJsonType(JsonType.Object);
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "g"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "g"))
                 {
-                    responseData[key][iNkey]["g"] = progressJsonData[key][iNkey]["g"];
+                    responseData[key][innerKey]["g"] = progressJsonData[key][innerKey]["g"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "w"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "w"))
                 {
-                    responseData[key][iNkey]["w"] = progressJsonData[key][iNkey]["w"];
+                    responseData[key][innerKey]["w"] = progressJsonData[key][innerKey]["w"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "st"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "st"))
                 {
-                    responseData[key][iNkey]["st"] = progressJsonData[key][iNkey]["st"];
+                    responseData[key][innerKey]["st"] = progressJsonData[key][innerKey]["st"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "s"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "s"))
                 {
-                    responseData[key][iNkey]["s"] = progressJsonData[key][iNkey]["s"];
+                    responseData[key][innerKey]["s"] = progressJsonData[key][innerKey]["s"];
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "i"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "i"))
                 {
-                    if (JsonDataAdapter.hasOwnProperty(responseData[key][iNkey], "i") &&
-                        JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["i"], "h"))
+                    if (JsonDataAdapter.hasOwnProperty(responseData[key][innerKey], "i") &&
+                        JsonDataAdapter.hasOwnProperty(responseData[key][innerKey]["i"], "h"))
                     {
-                        responseData[key][iNkey]["i"]["h"] = progressJsonData[key][iNkey]["i"];
+                        responseData[key][innerKey]["i"]["h"] = progressJsonData[key][innerKey]["i"];
                     }
                     else
                     {
-                        responseData[key][iNkey]["i"] = new JsonData();
-                        if (!JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["i"], "m"))
+                        responseData[key][innerKey]["i"] = new JsonData();
+                        if (!JsonDataAdapter.hasOwnProperty(responseData[key][innerKey]["i"], "m"))
                         {
-                            responseData[key][iNkey]["i"]["m"] = 3;
+                            responseData[key][innerKey]["i"]["m"] = SViralQuestLocation.MAX_NEED_FRIENDS;
                         }
 
-                        responseData[key][iNkey]["i"]["h"] = progressJsonData[key][iNkey]["i"];
+                        responseData[key][innerKey]["i"]["h"] = progressJsonData[key][innerKey]["i"];
                     }
                 }
 
-                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][iNkey], "l"))
+                if (JsonDataAdapter.hasOwnProperty(progressJsonData[key][innerKey], "l"))
                 {
-                    if (JsonDataAdapter.hasOwnProperty(responseData[key][iNkey], "l") &&
-                        JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["l"], "h"))
+                    if (JsonDataAdapter.hasOwnProperty(responseData[key][innerKey], "l") &&
+                        JsonDataAdapter.hasOwnProperty(responseData[key][innerKey]["l"], "h"))
                     {
-                        JsonData[] ordersArray = JsonDataAdapter.toArray(progressJsonData[key][iNkey]["l"]);
-                        responseData[key][iNkey]["l"]["h"] = ordersArray.Length;
+                        JsonData[] ordersArray = JsonDataAdapter.toArray(progressJsonData[key][innerKey]["l"]);
+                        responseData[key][innerKey]["l"]["h"] = ordersArray.Length;
                     }
                     else
                     {
-                        responseData[key][iNkey]["l"] = new JsonData();
-                        if (!JsonDataAdapter.hasOwnProperty(responseData[key][iNkey]["l"], "m"))
+                        responseData[key][innerKey]["l"] = new JsonData();
+                        if (!JsonDataAdapter.hasOwnProperty(responseData[key][innerKey]["l"], "m"))
                         {
-                            responseData[key][iNkey]["l"]["m"] = 15;
+                            responseData[key][innerKey]["l"]["m"] = SViralQuestLocation.MAX_NEED_LEVELS;
                         }
 
-                        responseData[key][iNkey]["l"]["h"] = 0;
+                        responseData[key][innerKey]["l"]["h"] = 0;
                     }
                 }
             }

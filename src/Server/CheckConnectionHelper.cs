@@ -20,7 +20,7 @@ namespace Server
 
         private string _host = "";
 
-        private ITime _timer;
+        private ITime _time;
 
         private ILog _log;
 
@@ -44,9 +44,9 @@ namespace Server
 
 
         [Zenject.Inject]
-        public void Construct(ILog log, ITime timer, ICoroutineHost coroutineHost, FlashVars flashVars, IHTTPService httpService, IReachability reachability)
+        public void Construct(ILog log, ITime time, ICoroutineHost coroutineHost, FlashVars flashVars, IHTTPService httpService, IReachability reachability)
         {
-            _timer = timer;
+            _time = time;
             _log = log;
             _coroutineHost = coroutineHost;
             _flashVars = flashVars;
@@ -64,21 +64,21 @@ namespace Server
             _httpService.onServerResponse += (result) =>
             {
                 _log.log("REACHABILITY_UPDATED_FROM_RESPONSE");
-                _lastCheckTime = _timer.getTimer();
+                _lastCheckTime = _time.getTimer();
                 updateReachability(true);
             };
         }
 
         private IEnumerator checkServerReachability()
         {
-            _lastCheckTime = _timer.getTimer();
+            _lastCheckTime = _time.getTimer();
             _log.log("REACHABILITY_COROUTINE_STARTED");
             while (true)
             {
                 yield return null;
-                if (_timer.getTimer() - _lastCheckTime > PING_TIME)
+                if (_time.getTimer() - _lastCheckTime > PING_TIME)
                 {
-                    _lastCheckTime = _timer.getTimer();
+                    _lastCheckTime = _time.getTimer();
                     _log.log("CHECK_REACHABILITY_BY_TIME");
                     yield return _coroutineHost.StartCoroutine(WWWHelper.loadAccountingTimeout(_host, 1f, SERVER_RESPONSE_DELAY, (s, www) => { updateReachability(string.IsNullOrEmpty(s)); }));
                 }

@@ -17,10 +17,10 @@ namespace Server
         public static void execute(Engine.Net.URLRequest request, Action<object, Engine.Net.URLRequest> onComplete)
         {
             int levelId = Int32.Parse(request.data["l"].ToString());
-            string transId = request.data["i"].ToString();
+            string itemsList = request.data["i"].ToString();
 
-            SBonusLevelController bLvlCtrl = new SBonusLevelController(request, onComplete);
-            bLvlCtrl.startAction(levelId, transId);
+            SBonusLevelController controller = new SBonusLevelController(request, onComplete);
+            controller.startAction(levelId, itemsList);
         }
     }
 

@@ -7,10 +7,10 @@ namespace Server
     {
         public static void execute(URLRequest request, Action<object, URLRequest> onComplete)
         {
-            int Itemid = int.Parse(request.data["i"].ToString());
-            int chestType = int.Parse(request.data["c"].ToString());
+            int chestNodeId = int.Parse(request.data["i"].ToString());
+            int subChestId = int.Parse(request.data["c"].ToString());
             SRewardController rewardController = new SRewardController(request, onComplete);
-            rewardController.giveChestAction(Itemid, chestType);
+            rewardController.giveChestAction(chestNodeId, subChestId);
         }
     }
 }

@@ -7,9 +7,9 @@ namespace Server
     {
         public static void execute(URLRequest request, Action<object, URLRequest> onComplete)
         {
-            int stars = int.Parse(request.data["i"].ToString());
+            int chiefHelpId = int.Parse(request.data["i"].ToString());
             SRewardController rewardController = new SRewardController(request, onComplete);
-            rewardController.giveChiefHelpAction(stars);
+            rewardController.giveChiefHelpAction(chiefHelpId);
         }
     }
 }

@@ -122,7 +122,7 @@ namespace Server
         {
         	instance = this;
         	properties = new Dictionary<string, object>();
-        	SyncProgressManager.onProgressUpdate += new SyncProgressManagerEvent(this.onProgressUpdate);
+        	SyncProgressManager.onProgressUpdate += onProgressUpdate;
 
             _container = container;
 
@@ -173,8 +173,8 @@ namespace Server
 
                     LocalDataManager.logResource(request.data, LocalDataManager.ResourseType.NONE, LocalDataManager.OperationType.AUTORIZE);
 
-                    string _userDataResponse = LocalDataManager.getAIResponce(request);
-                    JsonData userData = Json.ToObject(_userDataResponse);
+                    string userDataResponse = LocalDataManager.getAIResponce(request);
+                    JsonData userData = Json.ToObject(userDataResponse);
                     this._user.userObject = this.getData(userData, "u");
                     this._progress.progressObject = this.getData(userData, "p");
                     this._items = this.getData(userData, "i");
@@ -185,9 +185,9 @@ namespace Server
                     this._offers = this.getData(userData, "of");
                     this._vq = this.getData(userData, "vq");
                     this.updateFirstOffer(userData);
-                    _userDataResponse = Json.ToJson(userData);
+                    userDataResponse = Json.ToJson(userData);
 
-                    completeHandler( _userDataResponse, request );
+                    completeHandler( userDataResponse, request );
 
                     LocalDataManager.logResource(this.logUserBalance(), LocalDataManager.ResourseType.NONE, LocalDataManager.OperationType.CURRENCY_BALANCE);
 
@@ -314,12 +314,12 @@ namespace Server
             if (this.user.getDailyReceive() == 0)
             {
                 dailyBonus.SetJsonType(JsonType.Object);
-                dailyBonus["d"] = (JsonData)(this.user.getDailyCounter());
+                dailyBonus["d"] = (this.user.getDailyCounter());
             }
             else
             {
                 dailyBonus.SetJsonType(JsonType.Boolean);
-                dailyBonus = (JsonData)false;
+                dailyBonus = false;
             }
 
             aiData["response"]["da"] = dailyBonus;
@@ -334,7 +334,7 @@ namespace Server
 
             if (response.hasOwnProperty("fe"))
             {
-                response["fe"] = (JsonData)firstOfferIsOpen;
+                response["fe"] = firstOfferIsOpen;
             } 
             else 
             {

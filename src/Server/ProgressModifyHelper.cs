@@ -44,15 +44,15 @@ namespace Server
 
                             if (key == "lt")
                             {
-                                progressData[upKey][key] = (JsonData)app.Game.instance.serverTime;
+                                progressData[upKey][key] = app.Game.instance.serverTime;
                             }
                             else if (key == "ni")
                             {
-                                progressData[upKey][key] = (JsonData)Social.ProfileSocial.userData.bigImageUrl;  
+                                progressData[upKey][key] = Social.ProfileSocial.userData.bigImageUrl;  
                             }
                             else if (key == "nn")
                             {
-                                progressData[upKey][key] = (JsonData)Social.ProfileSocial.userData.first_name;  
+                                progressData[upKey][key] = Social.ProfileSocial.userData.first_name;  
                             }
                             else if (key == "dl")
                             {
@@ -153,39 +153,39 @@ namespace Server
         }
 
         // update localProgressData["u"]["vq"]
-        private static void updateVQCopy(JsonData localProgressData, JsonData aiData, String key, String iNkey)
+        private static void updateVQCopy(JsonData localProgressData, JsonData aiData, String key, String innerKey)
         {
-            if (aiData[key][iNkey].IsArray) return;
-            if (localProgressData[iNkey].IsArray && localProgressData[iNkey].Count == 0)
+            if (aiData[key][innerKey].IsArray) return;
+            if (localProgressData[innerKey].IsArray && localProgressData[innerKey].Count == 0)
             {
-                localProgressData[iNkey] = new JsonData();
-                localProgressData[iNkey].SetJsonType(JsonType.Object);
+                localProgressData[innerKey] = new JsonData();
+                localProgressData[innerKey].SetJsonType(JsonType.Object);
             }
-            if (aiData[key][iNkey].hasOwnProperty("g"))
+            if (aiData[key][innerKey].hasOwnProperty("g"))
             {
-                localProgressData[iNkey]["g"] = aiData[key][iNkey]["g"];
+                localProgressData[innerKey]["g"] = aiData[key][innerKey]["g"];
             }
-            if (aiData[key][iNkey].hasOwnProperty("w"))
+            if (aiData[key][innerKey].hasOwnProperty("w"))
             {
-                localProgressData[iNkey]["w"] = aiData[key][iNkey]["w"];
+                localProgressData[innerKey]["w"] = aiData[key][innerKey]["w"];
             }
-            if (aiData[key][iNkey].hasOwnProperty("st"))
+            if (aiData[key][innerKey].hasOwnProperty("st"))
             {
-                localProgressData[iNkey]["st"] = aiData[key][iNkey]["st"];
+                localProgressData[innerKey]["st"] = aiData[key][innerKey]["st"];
             }
-            if (aiData[key][iNkey].hasOwnProperty("s"))
+            if (aiData[key][innerKey].hasOwnProperty("s"))
             {
-                localProgressData[iNkey]["s"] = aiData[key][iNkey]["s"];
+                localProgressData[innerKey]["s"] = aiData[key][innerKey]["s"];
             }
-            if (aiData[key][iNkey].hasOwnProperty("i"))
+            if (aiData[key][innerKey].hasOwnProperty("i"))
             {
-                localProgressData[iNkey]["i"] = aiData[key][iNkey]["i"];
+                localProgressData[innerKey]["i"] = aiData[key][innerKey]["i"];
             }
-            if (aiData[key][iNkey].hasOwnProperty("l"))
+            if (aiData[key][innerKey].hasOwnProperty("l"))
             {
-                if (localProgressData[iNkey].hasOwnProperty("l")) // already have
+                if (localProgressData[innerKey].hasOwnProperty("l")) // already have
                 {
-                    var localLevels = localProgressData[iNkey]["l"].toArray().ToList();
+                    var localLevels = localProgressData[innerKey]["l"].toArray().ToList();
                     int lastLevelValue = 0;
                     if (localLevels.Count >= 1)
                     {
@@ -195,15 +195,15 @@ namespace Server
                     {
                         for (int i = lastLevelValue + 1; i <= app.Game.instance.user.maxOpenLevelId; i++)
                         {
-                            localProgressData[iNkey]["l"].Add(i);
+                            localProgressData[innerKey]["l"].Add(i);
                         }
                     }
                 }
                 else
                 {
-                    localProgressData[iNkey]["l"] = new JsonData();
-                    localProgressData[iNkey]["l"].SetJsonType(JsonType.Array);
-                    localProgressData[iNkey]["l"] = aiData[key][iNkey]["l"];
+                    localProgressData[innerKey]["l"] = new JsonData();
+                    localProgressData[innerKey]["l"].SetJsonType(JsonType.Array);
+                    localProgressData[innerKey]["l"] = aiData[key][innerKey]["l"];
                 }
             }
         }

@@ -324,7 +324,7 @@ namespace Server
 			Debug.Log( "SET TOKENS " + tokens );
 			JsonData lotteryData = (JsonData) LocalDataManager.getDataByKey( "", SUser.KEY_LOTTERY );
 			if( lotteryData != null && JsonDataAdapter.hasOwnProperty( lotteryData, "c" ) ){
-				lotteryData[ "c" ] = (JsonData) tokens;
+				lotteryData[ "c" ] = tokens;
 				Dictionary<string, object> paramsPairs = new Dictionary<string, object>();
 				paramsPairs.Add( SBaseUser.KEY_LOTTERY, lotteryData );
 				LocalDataManager.asyncDataUpdate( "", SBaseUser.KEY_LOTTERY, paramsPairs );
@@ -368,7 +368,7 @@ namespace Server
         public void setEnergyTime(int energyTime)
         {
             Debug.Log("SET ENERGY TIME " + energyTime);
-            LocalServer.instance.properties["u_et"] = (int)energyTime;
+            LocalServer.instance.properties["u_et"] = energyTime;
             pairs = new Dictionary<string, object>();
             pairs.Add(SBaseUser.KEY_ENERGY_TIME, energyTime);
             LocalDataManager.asyncDataUpdate("u", SBaseUser.KEY_ENERGY_TIME, pairs);
@@ -410,7 +410,7 @@ namespace Server
             Debug.Log("SET LAST TIME " + lastTime);
             LocalServer.instance.properties["u_lt"] = lastTime;
 			pairs = new Dictionary<string, object>();
-		    pairs.Add(SBaseUser.KEY_LAST_TIME, (int) lastTime);
+		    pairs.Add(SBaseUser.KEY_LAST_TIME, lastTime);
 			LocalDataManager.asyncDataUpdate("u", SBaseUser.KEY_LAST_TIME, pairs);
         }
 

@@ -13,7 +13,7 @@ namespace Server
             long date;
             if (!Int64.TryParse(PlayerPrefs.GetString(FIRST_OFFER_KEY_LAST_SHOW_DAY, "0"), out date)) { date = 0; }
             long nowdate = Utilities.TotalSeconds(DateTime.Now.Date);
-            if (nowdate - date >= 1 * 24 * 60 * 60)
+            if (nowdate - date >= Engine.Utils.Day)
             {
                 PlayerPrefs.SetString(FIRST_OFFER_KEY_LAST_SHOW_DAY, nowdate.ToString());
                 return true;

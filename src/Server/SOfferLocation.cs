@@ -18,8 +18,8 @@ namespace Server
 
             bool findActive = false;
             foreach (XmlNode offer in offersList){
-                int _level_id = XmlDataAdapter.attrAsInt(offer, "level_id_start", true);
-                if (_level_id != -1 && level_id == _level_id){
+                int startLevelId = XmlDataAdapter.attrAsInt(offer, "level_id_start", true);
+                if (startLevelId != -1 && level_id == startLevelId){
                     activateOffer(XmlDataAdapter.attrAsInt(offer, "id", false).ToString(), offer);
                     findActive = true;
                 }

@@ -29,8 +29,8 @@ namespace Server
 
             if (energy_before == energy_after)
             {
-                leftSec = (20 * 60) - (LocalServer.instance.unixTime - energy_latest);
-                if (leftSec < 0 || leftSec > (20 * 60)) {
+                leftSec = SBaseUser.ENERGY_RESTORE_TIME - (LocalServer.instance.unixTime - energy_latest);
+                if (leftSec < 0 || leftSec > SBaseUser.ENERGY_RESTORE_TIME) {
                     leftSec = 0;
                 }
             }

@@ -351,7 +351,7 @@ namespace Server
 			return _starsOnLevel;
 		}
 
-		private int _getPassedLevelKey(int levelId)
+		private int getPassedLevelId(int levelId)
 		{
 			object map = getMap();
 			if (map != null) 
@@ -491,13 +491,13 @@ namespace Server
 				{
 					if (JsonDataAdapter.hasOwnProperty(data, "t"))
 					{
-						data["t"] = claimTime + 86400;
+						data["t"] = claimTime + Engine.Utils.Day;
 					}
 					else
 					{
 						data["t"] = new JsonData();
 						data["t"].SetJsonType(JsonType.Int);
-						data["t"] = claimTime + 86400;
+						data["t"] = claimTime + Engine.Utils.Day;
 					}
 
 					setMapUpdate(JsonMapper.ToObject(JsonMapper.ToJson(result)));
@@ -630,7 +630,7 @@ namespace Server
 			XmlNode currentLevel = XmlDataAdapter.findChild(LocalServer.instance.gameXML["locations"], delegate(XmlNode x) {
 				return XmlDataAdapter.attrAsInt(x, "id") == levelId;
 			});
-			int isLevelPassed = _getPassedLevelKey(XmlDataAdapter.attrAsInt(currentLevel, "id"));
+			int isLevelPassed = getPassedLevelId(XmlDataAdapter.attrAsInt(currentLevel, "id"));
 			if (!statusLevelPass && isLevelPassed == -1)
 			{
 				dataFromList = new JsonData();
@@ -812,19 +812,19 @@ namespace Server
 		{
 			if (id != -1)
 			{
-				object locations = getChest();
+				object chests = getChest();
 				JsonData dataFromList = new JsonData();
-				List<JsonData> convertedLocations = new List<JsonData>();
-				if (locations != null) 
+				List<JsonData> chestList = new List<JsonData>();
+				if (chests != null) 
 				{
-					foreach(JsonData item in Json.ToObject(Json.ToJson(locations, false, false)))
+					foreach(JsonData item in Json.ToObject(Json.ToJson(chests, false, false)))
 					{
-						convertedLocations.Add(item);
+						chestList.Add(item);
 					}
 				}
-				for(int i=0; i<convertedLocations.Count; i++)
+				for(int i=0; i<chestList.Count; i++)
 				{
-					JsonData dataFromListItem = convertedLocations[i];
+					JsonData dataFromListItem = chestList[i];
 					int chestId = (int) dataFromListItem["i"];
 					if (chestId == id)
 					{
@@ -848,13 +848,13 @@ namespace Server
 		public override void createChest(int id, int stars)
 		{
 			var serverResponse = LocalServer.instance.progress.getChest();
-			JsonData map = new JsonData();
-			map.SetJsonType(JsonType.Array);
+			JsonData chests = new JsonData();
+			chests.SetJsonType(JsonType.Array);
 			if (serverResponse != null) 
 			{
 				foreach(var data in (JsonData)serverResponse)
 				{
-					map.Add(data);
+					chests.Add(data);
 				}
 			}
 			JsonData insertItem = new JsonData();
@@ -862,8 +862,8 @@ namespace Server
 			insertItem["i"] = new JsonData(id);
 			insertItem["t"] = new JsonData(stars);
 			insertItem["s"] = new JsonData(CHEST_STATUS_START);
-			map.Add(insertItem);
-			JsonData jdata = JsonMapper.ToObject(Json.ToJson(map, false, false));
+			chests.Add(insertItem);
+			JsonData jdata = JsonMapper.ToObject(Json.ToJson(chests, false, false));
 			setChest(jdata);
 		}
 
@@ -871,54 +871,54 @@ namespace Server
 		{
 			if (id != -1 && status != -1)
 			{
-				JsonData levels = new JsonData();
-				levels.SetJsonType(JsonType.Array);
-				JsonData locations = getChiefHelp();
+				JsonData updatedHelp = new JsonData();
+				updatedHelp.SetJsonType(JsonType.Array);
+				JsonData chiefHelp = getChiefHelp();
 				JsonData dataFromList = new JsonData();
-				List<JsonData> convertedLocations = new List<JsonData>();
-				if (locations != null) 
+				List<JsonData> storedHelp = new List<JsonData>();
+				if (chiefHelp != null) 
 				{
-					foreach(JsonData item in Json.ToObject(Json.ToJson(locations, false, false)))
+					foreach(JsonData item in Json.ToObject(Json.ToJson(chiefHelp, false, false)))
 					{
-						convertedLocations.Add(item);
+						storedHelp.Add(item);
 					}
 				}
-				if (convertedLocations.Count > 0) 
+				if (storedHelp.Count > 0) 
 				{
-					bool isChestUpdate = false;
-					for(int i=0; i<convertedLocations.Count; i++)
+					bool isHelpUpdated = false;
+					for(int i=0; i<storedHelp.Count; i++)
 					{
-						if ((int) convertedLocations[i]["i"] == id)
+						if ((int) storedHelp[i]["i"] == id)
 						{
-							if ((int) convertedLocations[i]["s"] == CHIEFSHELP_STATUS_RECEIVED)
+							if ((int) storedHelp[i]["s"] == CHIEFSHELP_STATUS_RECEIVED)
 							{
 								return false;
 							}
 							else
 							{
-								convertedLocations[i]["s"] = status;
-								levels.Add(makeNewHelpData(id, status));
-								isChestUpdate = true;
+								storedHelp[i]["s"] = status;
+								updatedHelp.Add(makeNewHelpData(id, status));
+								isHelpUpdated = true;
 							}
 						}
 					}
-					if (!isChestUpdate)
+					if (!isHelpUpdated)
 					{
-						levels.Add(makeNewHelpData(id, status));
+						updatedHelp.Add(makeNewHelpData(id, status));
 					}
 				} 
 				else 
 				{
-					levels.Add(makeNewHelpData(id, status));
+					updatedHelp.Add(makeNewHelpData(id, status));
 				}
-				foreach (JsonData stored in convertedLocations)
+				foreach (JsonData stored in storedHelp)
 				{
 					if ((int) stored["i"] != id)
 					{
-						levels.Add(stored);
+						updatedHelp.Add(stored);
 					}
 				}
-				setChiefHelp(levels);
+				setChiefHelp(updatedHelp);
 				return true;
 			}
 			return false;

@@ -15,8 +15,7 @@ namespace Server
         {
             if (recievedTasks == null || recievedTasks.Count == 0) return;
 
-            JsonData tasks = recievedTasks;
-            this.setTasks(tasks);
+            setTasks(recievedTasks);
         }
 
         public bool setTaskComplete(int _tasLevel, int _taskId)

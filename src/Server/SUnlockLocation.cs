@@ -50,7 +50,7 @@ namespace Server
 				//есть информация по прогрессу
 				List<int> levels = new List<int>();
 
-				foreach(var item in mainRewardJson as JsonData){
+				foreach(var item in mainRewardJson){
 					foreach(string key in (item as JsonData).Keys){
 						levels.Add(int.Parse(key));
 					}

@@ -243,30 +243,30 @@ namespace Server
 
         private void unset(ref JsonData jsonData, string key)
         {
-            JsonData _temporaryResult = new JsonData();
+            JsonData result = new JsonData();
             if (jsonData.IsArray)
             {
-                _temporaryResult.SetJsonType(JsonType.Array);
+                result.SetJsonType(JsonType.Array);
                 for (int i = 0; i < jsonData.Count; i++)
                 {
                     if (!JsonDataAdapter.hasOwnProperty(jsonData[i], key))
                     {
-                        _temporaryResult.Add(jsonData[i]);
+                        result.Add(jsonData[i]);
                     }
                 }
             }
             else if (jsonData.IsObject)
             {
-                _temporaryResult.SetJsonType(JsonType.Object);
+                result.SetJsonType(JsonType.Object);
                 foreach (string p in ((IDictionary)jsonData).Keys)
                 {
                     if (p != key)
                     {
-                        _temporaryResult[p] = jsonData[p];
+                        result[p] = jsonData[p];
                     }
                 }
             }
-            jsonData = _temporaryResult;
+            jsonData = result;
         }
 
         public override void addInfinityEnegryTime(int count)

@@ -70,7 +70,7 @@ namespace Server
 				responceData ["g"] = 1;
 				responceData ["w"] = bool.Parse (questData [SBaseUser.FIELD_VIRAL_WALL_POST].ToString ());
 				responceData ["i"]	= new JsonData ();
-				responceData ["i"] ["m"] = 3;
+				responceData ["i"] ["m"] = MAX_NEED_FRIENDS;
 				responceData ["i"] ["h"] = questData [SBaseUser.FIELD_VIRAL_INVITE_FRIENDS];
 				responceData ["l"] = new JsonData ();
 				responceData ["l"] ["m"] = MAX_NEED_LEVELS;

@@ -41,7 +41,7 @@ public class SyncProgressManager : ISyncProgressManager
     private IUserGuidProvider _guidProvider;
     private IHTTPService _httpService;
 
-    private int SYNC_TIME = AppConstants.TIME__MINIMUM_TO_SYNC_PROGRESS;
+    private int _syncTime = AppConstants.TIME__MINIMUM_TO_SYNC_PROGRESS;
 
     private bool _isPlaying;
     private bool _zeroPackageSent;
@@ -77,11 +77,11 @@ public class SyncProgressManager : ISyncProgressManager
         {
             case "flashVarsUpdated":
                 _userDataWasUpdated = arg2 != null && arg2 is bool && (bool)arg2;
-                SYNC_TIME = int.Parse(_flashVars.getVar(FlashVars.SECONDS_TO_MARGE_PROGRESS, 30).ToString());
+                _syncTime = int.Parse(_flashVars.getVar(FlashVars.SECONDS_TO_MARGE_PROGRESS, 30).ToString());
                 _isLevelEndSyncEnabled = (int.Parse(_flashVars.getVar(FlashVars.MERGE_AFTER_LVL_END).ToString()) == 1);
 
-                if (SYNC_TIME < AppConstants.TIME__MINIMUM_TO_SYNC_PROGRESS)
-                    SYNC_TIME = AppConstants.TIME__MINIMUM_TO_SYNC_PROGRESS;
+                if (_syncTime < AppConstants.TIME__MINIMUM_TO_SYNC_PROGRESS)
+                    _syncTime = AppConstants.TIME__MINIMUM_TO_SYNC_PROGRESS;
 
                 updateTimerDelay();
                 LocalDataManager.progressDataChanged = _zeroPackageSent = true;
@@ -107,7 +107,7 @@ public class SyncProgressManager : ISyncProgressManager
             _timerCoroutine = null;
         }
 
-        _timerCoroutine = _coroutineProvider.StartCoroutine(syncTimer(SYNC_TIME));
+        _timerCoroutine = _coroutineProvider.StartCoroutine(syncTimer(_syncTime));
     }
 
     private IEnumerator syncTimer(int delayTime)
@@ -139,7 +139,7 @@ public class SyncProgressManager : ISyncProgressManager
 
     public void init()
     {
-        _timerCoroutine = _coroutineProvider.StartCoroutine(syncTimer(SYNC_TIME));
+        _timerCoroutine = _coroutineProvider.StartCoroutine(syncTimer(_syncTime));
     }
 
     private void onTicHandler()
@@ -153,7 +153,7 @@ public class SyncProgressManager : ISyncProgressManager
         {
             _coroutineProvider.StopCoroutine(_timerCoroutine);
             _timerCoroutine = null;
-            _timerCoroutine = _coroutineProvider.StartCoroutine(syncTimer(SYNC_TIME));
+            _timerCoroutine = _coroutineProvider.StartCoroutine(syncTimer(_syncTime));
         }
         else
         {
@@ -264,7 +264,7 @@ public class SyncProgressManager : ISyncProgressManager
         };
 
         MergePopupModel.Result popupResult = null;
-        var window = _uiManager.showWindow(typeof(MergePopupWindow), 4,
+        var window = _uiManager.showWindow(typeof(MergePopupWindow), WINDOW_DEPTH.WINDOW_4,
             (sender, result) => { popupResult = result as MergePopupModel.Result; }).setData(mergePopupData);
         yield return window;
 
