@@ -5,7 +5,7 @@ public class AnimationSpeedScaler : MonoBehaviour
 	[SerializeField] private AnimationClip _clip;
 	[SerializeField] public Animator _animator;
 
-	private float floatValue;
+	private float _speed;
 
 	public float ClipLength
 	{
@@ -21,8 +21,8 @@ public class AnimationSpeedScaler : MonoBehaviour
 		{
 			return;
 		}
-		floatValue = _clip.length / needTime;
-		_animator.SetFloat("Speed", floatValue);
+		_speed = _clip.length / needTime;
+		_animator.SetFloat("Speed", _speed);
 	}
 
 	public void SetAnimatorState(bool status)
@@ -31,6 +31,6 @@ public class AnimationSpeedScaler : MonoBehaviour
 		{
 			return;
 		}
-		_animator.SetFloat("Speed", (status) ? 0 : floatValue);
+		_animator.SetFloat("Speed", (status) ? 0 : _speed);
 	}
 }

@@ -138,8 +138,8 @@ public class ClientProgress : MonoBehaviour
         if (items == null)
             items = new List<KeyValuePair<int, GameObject>>();
 
-        var t = (GameObject)Instantiate(Library.createObject<GameObject>("id" + dishId));
-        var wrap = (GameObject)Instantiate(itemPrefab);
+        var dishObject = Instantiate(Library.createObject<GameObject>("id" + dishId));
+        var wrap = Instantiate(itemPrefab);
         var data = Game.instance.dishesXml.GetDishData(dishId);
 
         var image = wrap.GetComponent<Image>();
@@ -149,22 +149,22 @@ public class ClientProgress : MonoBehaviour
             image.enabled = false;
 
         wrap.transform.SetParent(DishParent);
-        t.transform.SetParent(wrap.transform);
+        dishObject.transform.SetParent(wrap.transform);
 
-        t.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
-        t.transform.localPosition = Vector3.zero;
+        dishObject.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+        dishObject.transform.localPosition = Vector3.zero;
 
         items.Add(new KeyValuePair<int, GameObject>(dishId, wrap));
 
         wrap.SetActive(true);
         wrap.transform.localScale = Vector3.one;
 
-        var itemInitializer = t.GetComponent<DishItemInitializer>();
+        var itemInitializer = dishObject.GetComponent<DishItemInitializer>();
         if (itemInitializer != null)
             itemInitializer.Init(Game.instance.dishesXml.GetDishRecepiesById(dishId));
         else
         {
-            var itemView = t.GetComponent<ItemView>();
+            var itemView = dishObject.GetComponent<ItemView>();
             if (itemView != null)
             {
                 int itemId = Game.instance.dishesXml.GetDishRecepiesById(dishId)[0];

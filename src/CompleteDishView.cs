@@ -88,9 +88,9 @@ public class CompleteDishView : MonoBehaviour
 
         _currentPriopity++;
         _ingridientsInPlate.Add(ingridientId);
-        var dish = _dishIngridients.Find(ing => ing.PlateIngridientId == ingridientId);
-        dish.Init();
-        dish.gameObject.SetActive(true);
+        var ingredient = _dishIngridients.Find(ing => ing.PlateIngridientId == ingridientId);
+        ingredient.Init();
+        ingredient.gameObject.SetActive(true);
         CheckForDishComplete();
         return true;
     }

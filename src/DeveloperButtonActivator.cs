@@ -38,7 +38,7 @@ public class DeveloperButtonActivator : MonoBehaviour
     public void showDevConsolePopup()
     {
         _container.Resolve<IUIManager>()
-            .showWindow(typeof(DevConsolePopupWindow), 4);
+            .showWindow(typeof(DevConsolePopupWindow), WINDOW_DEPTH.WINDOW_4);
     }
 
     void Update()

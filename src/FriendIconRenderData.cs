@@ -118,9 +118,9 @@ public class FriendIconRenderData : MonoBehaviour
             _giftData.SetJsonType(JsonType.Object);
             _giftData["i"] = _fListData.id;
             _giftData["t"] = 1;
-            JsonData[] gMess = new JsonData[] { _giftData };
+            JsonData[] gifts = new JsonData[] { _giftData };
             _serverFacade.sendGift(onSuccessGiftSendHandler, onFaultGiftSendHandler,
-                externalLib.Json.ToJson(gMess, false, false));
+                externalLib.Json.ToJson(gifts, false, false));
         });
 
     }

@@ -75,7 +75,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
             {
                 bool oldValue = _isInstantCookActive;
                 _isInstantCookActive = value;
-                WindowModelHelper.safeCall(OnChanged, (string)field_isInstantCookActive, (object)oldValue, (object)_isInstantCookActive);
+                WindowModelHelper.safeCall(OnChanged, field_isInstantCookActive, oldValue, _isInstantCookActive);
             }
         }
     }
@@ -91,7 +91,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
             {
                 float oldValue = _instantCookProgress;
                 _instantCookProgress = value;
-                WindowModelHelper.safeCall(OnChanged, (string)field_instantCookProgress, (object)oldValue, (object)_instantCookProgress);
+                WindowModelHelper.safeCall(OnChanged, field_instantCookProgress, oldValue, _instantCookProgress);
             }
         }
     }
@@ -107,7 +107,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
             {
                 int oldValue = _instantDishCount;
                 _instantDishCount = value;
-                WindowModelHelper.safeCall(OnChanged, (string)field_instantDishCount, (object)oldValue, (object)_instantDishCount);
+                WindowModelHelper.safeCall(OnChanged, field_instantDishCount, oldValue, _instantDishCount);
             }
         }
     }
@@ -123,7 +123,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
             {
                 int oldValue = _instantCookCount;
                 _instantCookCount = value;
-                WindowModelHelper.safeCall(OnChanged, (string)field_instantCookCount, (object)oldValue, (object)_instantCookCount);
+                WindowModelHelper.safeCall(OnChanged, field_instantCookCount, oldValue, _instantCookCount);
             }
         }
     }
@@ -139,7 +139,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
             {
                 int oldValue = _extraTipsCount;
                 _extraTipsCount = value;
-                WindowModelHelper.safeCall(OnChanged, (string)field_extraTipsCount, (object)oldValue, (object)_extraTipsCount);
+                WindowModelHelper.safeCall(OnChanged, field_extraTipsCount, oldValue, _extraTipsCount);
             }
         }
     }
@@ -155,7 +155,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
             {
                 int oldValue = _heartBlastCount;
                 _heartBlastCount = value;
-                WindowModelHelper.safeCall(OnChanged, (string)field_heartBlastCount, (object)oldValue, (object)_heartBlastCount);
+                WindowModelHelper.safeCall(OnChanged, field_heartBlastCount, oldValue, _heartBlastCount);
             }
         }
     }
@@ -251,16 +251,16 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
     {
         switch (boost.code)
         {
-            case 30203:
+            case ItemIds.HEART_BLAST:
                 useHeartBlast(boost);
                 break;
 
-            case 30204:
+            case ItemIds.EXTRA_TIPS:
                 if (TKitchen.instance.extraTips)
                     return;
                 TKitchen.instance.UseExtraTipsBooster();
                 SItem set = new SItem();
-                set.useItems(30204.ToString());
+                set.useItems(ItemIds.EXTRA_TIPS.ToString());
                 set.save();
                 break;
         }
@@ -304,9 +304,9 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
         switch (boosterName)
         {
             case "extraTips":
-                return 30204;
+                return ItemIds.EXTRA_TIPS;
             case "heartBlast":
-                return 30203;
+                return ItemIds.HEART_BLAST;
             default:
                 _log.logErrorFormat("unknown booster name: name={0}", new object[]
                 {
@@ -350,12 +350,12 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
         var boosterCount = _user.items.find(id).count;
         switch (id)
         {
-            case 30203:
+            case ItemIds.HEART_BLAST:
                 heartBlastCount = boosterCount;
                 _heartBlastEnabled = (boosterCount > 0);
                 break;
 
-            case 30204:
+            case ItemIds.EXTRA_TIPS:
                 extraTipsCount = boosterCount;
                 _extraTipsEnabled = (boosterCount > 0);
                 break;
@@ -377,7 +377,7 @@ public class IngameBoosterPanel : MonoBehaviour,IObservable,ISourceProvider
 
         switch (item.code)
         {
-            case 30203:
+            case ItemIds.HEART_BLAST:
                 tooltip = tooltipHeartBlast;
                 break;
         }

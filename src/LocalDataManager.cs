@@ -382,7 +382,7 @@ public static class LocalDataManager
 	public static void updateProgress(JsonData jsonData)
 	{
 		string data = Server.ProgressModifyHelper.modify(Json.ToObject(getPrefsData(PROGRESS_KEY)), jsonData);
-		updatePrefs(PROGRESS_KEY, (JsonData)Json.ToObject(data));
+		updatePrefs(PROGRESS_KEY, Json.ToObject(data));
 	}
 
 

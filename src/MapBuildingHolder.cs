@@ -317,7 +317,7 @@ public class MapBuildingHolder : MonoBehaviour
 
     private IEnumerator processMenuLoad()
     {
-        yield return _uiManager.showWindow(typeof(TransitionScreenWindow), 5, null, true).setData(
+        yield return _uiManager.showWindow(typeof(TransitionScreenWindow), WINDOW_DEPTH.WINDOW_5, null, true).setData(
             "menu", null, null,
             null);
         _isPlayPressed = false;

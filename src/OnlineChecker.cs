@@ -19,7 +19,7 @@ public static class OnlineChecker {
         }
         else {
             if (showWindow) {
-			    _uiManager.showWindow(typeof(NoConnectionWindow), 4, null, true).setData(new object[]{_reachability.isOnline()});
+			    _uiManager.showWindow(typeof(NoConnectionWindow), WINDOW_DEPTH.WINDOW_4, null, true).setData(new object[]{_reachability.isOnline()});
             }
             if (offlineCallback != null) {
                 offlineCallback();

@@ -217,13 +217,13 @@ public class SLevelLocation
 		foreach(string itemKey in addItemsJson.Keys)
 		{
 			int itemValue = (int)addItemsJson[itemKey];
-			if (itemKey == "30999")
+			if (itemKey == ItemIds.ENERGY)
 			{
 				LocalServer.instance.user.addEnergy(itemValue);
 				continue;
 			}
 
-			if(itemKey == "30900")
+			if(itemKey == ItemIds.STARS)
 			{
 				setChestData(itemValue);
 				continue;

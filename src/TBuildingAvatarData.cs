@@ -35,8 +35,8 @@ public class TBuildingAvatarData : MonoBehaviour
     {
         _iconUrl = userData.bigImageUrl;
 
-        defaultAvatar.SetActive((object)userData is MUser);
-        myAvatar.SetActive(!((object)userData is MUser));
+        defaultAvatar.SetActive(userData is MUser);
+        myAvatar.SetActive(!(userData is MUser));
 
         rawImage.texture = userData.gender == "male" ? defaultAvatarBoy :
             userData.gender == "female" ? defaultAvatarGirl : 

@@ -190,9 +190,9 @@ public class TFloorView : MonoBehaviour, Engine.Bindings.ISourceProvider {
 
 	private Vector3 getStairsPosition() {
 		mapRect = transform.GetComponent<RectTransform>();
-		var width = (mapRect.rect.width / 2.0f) + _escalator.transform.localPosition.x;
-		var height = _position.y;
-		return new Vector3(width, height);
+		var x = (mapRect.rect.width / 2.0f) + _escalator.transform.localPosition.x;
+		var y = _position.y;
+		return new Vector3(x, y);
 	}
 
 	public object getSource(string name) {

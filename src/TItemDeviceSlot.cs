@@ -17,7 +17,7 @@ public class TItemDeviceSlot {
 
         private bool _autoCook;
 
-        //ts - timestamp
+        //elapsed - time since _startTime
         private float _startTime = 0;
         private float _lastTime = 0;
         private float _maxOutTime =0;
@@ -126,7 +126,7 @@ public class TItemDeviceSlot {
             if (_time.getTimer() - _lastTime <= 50) {
                 return;
             }
-            var ts = _time.getTimer() - _startTime;
+            var elapsed = _time.getTimer() - _startTime;
             if(TKitchen.instance.paused){
                 _startTime += _time.getTimer() - _lastTime;
                 _lastTime = _time.getTimer();
@@ -135,8 +135,8 @@ public class TItemDeviceSlot {
 
             if(CurrentState == DeviceSlotState.Cooking) {
 
-                if (ts <= maxProcessTime) {
-                    Progress(ts / maxProcessTime * 100);   
+                if (elapsed <= maxProcessTime) {
+                    Progress(elapsed / maxProcessTime * 100);   
                 } else {
                     completeRes();
                 }
@@ -145,11 +145,11 @@ public class TItemDeviceSlot {
 
                 if(_tutorial.Visible){
                     _startTime = _time.getTimer();
-                    ts = _time.getTimer() - _startTime;
+                    elapsed = _time.getTimer() - _startTime;
                 }
                 
-                if(ts <= _maxOutTime) {
-                    Progress(ts / _maxOutTime * 100, false);
+                if(elapsed <= _maxOutTime) {
+                    Progress(elapsed / _maxOutTime * 100, false);
                 }else {
                     FireRes();
                 }

@@ -50,15 +50,15 @@ public class TListView : MonoBehaviour
         cleanContainer();
         updateNavigationButtons();
         _friendIconRendererList = new List<FriendIconRenderData>();
-        FriendIconRenderData _itemRenderer;
+        FriendIconRenderData renderData;
         foreach (FriendListData item in _dataProvider)
         {
             GameObject itemRenderer = _container.Resolve<FriendIconRenderData>().gameObject;
             itemRenderer.transform.SetParent(listItems.transform);
             itemRenderer.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
-            _itemRenderer = itemRenderer.GetComponent<FriendIconRenderData>();
-            _itemRenderer.connect(item);
-            _friendIconRendererList.Add(_itemRenderer);
+            renderData = itemRenderer.GetComponent<FriendIconRenderData>();
+            renderData.connect(item);
+            _friendIconRendererList.Add(renderData);
 
         }
     }
@@ -130,9 +130,9 @@ public class TListView : MonoBehaviour
 
     private void pressButtonsShow()
     {
-        float ss = Mathf.Abs(maskWidth - listItems.transform.localPosition.x);
+        float visibleRight = Mathf.Abs(maskWidth - listItems.transform.localPosition.x);
         leftSideButton.SetActive(listItems.transform.localPosition.x < 0);
-        rightSideButton.SetActive(ss < listItems.transform.GetComponent<RectTransform>().sizeDelta.x + maskWidth);
+        rightSideButton.SetActive(visibleRight < listItems.transform.GetComponent<RectTransform>().sizeDelta.x + maskWidth);
     }
 
     private void TweenScroll(GameObject scrollContent, float newX)

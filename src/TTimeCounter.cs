@@ -79,11 +79,11 @@ public class TTimeCounter : UnityEngine.MonoBehaviour
 
     private int getLevelTime()
     {
-        int arrayNumber = (int)_levelDifficulty;
+        int difficultyId = (int)_levelDifficulty;
         var childrenList = XmlDataAdapter.getChildrenAsList(TKitchen.instance.loc.location.xml["difficulty"]);
-        XmlNode children = childrenList.Find(x => 
-            XmlDataAdapter.attrAsInt(x, "id") == arrayNumber);
-        return XmlDataAdapter.attrAsInt(children, "time");
+        XmlNode difficultyNode = childrenList.Find(x => 
+            XmlDataAdapter.attrAsInt(x, "id") == difficultyId);
+        return XmlDataAdapter.attrAsInt(difficultyNode, "time");
     }
 
     public void start()
@@ -114,9 +114,9 @@ public class TTimeCounter : UnityEngine.MonoBehaviour
         }
         _lastTime = _timersManager.getTime();
 
-        int min = timeLeft / 1000;
+        int elapsedSeconds = timeLeft / 1000;
 
-        if (time - min <= 0)
+        if (time - elapsedSeconds <= 0)
         {
             _timer.stop();
             finished = true;

@@ -286,9 +286,9 @@ public class TUpPanel : MonoBehaviour, IObservable
 	}
 
 	private void updateMessage(){
-		int step = app.Game.instance.user.countMessages;
-		_messagesCountText.text = step.ToString();
-		_messagesCountPanel.gameObject.SetActive(step > 0 && _socialManager.isLoggedIn);
+		int messagesCount = app.Game.instance.user.countMessages;
+		_messagesCountText.text = messagesCount.ToString();
+		_messagesCountPanel.gameObject.SetActive(messagesCount > 0 && _socialManager.isLoggedIn);
 	}
 
 	public void checkBuyAgain(){

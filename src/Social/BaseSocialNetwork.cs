@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using Engine;
 using Engine.Net;
 using Zenject;
-using iid = System.String;
-using snuid = System.String;
 
 namespace Social
 {
     public class BaseSocialNetwork : IBaseSocialNetwork
     {
         [Inject] private readonly ILog _log;
-        [Inject] protected ICoroutineHost adj;
+        [Inject] protected ICoroutineHost coroutineHost;
         protected FlashVars _flashVars;
         private static Action _errorLogFunction;
         protected Dictionary<string, FBUserData> infoAboutMeAndMyFriends = new Dictionary<string, FBUserData>();
@@ -20,7 +18,7 @@ namespace Social
         public BaseSocialNetwork(ICoroutineHost coroutineHost, FlashVars flashVars)
         {
             _flashVars = flashVars;
-            adj = coroutineHost;
+            this.coroutineHost = coroutineHost;
         }
 
         public static Action ErrorLogFunction

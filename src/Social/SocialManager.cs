@@ -30,12 +30,12 @@ namespace Social
 				ids = fbFriends.data.Select(c => c.id).ToList();
 			}
 
-			var ids2 = new List<string>();
+			var invitableIds = new List<string>();
 			if (fbInvitableFriends != null && fbInvitableFriends.data != null)
 			{
-				ids2 = fbInvitableFriends.data.Select(c => c.id).ToList();
+				invitableIds = fbInvitableFriends.data.Select(c => c.id).ToList();
 			}
-			ids.AddRange(ids2);
+			ids.AddRange(invitableIds);
 			return ids;
 		}
 

@@ -122,7 +122,7 @@ namespace app {
         private IRateUSPopup _rateUSPopup;
         private string _activeClientVersion;
         public Dictionary<string, List<BaseUser>> friendsMapProgress;
-        private long serverTimeVr = -1;
+        private long _serverTimeAtStart = -1;
         private long applicationStartTime = -1;
         private List<object> _commands = new List<object>();
         private JsonData _giftData;
@@ -448,7 +448,7 @@ namespace app {
 
 			initializationAdapter();
 
-			_httpService.init(_flashVars.getVar(FlashVars.AUTH_KEY, null).ToString(), HTTPService.HTTPS);
+			_httpService.init(_flashVars.getVar(FlashVars.AUTH_KEY, null).ToString(), HTTPService.REQUEST_ATTEMPTS);
 			_serverFacade.initialization(
 				_socialNetwork.getUserId(),
 				_flashVars.getVar(FlashVars.AUTH_KEY, null).ToString(),
@@ -553,7 +553,7 @@ namespace app {
             var introWindow = _uiManager.showWindow(typeof (IntroWindow), 0);
 			IIntroModel introModel = (IIntroModel) introWindow.model;
 
-			_httpService.init(_flashVars.getVar(FlashVars.AUTH_KEY, null).ToString(), HTTPService.HTTPS);
+			_httpService.init(_flashVars.getVar(FlashVars.AUTH_KEY, null).ToString(), HTTPService.REQUEST_ATTEMPTS);
 			
 			_serverFacade.initialization(
 				_socialNetwork.getUserId(),
@@ -760,11 +760,11 @@ namespace app {
 			}, true).setData(showMessageBoxData.title, showMessageBoxData.message, null);
         }
 
-        private IEnumerator processShop(StartShopData startGameData) {
-            if (startGameData.startKitchenData.shopAfterLocID >=0) {
-                _user.currentLevelId = startGameData.startKitchenData.shopAfterLocID + 1;
+        private IEnumerator processShop(StartShopData startShopData) {
+            if (startShopData.startKitchenData.shopAfterLocID >=0) {
+                _user.currentLevelId = startShopData.startKitchenData.shopAfterLocID + 1;
 
-                startGameData.startKitchenData.mapId = ShopHelper.checkNeedKitchen(_gameXML, _user.currentLevelId);
+                startShopData.startKitchenData.mapId = ShopHelper.checkNeedKitchen(_gameXML, _user.currentLevelId);
             }
 
             KitchenResult shopResult = null;
@@ -773,7 +773,7 @@ namespace app {
 
             Window shopWindow = _uiManager.findWindow(typeof (ShopWindow));
 
-            shopWindow.onClosed += (IChannelSender, result) => {
+            shopWindow.onClosed += (sender, result) => {
                 WindowModelHelper.safeCall(OnChanged, "INGAME_END");
                 shopResult = (KitchenResult) result;
                 shopWindow.onClosed = null;
@@ -839,7 +839,7 @@ namespace app {
             startGameData.startKitchenData.kitchenCallback = evt => kitchenEvent = evt;
 
             Window kitchenWindow = _uiManager.findWindow(typeof (MainGameWindow));
-            kitchenWindow.onClosed += (IChannelSender, result) => {
+            kitchenWindow.onClosed += (sender, result) => {
                 kitchenResult = (KitchenResult) result;
                 kitchenWindow.onClosed = null;
             };
@@ -915,10 +915,10 @@ namespace app {
                 case "RESULT_WIN_AND_GO_TO_NEXT":
                     yield break;
             }
-            var wnd1 = _uiManager.showWindow(typeof (TransitionScreenWindow), WINDOW_DEPTH.WINDOW_5)
+            var menuTransition = _uiManager.showWindow(typeof (TransitionScreenWindow), WINDOW_DEPTH.WINDOW_5)
                 .setData("menu", null, null, null);
             
-            yield return wnd1;
+            yield return menuTransition;
         }
 
         #endregion
@@ -1314,7 +1314,7 @@ namespace app {
 			if(serverObj.hasOwnProperty("u")) {
 				JsonData userData = serverObj["u"];
 				if(userData.hasOwnProperty("st")) {
-					serverTimeVr = (int)userData["st"];
+					_serverTimeAtStart = (int)userData["st"];
 					applicationStartTime = _time.getTimer() / 1000;
 				}
 			}
@@ -1322,7 +1322,7 @@ namespace app {
 		
 		private void authorizationFailed(string error) {
 			_log.logErrorFormat("AUTH_ERROR: {0}", error);
-			_uiManager.showWindow(typeof (ErrorPopupWindow), WINDOW_DEPTH.DEFAULT).setData(error as string);
+			_uiManager.showWindow(typeof (ErrorPopupWindow), WINDOW_DEPTH.DEFAULT).setData(error);
         }
 		
 		#region game commands--------------------------------------------------------
@@ -1405,13 +1405,13 @@ namespace app {
 
         private void initializationAdapter() {
 			int serverTimer = int.Parse(_flashVars.getVar(FlashVars.HTTP_SERVER_UNIXTIME, 0).ToString());
-			serverTimeVr = serverTimer > 0 ? serverTimer : _time.unixTimeStamp();
+			_serverTimeAtStart = serverTimer > 0 ? serverTimer : _time.unixTimeStamp();
             applicationStartTime = _time.getTimer() / 1000;
 		}
 		
 		public int serverTime {
 			get{
-				return (int)(serverTimeVr + _time.getTimer() / 1000 - applicationStartTime);
+				return (int)(_serverTimeAtStart + _time.getTimer() / 1000 - applicationStartTime);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace Engine.Net {
     /// очередь запросов и возможность запуска запроса сразу.
     /// </summary>
     public class HTTPService : IHTTPService {
-        public const int HTTPS = 3;
+        public const int REQUEST_ATTEMPTS = 3;
 
         [Inject]
         Server.ILocalServer _localServer;
