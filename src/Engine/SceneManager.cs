@@ -85,6 +85,13 @@ namespace Engine
                     yield return null;
                 }
 
+                if (!string.IsNullOrEmpty(ap.error))
+                {
+                    res.error = ap.error;
+                    res.isDone = true;
+                    yield break;
+                }
+
                 yield return null; // skip a frame after completion
             }
 

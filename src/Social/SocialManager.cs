@@ -225,7 +225,11 @@ namespace Social
 
 		public void wallPost(string message, Action callback)
 		{
-			WallPostData wallPostData = new WallPostData(){};
+			WallPostData wallPostData = new WallPostData()
+			{
+				link = _flashVars.getVar(FlashVars.STAT_URL).ToString(),
+				linkDescription = message
+			};
 
 			_socialNetwork.wallPost(wallPostData, success =>
 			{
@@ -256,9 +260,9 @@ namespace Social
 					saveFriendsInCache(friendList.data);
 				}
 
+				_friendsLoaded = true;
 				if (OnFriendsLoaded != null)
 				{
-					_friendsLoaded = true;
 					Debug.Log("[ SocialManager ] loadFriends(done)  : "+ _friendsLoaded);
 					OnFriendsLoaded();
 				}

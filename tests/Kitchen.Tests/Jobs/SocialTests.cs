@@ -181,6 +181,8 @@ namespace Kitchen.Tests.Jobs
 				Assert.Contains("_messagesCountText \"0\"", screen[2]);
 				Assert.Contains("_energyCountText \"40/50\"", screens(next)[1]);
 				Assert.DoesNotContain("MessageWindowView", screens(next)[1]);
+				// Logged in at the start, the friends are fetched once, though the start inits the social network twice.
+				Assert.Single(Regex.Matches(next, "API GET /me/friends"));
 				Assert.Equal(0, (int)server(game)["auth_100000000000002"]["g"]["g"][0]["t"]);
 				Assert.DoesNotContain("Exception", output + next);
 			}
